@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Threading;
+using System.Xml.Serialization;
+using System.Security.Cryptography;
+using System.Text;
+
+using System.IO;
+using iTextSharp.text.pdf;
+namespace ETASIgn
+{
+    static class Program
+    {
+
+        [STAThread]
+        private static void Main()
+        {
+            
+            try
+            {
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                System.Guid g = Guid.NewGuid();
+                string bb = "";
+                bb = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(bb));
+                Application.Run(new frmMain());
+                return;
+            }
+            catch (Exception ex)
+            {
+                TVANClientXmlDBUtility.ErrorBox(ex, "Chua truyen vao ma so thue");
+                System.Windows.Forms.Application.Exit();
+            }
+
+        }
+        private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            MessageBox.Show(e.Exception.Message, "ETAXSign - An error occured", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+        public struct PDFBarCodeValue
+        {
+            public int Page;
+            public ArrayList Value;
+        }
+        public static bool CreateBarcode(string barCode, string header, int maxBarcodeLength, int soTrang, ref  List<PDFBarCodeValue> barCodeValue)
+        {
+
+            int trang = 0;
+            int[] slTuong = new int[soTrang];
+
+            for (int i = 0; i < soTrang; i++)
+                slTuong[i] = 1;
+
+            int header_len = header.Length, barcode_len = barCode.Length;
+
+            trang = (int)barcode_len / (maxBarcodeLength - header_len);
+
+            if (trang < soTrang)
+            {
+                maxBarcodeLength = (int)barcode_len / soTrang;
+                trang = soTrang;
+            }
+            else
+            {
+                int chia = (int)(trang / soTrang), du = trang - chia * soTrang;
+
+                for (int i = 0; i < soTrang; i++)
+                {
+                    slTuong[i] = chia;
+                }
+
+                for (int i = 0; i < du; i++)
+                {
+                    slTuong[i]++;
+                }
+            }
+
+
+            for (int from = 1; from <= soTrang; from++)
+            {
+                PDFBarCodeValue _value;
+                _value.Page = from;
+                _value.Value = new ArrayList();
+                string temp = "";
+                for (int j = 0; j < header_len; j++)
+                {
+                    temp += header[j].ToString();
+                }
+
+                string temp_ = temp;
+
+                for (int i = 0; i < slTuong[from - 1]; i++)
+                {
+                    temp = header;
+
+                    for (int j = 0; j < (maxBarcodeLength - header_len); j++)
+                        if ((from + i - 1) * maxBarcodeLength + j < barcode_len)
+                        {
+                            temp += barCode[(from + i - 1) * (maxBarcodeLength - header_len) + j].ToString();
+                        }
+                        else
+                            break;
+
+                    _value.Value.Add(temp);
+                }
+                barCodeValue.Add(_value);
+            }
+            return true;
+        }
+        public static bool AddImage(string fileName)
+        {
+            PdfReader reader;
+            reader = new PdfReader(fileName);
+            PdfStamper st = new PdfStamper(reader, new FileStream(@"c:\c.pdf", FileMode.Create));
+            AcroFields acrofields = st.AcroFields;
+
+            iTextSharp.text.Image gif = iTextSharp.text.Image.GetInstance(@"c:\a.jpg");
+            gif.SetAbsolutePosition(10, 10);
+            for (int i = 1; i <= reader.NumberOfPages; i++)
+            {
+                PdfContentByte cb = st.GetOverContent(i);
+                cb.AddImage(gif);
+            }
+            st.Close();
+            reader.Close();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Collections;
+using System.IO;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using Org.BouncyCastle.X509;
+using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Crypto;
+using System.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Cryptography.Pkcs;
+
+namespace EvveFen
+{
+    public class clsEvveFen
+    {
+        /// <summary>
+        /// Sign PDF file
+        /// </summary>
+        /// <param name="card"></param>
+        /// <param name="InputFile"></param>
+        /// <param name="OutputFile"></param>
+        /// <returns></returns>
+        public static bool SignHashed(X509Certificate2 card, string InputFile, string OutputFile)
+        {
+            PdfSignatureAppearance sap = null;
+            PdfDictionary dic = null;
+            Hashtable exc = new Hashtable();
+            PdfStamper stp = null;
+
+            try
+            {
+                X509CertificateParser cp = new X509CertificateParser();
+                Org.BouncyCastle.X509.X509Certificate[] chain = new Org.BouncyCastle.X509.X509Certificate[] { cp.ReadCertificate(card.RawData) };
+
+                FileStream fI = new FileStream(InputFile, FileMode.OpenOrCreate, FileAccess.Read);
+                Byte[] inputFile = new Byte[fI.Length];
+                fI.Read(inputFile, 0, (int)fI.Length);
+                fI.Close();
+                PdfReader r = new PdfReader(inputFile);
+
+                sap = PdfStamper.CreateSignature(r, new FileStream(OutputFile, FileMode.Create), '\0').SignatureAppearance;
+                sap.SignDate = DateTime.Now;
+
+                iTextSharp.text.Font font = new iTextSharp.text.Font(BaseFont.CreateFont(System.Windows.Forms.Application.StartupPath + "\\times.ttf", BaseFont.IDENTITY_H, false));
+                font.SetColor(255, 0, 0);
+                sap.Layer2Font = font;
+                sap.Layer2Text = "Ký bởi: " + PdfPKCS7.GetSubjectFields(chain[0]).GetField("CN") + "\nKý ngày: " + string.Format("{0:d/M/yyyy HH:mm:ss}", DateTime.Now);
+                sap.SetVisibleSignature(new Rectangle(30, 60, 400, 30), 1, null);
+                sap.SetCrypto(null, chain, null, PdfSignatureAppearance.WINCER_SIGNED);
+
+                PdfSignature pdfSignature = new PdfSignature(PdfName.ADOBE_PPKMS, PdfName.ADBE_PKCS7_SHA1);
+                pdfSignature.Date = new PdfDate(sap.SignDate);
+                pdfSignature.Name = "";
+                if (null != sap.Reason)
+                {
+                    pdfSignature.Reason = sap.Reason;
+                }
+                if (null != sap.Location)
+                {
+                    pdfSignature.Location = sap.Location;
+                }
+                sap.CryptoDictionary = pdfSignature;
+                pdfSignature = null;
+
+                int contentEstimated = 4000;
+                exc[PdfName.CONTENTS] = contentEstimated * 2 + 2;
+                sap.PreClose(exc);
+
+                HashAlgorithm sha = new SHA1CryptoServiceProvider();
+
+                Stream d = sap.RangeStream;
+
+                int read = 0;
+                byte[] buff = new byte[8192];
+                while ((read = d.Read(buff, 0, 8192)) > 0)
+                {
+                    sha.TransformBlock(buff, 0, read, buff, 0);
+
+                }
+                d.Close();
+                sha.TransformFinalBlock(buff, 0, 0);
+                buff = null;
+
+                byte[] pkcs7 = SignMsg(sha.Hash, card, false);
+
+                if (null != pkcs7)
+                {
+                    byte[] outc = new byte[contentEstimated];
+                    dic = new PdfDictionary();
+
+                    Array.Copy(pkcs7, 0, outc, 0, pkcs7.Length);
+                    dic.Put(PdfName.CONTENTS, new PdfString(outc).SetHexWriting(true));
+
+                    sap.Close(dic);
+
+                    return true;
+                }
+                else
+                {
+                    stp = null;
+                    sap = null;
+
+                    sha = null;
+
+                    return false;
+                }
+            }
+            catch (Exception exc1)
+            {
+                String f = exc1.ToString();
+                stp = null;
+                sap = null;
+                return false;
+            }
+
+        }
+
+        public void ReadPDFFile()
+        {
+        }
+
+        public static byte[] SignMsg(byte[] msg, System.Security.Cryptography.X509Certificates.X509Certificate2 signerCert, bool detached)
+        {
+            ContentInfo contentInfo = new ContentInfo(msg);
+
+            SignedCms signedCms = new SignedCms(contentInfo, detached);
+
+            CmsSigner signer = new CmsSigner(signerCert);
+            signer.IncludeOption = X509IncludeOption.EndCertOnly;
+
+            try
+            {
+                signedCms.ComputeSignature(signer, false);
+
+                return signedCms.Encode();
+            }
+            catch
+            {
+                contentInfo = null;
+                signedCms = null;
+                return null;
+            }
+        }
+    }
+}

@@ -27,7 +27,7 @@ namespace EvveFen
         {
             PdfSignatureAppearance sap = null;
             PdfDictionary dic = null;
-            Hashtable exc = new Hashtable();
+            System.util.NullValueDictionary<PdfName, int> exc = new System.util.NullValueDictionary<PdfName, int>();
             PdfStamper stp = null;
 
             try
@@ -47,11 +47,11 @@ namespace EvveFen
                 iTextSharp.text.Font font = new iTextSharp.text.Font(BaseFont.CreateFont(System.Windows.Forms.Application.StartupPath + "\\times.ttf", BaseFont.IDENTITY_H, false));
                 font.SetColor(255, 0, 0);
                 sap.Layer2Font = font;
-                sap.Layer2Text = "Ký bởi: " + PdfPKCS7.GetSubjectFields(chain[0]).GetField("CN") + "\nKý ngày: " + string.Format("{0:d/M/yyyy HH:mm:ss}", DateTime.Now);
+                sap.Layer2Text = "Ký bởi: " + PdfPkcs7.GetSubjectFields(chain[0]).GetField("CN") + "\nKý ngày: " + string.Format("{0:d/M/yyyy HH:mm:ss}", DateTime.Now);
                 sap.SetVisibleSignature(new Rectangle(30, 60, 400, 30), 1, null);
-                sap.SetCrypto(null, chain, null, PdfSignatureAppearance.WINCER_SIGNED);
+                sap.SetCrypto(null, chain, null, PdfSignatureAppearance.WincerSigned);
 
-                PdfSignature pdfSignature = new PdfSignature(PdfName.ADOBE_PPKMS, PdfName.ADBE_PKCS7_SHA1);
+                PdfSignature pdfSignature = new PdfSignature(PdfName.AdobePpkms, PdfName.AdbePkcs7Sha1);
                 pdfSignature.Date = new PdfDate(sap.SignDate);
                 pdfSignature.Name = "";
                 if (null != sap.Reason)
@@ -66,7 +66,7 @@ namespace EvveFen
                 pdfSignature = null;
 
                 int contentEstimated = 4000;
-                exc[PdfName.CONTENTS] = contentEstimated * 2 + 2;
+                exc[PdfName.Contents] = contentEstimated * 2 + 2;
                 sap.PreClose(exc);
 
                 HashAlgorithm sha = new SHA1CryptoServiceProvider();
@@ -92,7 +92,7 @@ namespace EvveFen
                     dic = new PdfDictionary();
 
                     Array.Copy(pkcs7, 0, outc, 0, pkcs7.Length);
-                    dic.Put(PdfName.CONTENTS, new PdfString(outc).SetHexWriting(true));
+                    dic.Put(PdfName.Contents, new PdfString(outc).SetHexWriting(true));
 
                     sap.Close(dic);
 

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ETASIgn.Tests
+{
+    // Runs a piece of the program on a UI thread of its own and answers its modal dialogs the way a
+    // user would: each answer is tried on every dialog that shows, in order, and is used once.
+    // Every dialog's text is recorded in Seen; a message box nobody answers is closed with its
+    // default button, any other unanswered dialog is closed after a while and fails the run.
+    static class Ui
+    {
+        public static readonly List<string> Seen = new List<string>();
+
+        public static void Run(Action action, params Func<Form, bool>[] answers)
+        {
+            Exception error = null;
+            var unanswered = new List<string>();
+            var thread = new Thread(() =>
+            {
+                var pending = new List<Func<Form, bool>>(answers);
+                var firstSeen = new Dictionary<Form, DateTime>();
+                var timer = new System.Windows.Forms.Timer { Interval = 150 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (!f.Visible || !f.Modal) continue;
+                        if (!firstSeen.ContainsKey(f))
+                        {
+                            firstSeen[f] = DateTime.Now;
+                            lock (Seen) Seen.Add(f.GetType().Name + ": " + Text(f));
+                        }
+                        var answer = pending.FirstOrDefault(a => a(f));
+                        if (answer != null) { pending.Remove(answer); continue; }
+                        string type = f.GetType().Name;
+                        if (type == "frmMsgBox" || type == "frmErrHandle")
+                        {
+                            if (!Click(f, "btnOK")) f.Close();
+                        }
+                        else if (DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(20))
+                        {
+                            unanswered.Add(type + ": " + Text(f));
+                            f.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                try { action(); }
+                catch (Exception ex) { error = ex; }
+                finally { timer.Stop(); timer.Dispose(); }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromMinutes(3))) throw new TimeoutException("the UI did not finish");
+            if (error != null) throw new Exception("UI action failed", error);
+            if (unanswered.Count > 0) throw new Exception("unanswered dialogs: " + string.Join(" | ", unanswered));
+        }
+
+        // All the texts a form shows (its caption and the text of its controls).
+        public static string Text(Control c)
+        {
+            var parts = new List<string> { c.Text };
+            foreach (Control child in c.Controls)
+                if (!(child is Button)) parts.Add(Text(child));
+            return string.Join(" ", parts.Where(p => !string.IsNullOrEmpty(p)));
+        }
+
+        public static Control Find(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true).FirstOrDefault();
+        }
+
+        public static bool Click(Form f, string button)
+        {
+            var b = Find(f, button) as Button;
+            if (b == null) return false;
+            b.PerformClick();
+            return true;
+        }
+
+        // An answer for a dialog of the given type: does what `act` does with it.
+        public static Func<Form, bool> On(string formType, Action<Form> act)
+        {
+            return f =>
+            {
+                if (f.GetType().Name != formType) return false;
+                act(f);
+                return true;
+            };
+        }
+
+        public static void ClearSeen() { lock (Seen) Seen.Clear(); }
+
+        public static bool SawText(string part)
+        {
+            lock (Seen) return Seen.Any(s => s.Contains(part));
+        }
+    }
+}

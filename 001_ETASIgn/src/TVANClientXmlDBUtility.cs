@@ -293,10 +293,11 @@ namespace ETASIgn
 
 
             ETASIgn.TVANUtilityWS.TVANUtilityService mySv = new ETASIgn.TVANUtilityWS.TVANUtilityService();
-            // The utility service is at a fixed address. Only the scheme, http or https, is taken
-            // from the given URL.
-            if (TVANUrl.ToLower().Contains("https")) mySv.Url = "https://www.tvan.example/utilityservice/TVANUtilityService.asmx";
-            else mySv.Url = "http://www.tvan.example/utilityservice/TVANUtilityService.asmx";
+            // The address is read from the config file like the other service URLs; without the
+            // setting the proxy's default is kept.
+            XmlDocument xmlFile = new XmlDocument(); xmlFile.Load(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath);
+            XmlNode xmlNode = xmlFile.SelectSingleNode("/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVANUtilityWS_TVANUtilityService']");
+            if (xmlNode != null) mySv.Url = xmlNode.InnerText;
             try
             {
                 bool isAutoFromIE = false;

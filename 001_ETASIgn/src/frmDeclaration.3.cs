@@ -1,4 +1,3 @@
-using PDFView;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,8 +5,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using TSDUtil;
-using TSDUtilC;
 
 namespace ETASIgn
 {

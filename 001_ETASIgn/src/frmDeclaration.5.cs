@@ -3,11 +3,9 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using EVTARO.Util;
+using TSD.Util;
 using ETASIgn.TVAN;
-using Compress;
 using ESignLibrary;
-using PDFView1;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 using System.Xml.Xsl;
@@ -827,13 +825,6 @@ namespace ETASIgn
             }
         }
 
-
-        private string DuongDanKetQua(string tenFile)
-        {
-            if (string.IsNullOrEmpty(tenFile) || tenFile.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || Path.GetFileName(tenFile) != tenFile)
-                throw new InvalidDataException("Tên tệp không hợp lệ: " + tenFile);
-            return xmlKetQuaDatabasePath + tenFile;
-        }
 
         void btnDetail_Click(object sender, System.EventArgs e)
         {

@@ -4,16 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ETASIgn.TVAN;
-using TVAN.Common.Value;
-using TVAN.Common.Enums;
 using ESignLibrary;
 
 using TVAN;
 using TVAN.Data;
 using TSD.Util;
-using TVAN.VNACCS;
 using System.IO;
-using VNACCS;
 using System.Xml;
 using System.Configuration;
 using System.Collections;
@@ -22,14 +18,11 @@ using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Diagnostics;
-using Compress;
 
 namespace ETASIgn
 {
     public partial class frmDeclaration : Form
     {
-        public static bool isFastView;
-
         #region Import keo tho.
 
         private void btnImport_Click(object sender, EventArgs e)

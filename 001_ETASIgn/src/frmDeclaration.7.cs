@@ -9,7 +9,6 @@ using System.Collections;
 using System.Configuration;
 using Microsoft.Win32;
 using System.Security.Cryptography.X509Certificates;
-using WaitWindow;
 using ETASIgn.Properties;
 using TSD.Util;
 

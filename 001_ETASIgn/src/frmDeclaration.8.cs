@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using System.IO;
-using TSDUtil;
 using System.Threading;
 using System.Security.Cryptography;
 using System.Globalization;

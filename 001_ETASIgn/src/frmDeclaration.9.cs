@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 using System.Diagnostics;
-using TVANViewPDF;
 using TSD.Util;
 using Utility.ModifyRegistry;
 

@@ -2,12 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using TVFAdditional;
-using TVFClient;
-using TVFCommon.DataObject;
-using TVFCommon.Utilities;
-using TVFVATClient;
-using TVFVATClient.DClientDocTypeTableAdapters;
 
 namespace ETASIgn
 {
@@ -16,6 +10,13 @@ namespace ETASIgn
     /// </summary>
     public partial class frmDeclaration : System.Windows.Forms.Form
     {
+        public static string xmlDatabasePath;
+        public static string xmlKetQuaDatabasePath;
+        public static string xmlLogPath;
+        public static string title;
+        public static string message;
+        private string bf;
+
         /// <summary>
         /// Routes messages through TVANClientXmlDBUtility.MsgBox so callers share one display path.
         /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.IO;
-using TSDUtility;
 using iTextSharp.text.pdf;
 using System.Windows.Forms;
 using CreatePDF;
@@ -464,7 +463,7 @@ namespace ETASIgn
             MemoryStream memoryStream = new MemoryStream();
             iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, memoryStream);
             StringReader se = new StringReader(htmlDisplayText);
-            iTextSharp.text.html.simpleparser.HTMLWorker obj = new iTextSharp.text.html.simpleparser.HTMLWorker(doc);
+            iTextSharp.text.html.simpleparser.HtmlWorker obj = new iTextSharp.text.html.simpleparser.HtmlWorker(doc);
             doc.Open();
 
             obj.Parse(se);

@@ -707,8 +707,8 @@ namespace ETASIgn
             grv.Columns[0].HeaderText = "";
 
             // Every column named here must exist in the grid, or the indexer throws.
-            grv.Columns["stt"].HeaderText = "STT";
-            grv.Columns["stt"].Width = 40;
+            grv.Columns["STT"].HeaderText = "STT";
+            grv.Columns["STT"].Width = 40;
             grv.Columns["name"].HeaderText = "Tờ khai";
             grv.Columns["name"].Width = extendWith / 2 + 30;
             grv.Columns["period"].HeaderText = "Kỳ khai";
@@ -747,7 +747,7 @@ namespace ETASIgn
             grv.Columns["REF"].HeaderText = "REF";
             grv.Columns["loaiToKhai"].HeaderText = "Loại";
 
-            grv.Columns["ID"].Visible = false;
+            grv.Columns["id"].Visible = false;
             grv.Columns["xmlName"].Visible = false;
             grv.Columns["xmlPath"].Visible = false;
             grv.Columns["filePath"].Visible = false;

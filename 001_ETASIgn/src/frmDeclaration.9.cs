@@ -17,8 +17,8 @@ namespace ETASIgn
         #region GridView
         /// <summary>
         /// Sets up the completed-filings grid. Every column except column 0 is made read-only.
-        /// Column names are looked up case-insensitively. A name the bound data lacks returns null,
-        /// and the next member access throws.
+        /// A column name the bound data lacks (Mono matches the exact case) returns null, and the
+        /// next member access throws.
         /// </summary>
         private void HieuChinhGiaoDienGridToKhaiHoanThanh(DataGridView grv)
         {
@@ -44,8 +44,8 @@ namespace ETASIgn
             grv.Columns[0].Width = 40;
             grv.Columns[0].HeaderText = "";
 
-            grv.Columns["stt"].HeaderText = "STT";
-            grv.Columns["stt"].Width = 40;
+            grv.Columns["STT"].HeaderText = "STT";
+            grv.Columns["STT"].Width = 40;
 
             grv.Columns["name"].HeaderText = "Tờ khai";
             // name, toName and statusText split remainWidth in thirds. Integer division drops up
@@ -86,7 +86,7 @@ namespace ETASIgn
 
             grv.Columns["statusText"].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
 
-            grv.Columns["ID"].Visible = false;
+            grv.Columns["id"].Visible = false;
             grv.Columns["xmlName"].Visible = false;
             grv.Columns["xmlPath"].Visible = false;
             grv.Columns["filePath"].Visible = false;
@@ -148,15 +148,15 @@ namespace ETASIgn
             grv.Columns["period"].Width = 50;
             grv.Columns["loaiToKhai"].Width = 50;
             grv.Columns["ngayKeKhai"].Width = 120;
-            grv.Columns["resultText"].Width = 280;
-            grv.Columns["resultText"].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+            grv.Columns["ResultText"].Width = 280;
+            grv.Columns["ResultText"].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
             grv.Columns["lanKeKhai"].Width = 60;
 
             // toName takes whatever is left after the fixed columns and a 65-pixel margin. The
             // fixed widths add up to 1205. A 1400-wide grid gives 1400-1205-65 = 130, which the
             // check below raises to 200. toName only gets more than 200 once the grid is wider
             // than 1470 plus the scroll bar.
-            grv.Columns["toName"].Width = remainWidth - grv.Columns["STT"].Width - grv.Columns["ngaynhan"].Width - grv.Columns["sendFunction"].Width - grv.Columns["name"].Width - grv.Columns["year"].Width - grv.Columns["period"].Width - grv.Columns["resultText"].Width - grv.Columns["ngayKeKhai"].Width - grv.Columns["loaiToKhai"].Width - 5 - 60;
+            grv.Columns["toName"].Width = remainWidth - grv.Columns["STT"].Width - grv.Columns["ngaynhan"].Width - grv.Columns["sendFunction"].Width - grv.Columns["name"].Width - grv.Columns["year"].Width - grv.Columns["period"].Width - grv.Columns["ResultText"].Width - grv.Columns["ngayKeKhai"].Width - grv.Columns["loaiToKhai"].Width - 5 - 60;
 
             if (grv.Columns["toName"].Width < 200)
             {
@@ -172,12 +172,12 @@ namespace ETASIgn
             grv.Columns["status"].HeaderText = "Kết quả";
             grv.Columns["REF"].HeaderText = "REF";
             grv.Columns["toName"].HeaderText = "Nơi nộp";
-            grv.Columns["resultText"].HeaderText = "Nội dung thông báo";
+            grv.Columns["ResultText"].HeaderText = "Nội dung thông báo";
             grv.Columns["loaiToKhai"].HeaderText = "Loại";
             grv.Columns["ngayKeKhai"].HeaderText = "Ngày nộp";
             grv.Columns["lanKeKhai"].HeaderText = "Lần khai";
 
-            grv.Columns["errorText"].Visible = false;
+            grv.Columns["ErrorText"].Visible = false;
             grv.Columns["status"].Visible = false;
             grv.Columns["REF"].Visible = false;
             grv.Columns["path"].Visible = false;
@@ -222,8 +222,8 @@ namespace ETASIgn
             grv.Columns[0].Width = 40;
             grv.Columns[0].HeaderText = "";
 
-            grv.Columns["stt"].HeaderText = "STT";
-            grv.Columns["stt"].Width = 40;
+            grv.Columns["STT"].HeaderText = "STT";
+            grv.Columns["STT"].Width = 40;
 
             grv.Columns["name"].HeaderText = "Tờ khai";
             grv.Columns["name"].Width = remainWidth / 3;
@@ -265,7 +265,7 @@ namespace ETASIgn
             grv.Columns["ngayKeKhai"].HeaderText = "Ngày nộp";
 
             grv.Columns["soPhanHoi"].Visible = false;
-            grv.Columns["ID"].Visible = false;
+            grv.Columns["id"].Visible = false;
             grv.Columns["xmlName"].Visible = false;
             grv.Columns["xmlPath"].Visible = false;
             grv.Columns["filePath"].Visible = false;

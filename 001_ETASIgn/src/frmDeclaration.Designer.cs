@@ -118,7 +118,7 @@ namespace ETASIgn
             this.tabControl1.Location = new System.Drawing.Point(0, 0);
             this.tabControl1.Name = "tabControl1";
             this.tabControl1.SelectedIndex = 0;
-            this.tabControl1.Size = new System.Drawing.Size(1000, 620);
+            this.tabControl1.Size = new System.Drawing.Size(1366, 620);
             this.tabControl1.TabIndex = 0;
             this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
             this.tabControl1.ClientSizeChanged += new System.EventHandler(this.tabControl1_ClientSizeChanged);
@@ -142,7 +142,7 @@ namespace ETASIgn
             this.tabPage1.Location = new System.Drawing.Point(4, 22);
             this.tabPage1.Name = "tabPage1";
             this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage1.Size = new System.Drawing.Size(992, 594);
+            this.tabPage1.Size = new System.Drawing.Size(1358, 594);
             this.tabPage1.TabIndex = 0;
             this.tabPage1.Text = "Tờ khai chưa nộp / chờ kết quả";
             this.tabPage1.UseVisualStyleBackColor = true;
@@ -156,7 +156,7 @@ namespace ETASIgn
             this.grbTKChuaNop.Controls.Add(this.linkDangKyCKS);
             this.grbTKChuaNop.Location = new System.Drawing.Point(3, 3);
             this.grbTKChuaNop.Name = "grbTKChuaNop";
-            this.grbTKChuaNop.Size = new System.Drawing.Size(986, 260);
+            this.grbTKChuaNop.Size = new System.Drawing.Size(1352, 260);
             this.grbTKChuaNop.TabIndex = 0;
             this.grbTKChuaNop.TabStop = false;
             this.grbTKChuaNop.Text = "Danh sách tờ khai chưa nộp";
@@ -171,7 +171,7 @@ namespace ETASIgn
             this.dtgDeclaration.Name = "dtgDeclaration";
             this.dtgDeclaration.RowHeadersVisible = false;
             this.dtgDeclaration.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.dtgDeclaration.Size = new System.Drawing.Size(974, 210);
+            this.dtgDeclaration.Size = new System.Drawing.Size(1340, 210);
             this.dtgDeclaration.TabIndex = 0;
             this.dtgDeclaration.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dtgDeclaration_CellBeginEdit);
             this.dtgDeclaration.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtgDeclaration_CellClick);
@@ -216,7 +216,7 @@ namespace ETASIgn
             // 
             this.linkDangKyCKS.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.linkDangKyCKS.AutoSize = true;
-            this.linkDangKyCKS.Location = new System.Drawing.Point(850, 236);
+            this.linkDangKyCKS.Location = new System.Drawing.Point(1216, 236);
             this.linkDangKyCKS.Name = "linkDangKyCKS";
             this.linkDangKyCKS.Size = new System.Drawing.Size(120, 13);
             this.linkDangKyCKS.TabIndex = 3;
@@ -228,7 +228,7 @@ namespace ETASIgn
             // btDinhKemPhuLuc
             // 
             this.btDinhKemPhuLuc.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btDinhKemPhuLuc.Location = new System.Drawing.Point(259, 268);
+            this.btDinhKemPhuLuc.Location = new System.Drawing.Point(625, 268);
             this.btDinhKemPhuLuc.Name = "btDinhKemPhuLuc";
             this.btDinhKemPhuLuc.Size = new System.Drawing.Size(110, 25);
             this.btDinhKemPhuLuc.TabIndex = 1;
@@ -240,7 +240,7 @@ namespace ETASIgn
             // btNopTrinhKy
             // 
             this.btNopTrinhKy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btNopTrinhKy.Location = new System.Drawing.Point(372, 268);
+            this.btNopTrinhKy.Location = new System.Drawing.Point(738, 268);
             this.btNopTrinhKy.Name = "btNopTrinhKy";
             this.btNopTrinhKy.Size = new System.Drawing.Size(100, 25);
             this.btNopTrinhKy.TabIndex = 2;
@@ -252,7 +252,7 @@ namespace ETASIgn
             // btnImport
             // 
             this.btnImport.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnImport.Location = new System.Drawing.Point(475, 268);
+            this.btnImport.Location = new System.Drawing.Point(841, 268);
             this.btnImport.Name = "btnImport";
             this.btnImport.Size = new System.Drawing.Size(100, 25);
             this.btnImport.TabIndex = 3;
@@ -263,7 +263,7 @@ namespace ETASIgn
             // btnView
             // 
             this.btnView.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnView.Location = new System.Drawing.Point(578, 268);
+            this.btnView.Location = new System.Drawing.Point(944, 268);
             this.btnView.Name = "btnView";
             this.btnView.Size = new System.Drawing.Size(100, 25);
             this.btnView.TabIndex = 4;
@@ -274,7 +274,7 @@ namespace ETASIgn
             // btnSign
             // 
             this.btnSign.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnSign.Location = new System.Drawing.Point(681, 268);
+            this.btnSign.Location = new System.Drawing.Point(1047, 268);
             this.btnSign.Name = "btnSign";
             this.btnSign.Size = new System.Drawing.Size(100, 25);
             this.btnSign.TabIndex = 5;
@@ -285,7 +285,7 @@ namespace ETASIgn
             // btnSend
             // 
             this.btnSend.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnSend.Location = new System.Drawing.Point(784, 268);
+            this.btnSend.Location = new System.Drawing.Point(1150, 268);
             this.btnSend.Name = "btnSend";
             this.btnSend.Size = new System.Drawing.Size(100, 25);
             this.btnSend.TabIndex = 6;
@@ -296,7 +296,7 @@ namespace ETASIgn
             // btXoa
             // 
             this.btXoa.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btXoa.Location = new System.Drawing.Point(887, 268);
+            this.btXoa.Location = new System.Drawing.Point(1253, 268);
             this.btXoa.Name = "btXoa";
             this.btXoa.Size = new System.Drawing.Size(100, 25);
             this.btXoa.TabIndex = 7;
@@ -315,7 +315,7 @@ namespace ETASIgn
             this.grbTKChoKQ.Controls.Add(this.btnGet);
             this.grbTKChoKQ.Location = new System.Drawing.Point(3, 299);
             this.grbTKChoKQ.Name = "grbTKChoKQ";
-            this.grbTKChoKQ.Size = new System.Drawing.Size(986, 258);
+            this.grbTKChoKQ.Size = new System.Drawing.Size(1352, 258);
             this.grbTKChoKQ.TabIndex = 8;
             this.grbTKChoKQ.TabStop = false;
             this.grbTKChoKQ.Text = "Danh sách tờ khai chờ kết quả";
@@ -330,7 +330,7 @@ namespace ETASIgn
             this.grvDanhSachChoPhanHoi.Name = "grvDanhSachChoPhanHoi";
             this.grvDanhSachChoPhanHoi.RowHeadersVisible = false;
             this.grvDanhSachChoPhanHoi.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.grvDanhSachChoPhanHoi.Size = new System.Drawing.Size(974, 201);
+            this.grvDanhSachChoPhanHoi.Size = new System.Drawing.Size(1340, 201);
             this.grvDanhSachChoPhanHoi.TabIndex = 0;
             this.grvDanhSachChoPhanHoi.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.grvDanhSachChoPhanHoi_CellClick);
             this.grvDanhSachChoPhanHoi.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.grvDanhSachChoPhanHoi_CellDoubleClick);
@@ -353,7 +353,7 @@ namespace ETASIgn
             // btHuy
             // 
             this.btHuy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btHuy.Location = new System.Drawing.Point(568, 226);
+            this.btHuy.Location = new System.Drawing.Point(934, 226);
             this.btHuy.Name = "btHuy";
             this.btHuy.Size = new System.Drawing.Size(100, 25);
             this.btHuy.TabIndex = 2;
@@ -365,7 +365,7 @@ namespace ETASIgn
             // btXemTkChoPhanHoi
             // 
             this.btXemTkChoPhanHoi.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btXemTkChoPhanHoi.Location = new System.Drawing.Point(671, 226);
+            this.btXemTkChoPhanHoi.Location = new System.Drawing.Point(1037, 226);
             this.btXemTkChoPhanHoi.Name = "btXemTkChoPhanHoi";
             this.btXemTkChoPhanHoi.Size = new System.Drawing.Size(100, 25);
             this.btXemTkChoPhanHoi.TabIndex = 3;
@@ -376,7 +376,7 @@ namespace ETASIgn
             // btnLayThongBao
             // 
             this.btnLayThongBao.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnLayThongBao.Location = new System.Drawing.Point(774, 226);
+            this.btnLayThongBao.Location = new System.Drawing.Point(1140, 226);
             this.btnLayThongBao.Name = "btnLayThongBao";
             this.btnLayThongBao.Size = new System.Drawing.Size(100, 25);
             this.btnLayThongBao.TabIndex = 4;
@@ -387,7 +387,7 @@ namespace ETASIgn
             // btnGet
             // 
             this.btnGet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnGet.Location = new System.Drawing.Point(877, 226);
+            this.btnGet.Location = new System.Drawing.Point(1243, 226);
             this.btnGet.Name = "btnGet";
             this.btnGet.Size = new System.Drawing.Size(100, 25);
             this.btnGet.TabIndex = 5;
@@ -431,7 +431,7 @@ namespace ETASIgn
             // btDong
             // 
             this.btDong.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btDong.Location = new System.Drawing.Point(887, 563);
+            this.btDong.Location = new System.Drawing.Point(1253, 563);
             this.btDong.Name = "btDong";
             this.btDong.Size = new System.Drawing.Size(100, 25);
             this.btDong.TabIndex = 12;
@@ -453,7 +453,7 @@ namespace ETASIgn
             this.tabPage2.Location = new System.Drawing.Point(4, 22);
             this.tabPage2.Name = "tabPage2";
             this.tabPage2.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage2.Size = new System.Drawing.Size(992, 594);
+            this.tabPage2.Size = new System.Drawing.Size(1358, 594);
             this.tabPage2.TabIndex = 1;
             this.tabPage2.Text = "Tờ khai hoàn thành";
             this.tabPage2.UseVisualStyleBackColor = true;
@@ -525,7 +525,7 @@ namespace ETASIgn
             this.grbToKhaiHoanThanh.Controls.Add(this.dtgDeclarationSend);
             this.grbToKhaiHoanThanh.Location = new System.Drawing.Point(3, 35);
             this.grbToKhaiHoanThanh.Name = "grbToKhaiHoanThanh";
-            this.grbToKhaiHoanThanh.Size = new System.Drawing.Size(986, 522);
+            this.grbToKhaiHoanThanh.Size = new System.Drawing.Size(1352, 522);
             this.grbToKhaiHoanThanh.TabIndex = 6;
             this.grbToKhaiHoanThanh.TabStop = false;
             this.grbToKhaiHoanThanh.Text = "Danh sách tờ khai hoàn thành";
@@ -548,7 +548,7 @@ namespace ETASIgn
             // btnDetail
             // 
             this.btnDetail.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDetail.Location = new System.Drawing.Point(784, 563);
+            this.btnDetail.Location = new System.Drawing.Point(1150, 563);
             this.btnDetail.Name = "btnDetail";
             this.btnDetail.Size = new System.Drawing.Size(100, 25);
             this.btnDetail.TabIndex = 7;
@@ -559,7 +559,7 @@ namespace ETASIgn
             // btXemKetQuaTKHoanThanh
             // 
             this.btXemKetQuaTKHoanThanh.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btXemKetQuaTKHoanThanh.Location = new System.Drawing.Point(887, 563);
+            this.btXemKetQuaTKHoanThanh.Location = new System.Drawing.Point(1253, 563);
             this.btXemKetQuaTKHoanThanh.Name = "btXemKetQuaTKHoanThanh";
             this.btXemKetQuaTKHoanThanh.Size = new System.Drawing.Size(100, 25);
             this.btXemKetQuaTKHoanThanh.TabIndex = 8;
@@ -579,7 +579,7 @@ namespace ETASIgn
             this.tabPage3.Location = new System.Drawing.Point(4, 22);
             this.tabPage3.Name = "tabPage3";
             this.tabPage3.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage3.Size = new System.Drawing.Size(992, 594);
+            this.tabPage3.Size = new System.Drawing.Size(1358, 594);
             this.tabPage3.TabIndex = 2;
             this.tabPage3.Text = "Tờ khai bị từ chối";
             this.tabPage3.UseVisualStyleBackColor = true;
@@ -630,7 +630,7 @@ namespace ETASIgn
             this.grbDanhSachTkTuChoi.Controls.Add(this.dtgDsTkTuChoi);
             this.grbDanhSachTkTuChoi.Location = new System.Drawing.Point(3, 35);
             this.grbDanhSachTkTuChoi.Name = "grbDanhSachTkTuChoi";
-            this.grbDanhSachTkTuChoi.Size = new System.Drawing.Size(986, 522);
+            this.grbDanhSachTkTuChoi.Size = new System.Drawing.Size(1352, 522);
             this.grbDanhSachTkTuChoi.TabIndex = 4;
             this.grbDanhSachTkTuChoi.TabStop = false;
             this.grbDanhSachTkTuChoi.Text = "Danh sách tờ khai bị từ chối";
@@ -652,7 +652,7 @@ namespace ETASIgn
             // btnXemTkTuChoi
             // 
             this.btnXemTkTuChoi.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnXemTkTuChoi.Location = new System.Drawing.Point(784, 563);
+            this.btnXemTkTuChoi.Location = new System.Drawing.Point(1150, 563);
             this.btnXemTkTuChoi.Name = "btnXemTkTuChoi";
             this.btnXemTkTuChoi.Size = new System.Drawing.Size(100, 25);
             this.btnXemTkTuChoi.TabIndex = 5;
@@ -663,7 +663,7 @@ namespace ETASIgn
             // btnXemKquaTChoi
             // 
             this.btnXemKquaTChoi.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnXemKquaTChoi.Location = new System.Drawing.Point(887, 563);
+            this.btnXemKquaTChoi.Location = new System.Drawing.Point(1253, 563);
             this.btnXemKquaTChoi.Name = "btnXemKquaTChoi";
             this.btnXemKquaTChoi.Size = new System.Drawing.Size(100, 25);
             this.btnXemKquaTChoi.TabIndex = 6;
@@ -682,7 +682,7 @@ namespace ETASIgn
             this.tabPage4.Location = new System.Drawing.Point(4, 22);
             this.tabPage4.Name = "tabPage4";
             this.tabPage4.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage4.Size = new System.Drawing.Size(992, 594);
+            this.tabPage4.Size = new System.Drawing.Size(1358, 594);
             this.tabPage4.TabIndex = 3;
             this.tabPage4.Text = "Kết quả";
             this.tabPage4.UseVisualStyleBackColor = true;
@@ -730,7 +730,7 @@ namespace ETASIgn
             this.grbDanhSachKetQua.Controls.Add(this.dtgDeclarationGetData);
             this.grbDanhSachKetQua.Location = new System.Drawing.Point(3, 35);
             this.grbDanhSachKetQua.Name = "grbDanhSachKetQua";
-            this.grbDanhSachKetQua.Size = new System.Drawing.Size(986, 522);
+            this.grbDanhSachKetQua.Size = new System.Drawing.Size(1352, 522);
             this.grbDanhSachKetQua.TabIndex = 4;
             this.grbDanhSachKetQua.TabStop = false;
             this.grbDanhSachKetQua.Text = "Danh sách kết quả";
@@ -753,7 +753,7 @@ namespace ETASIgn
             // btnViewFileGet
             // 
             this.btnViewFileGet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnViewFileGet.Location = new System.Drawing.Point(887, 563);
+            this.btnViewFileGet.Location = new System.Drawing.Point(1253, 563);
             this.btnViewFileGet.Name = "btnViewFileGet";
             this.btnViewFileGet.Size = new System.Drawing.Size(100, 25);
             this.btnViewFileGet.TabIndex = 5;
@@ -778,7 +778,7 @@ namespace ETASIgn
             this.tabPage5.Location = new System.Drawing.Point(4, 22);
             this.tabPage5.Name = "tabPage5";
             this.tabPage5.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage5.Size = new System.Drawing.Size(992, 594);
+            this.tabPage5.Size = new System.Drawing.Size(1358, 594);
             this.tabPage5.TabIndex = 4;
             this.tabPage5.Text = "Cấu hình";
             this.tabPage5.UseVisualStyleBackColor = true;
@@ -937,7 +937,7 @@ namespace ETASIgn
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1000, 620);
+            this.ClientSize = new System.Drawing.Size(1366, 620);
             this.Controls.Add(this.tabControl1);
             this.KeyPreview = true;
             this.Name = "frmDeclaration";

@@ -470,7 +470,6 @@ namespace ETASIgn
             doc.Close();
 
             byte[] pdfFile = memoryStream.ToArray();
-            File.WriteAllBytes(@"c:\a.pdf", pdfFile);
 
             memoryStream.Close();
 

@@ -29,6 +29,7 @@ namespace ETASIgn
             this.txtNoiDung.ScrollBars = System.Windows.Forms.ScrollBars.Both;
             this.txtNoiDung.Size = new System.Drawing.Size(800, 600);
             this.txtNoiDung.TabIndex = 0;
+            this.txtNoiDung.TabStop = false;
             this.txtNoiDung.WordWrap = false;
             // 
             // frmViewXml

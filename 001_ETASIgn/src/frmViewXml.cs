@@ -45,7 +45,7 @@ namespace ETASIgn
             text = Regex.Replace(text, "<(script|style|head)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase);
             text = Regex.Replace(text, "<br[^>]*>|</(p|div|tr|h\\d|li|table|title)>", "\n", RegexOptions.IgnoreCase);
             text = Regex.Replace(text, "</t[dh]>", "\t", RegexOptions.IgnoreCase);
-            text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
+            text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(text, "<[^>]*>", ""), " *\t *", "\t"));
             string[] lines = text.Split('\n');
             for (int i = 0; i < lines.Length; i++)
                 lines[i] = lines[i].Trim();

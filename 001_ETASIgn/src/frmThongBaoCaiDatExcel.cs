@@ -1,21 +1,14 @@
-using System;
-using System.Windows.Forms;
-
 namespace ETASIgn
 {
     /// <summary>
     /// Tells the user that no spreadsheet program (.xlsx) is installed.
     /// </summary>
-    public partial class frmThongBaoCaiDatExcel : Form
+    public class frmThongBaoCaiDatExcel : frmThongBaoCaiDatITaxViewer
     {
         public frmThongBaoCaiDatExcel()
         {
-            InitializeComponent();
-        }
-
-        private void btnOK_Click(object sender, EventArgs e)
-        {
-            Close();
+            Name = "frmThongBaoCaiDatExcel";
+            lbThongBao.Text = "Máy tính của bạn chưa cài đặt phần mềm đọc file bảng tính (.xlsx) như Microsoft Excel. Hãy cài đặt rồi xem lại.";
         }
     }
 }

@@ -57,7 +57,7 @@ namespace ETASIgn
 
         }
 
-        private System.Windows.Forms.Label lbThongBao;
+        protected System.Windows.Forms.Label lbThongBao;
         private System.Windows.Forms.Button btnOK;
     }
 }

@@ -1,0 +1,266 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+
+namespace ETASIgn.Tests
+{
+    // The declaration form's own jobs (issues 8 and 9): the form is opened the way the program opens it and
+    // driven through its buttons; declarations are made by importing HTKK files as a user does.
+    public class DeclarationTests
+    {
+        static string Dir { get { return Path.Combine(ProgramFolder.Ensure(), "Data", Stands.Mst); } }
+        static string Db { get { return Path.Combine(Dir, "data.xml"); } }
+
+        // An HTKK declaration: form code, period type (Q/M), period "1/2024", MST.
+        static string Htkk(string maTKhai, string kieuKy, string ky, string mst)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "tk" + maTKhai + "_" + mst + "_" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".xml");
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><TTinTKhaiThue>" +
+                "<TKhaiThue><maTKhai>" + maTKhai + "</maTKhai><kieuKy>" + kieuKy + "</kieuKy><kyKKhai>" + ky + "</kyKKhai><maCQTNoiNop>10101</maCQTNoiNop>" +
+                "<tenCQTNoiNop>Chi cuc Thue Ba Dinh</tenCQTNoiNop><loaiTKhai>C</loaiTKhai><soLan>1</soLan></TKhaiThue><NNT><mst>" + mst + "</mst><tenNNT>Cong ty A</tenNNT></NNT>" +
+                "</TTinTKhaiThue></TTinChung></HSoKhaiThue></HSoThueDTu>");
+            return path;
+        }
+
+        // Mono's OpenFileDialog is a form: type the file name in its name box and press Open.
+        static Func<Form, bool> Pick(string path)
+        {
+            return Ui.On("DialogForm", f =>
+            {
+                object owner = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                Func<string, object> field = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+                ((ComboBox)field("fileNameComboBox")).Text = path;
+                ((Button)field("openSaveButton")).PerformClick();
+            });
+        }
+
+        static T C<T>(Form f, string name) where T : Control { return (T)Ui.Find(f, name); }
+
+        // A clean data folder, the stand-in server, and the form shown for the test MST on a UI thread of its own; the
+        // given HTKK files are imported through its Import button, then the job runs and the form is closed.
+        static void Drive(string[] files, Action<Form> job, params Func<Form, bool>[] answers)
+        {
+            Stands.Server();
+            if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
+            Ui.ClearSeen();
+            // The import reads the form catalogue beside its assembly, which the test runner shadow-copies.
+            string generators = Path.GetDirectoryName(Assembly.Load("Generators").Location);
+            File.Copy(Path.Combine(ProgramFolder.Ensure(), "DanhMucToKhai.xml"), Path.Combine(generators, "DanhMucToKhai.xml"), true);
+            Ui.Run(() =>
+            {
+                Form f = new frmDeclaration(Stands.Mst);
+                f.Show();
+                foreach (string p in files) C<Button>(f, "btnImport").PerformClick();
+                try { job(f); }
+                finally { f.Close(); }
+            }, files.Select(Pick).Concat(answers).ToArray());
+        }
+
+        static DataGridView Grid(Form f, string name) { return C<DataGridView>(f, name); }
+
+        static string[] Column(DataGridView g, string col)
+        {
+            return g.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[col].Value)).ToArray();
+        }
+
+        static void Select(DataGridView g, int row)
+        {
+            g.CurrentCell = g.Rows[row].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            g.ClearSelection();
+            g.Rows[row].Selected = true;
+        }
+
+        static void Press(Form f, string button) { C<Button>(f, button).PerformClick(); }
+
+        [Fact]
+        public void NopTK_opens_the_declaration_form_with_its_lists_and_closes()
+        {
+            Stands.Server();
+            if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
+            Ui.ClearSeen();
+            var main = new frmMain();
+            string[] tabs = null; int grids = 0;
+            Ui.Run(() => typeof(frmMain).GetMethod("btNopToKhai_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty }),
+                Ui.On("frmDeclaration", f =>
+                {
+                    tabs = C<TabControl>(f, "tabControl1").TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
+                    grids = new[] { "dtgDeclaration", "grvDanhSachChoPhanHoi", "dtgDeclarationSend", "dtgDsTkTuChoi", "dtgDeclarationGetData" }.Count(n => Ui.Find(f, n) is DataGridView);
+                    C<Button>(f, "btDong").PerformClick();
+                }));
+            Assert.Equal(new[] { "Tờ khai chưa nộp / chờ kết quả", "Tờ khai hoàn thành", "Tờ khai bị từ chối", "Kết quả" }, tabs);
+            Assert.Equal(5, grids);
+            Assert.Equal("0", new XmlDocument { InnerXml = File.ReadAllText(Db) }.SelectSingleNode("/Envelope/Database/totalFile").InnerText);
+        }
+
+        static void Choose(Form f, string combo, string item)
+        {
+            var c = C<ComboBox>(f, combo);
+            c.SelectedIndex = c.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == item || (i is ComboboxItem && ((ComboboxItem)i).Value.ToString() == item));
+        }
+
+        static string FullPath(string programPath) { return Path.Combine(ProgramFolder.Ensure(), programPath.TrimStart('\\').Replace('\\', '/')); }
+
+        static readonly string Q1 = Htkk("01", "Q", "1/2024", Stands.Mst), M03 = Htkk("06005", "M", "03/2024", Stands.Mst);
+
+        [Fact]
+        public void Import_lists_each_declaration_and_refuses_another_MSTs_file()
+        {
+            Drive(new[] { Q1, M03, Htkk("01", "Q", "2/2024", "0100000002") }, f =>
+            {
+                DataGridView g = Grid(f, "dtgDeclaration");
+                Assert.Equal(new[] { "Q1", "03" }, Column(g, "period"));
+                Assert.Equal(new[] { "G1;01", "G14;06005" }, Column(g, "sendType"));
+                Assert.Equal(new[] { "10101", "10101" }, Column(g, "toCode"));
+            });
+            Assert.True(Ui.SawText("Đã nhập thành công"));
+            Assert.True(Ui.SawText("Lỗi khi import tờ khai từ HTKK.") && Ui.SawText("0100000002"));
+        }
+
+        [Fact]
+        public void View_shows_a_notice_form_through_its_stylesheet_and_a_declaration_in_the_registered_viewer()
+        {
+            string log = Path.Combine(Path.GetTempPath(), "viewers-" + Guid.NewGuid().ToString("N") + ".log");
+            Environment.SetEnvironmentVariable("VIEWERS_LOG", log);
+            string viewers = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "Viewers"));
+            Process.Start(new ProcessStartInfo(Path.Combine(viewers, "register")) { UseShellExecute = false }).WaitForExit();
+            string shown = null, declaration = null;
+            Drive(new[] { Q1, M03 }, f =>
+            {
+                DataGridView g = Grid(f, "dtgDeclaration");
+                Select(g, 1);
+                Press(f, "btnView");
+                Select(g, 0);
+                declaration = FullPath(Convert.ToString(g.Rows[0].Cells["filePath"].Value));
+                Press(f, "btnView");
+            }, Ui.On("frmViewXml", v => { shown = Ui.Text(v); v.Close(); }));
+            Assert.Contains("06005", shown);
+            for (int i = 0; i < 50 && !File.Exists(log); i++) System.Threading.Thread.Sleep(100);
+            Assert.Equal(declaration, File.ReadAllText(log).Trim());
+        }
+
+        // The answer to the message box that says `text`: its button.
+        static Func<Form, bool> Answer(string text, string button)
+        {
+            return m => m.GetType().Name == "frmMsgBox" && Ui.Text(m).Contains(text) && Ui.Click(m, button);
+        }
+
+        static Func<Form, bool> Certificate(string mst)
+        {
+            return Ui.On("CertificatePicker", p =>
+            {
+                var lv = C<ListView>(p, "lvCertificates");
+                lv.Items.Cast<ListViewItem>().First(i => i.Text.Contains("MST:" + mst)).Selected = true;
+                Ui.Click(p, "btnOK");
+            });
+        }
+
+        [Fact]
+        public void Sign_signs_the_ticked_file_and_warns_of_a_certificate_of_another_MST()
+        {
+            Stands.Certificate(Stands.Mst);
+            Stands.Certificate("0100000002");
+            string signed = null;
+            Drive(new[] { Q1 }, f =>
+            {
+                DataGridView g = Grid(f, "dtgDeclaration");
+                g.Rows[0].Cells[0].Value = true;
+                Press(f, "btnSign");
+                Assert.Equal("Đã ký", g.Rows[0].Cells["isSign"].Value);
+                signed = FullPath(Convert.ToString(g.Rows[0].Cells["filePath"].Value));
+            }, Certificate(Stands.Mst));
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            doc.Load(signed);
+            var sx = new System.Security.Cryptography.Xml.SignedXml(doc);
+            sx.LoadXml((XmlElement)doc.GetElementsByTagName("Signature", "http://www.w3.org/2000/09/xmldsig#")[0]);
+            Assert.True(sx.CheckSignature(Stands.Certificate(Stands.Mst), true));
+            Drive(new[] { Q1 }, f =>
+            {
+                DataGridView g = Grid(f, "dtgDeclaration");
+                g.Rows[0].Cells[0].Value = true;
+                Press(f, "btnSign");
+                Assert.Equal("Chưa ký", g.Rows[0].Cells["isSign"].Value);
+            }, Certificate("0100000002"), Answer("không phải của doanh nghiệp", "btnNo"));
+            Assert.True(Ui.SawText("Chữ ký số không phải của doanh nghiệp: " + Stands.Mst));
+        }
+
+        [Fact]
+        public void Delete_removes_the_declaration_and_logs_it()
+        {
+            Drive(new[] { Q1, M03 }, f =>
+            {
+                DataGridView g = Grid(f, "dtgDeclaration");
+                Select(g, 0);
+                Press(f, "btXoa");
+                Assert.Equal(new[] { "03" }, Column(g, "period"));
+            }, Answer("xóa tờ khai", "btnYes"));
+            Assert.Contains("Xóa tờ khai từ form nộp tờ khai", File.ReadAllText(Path.Combine(Dir, "UserLog.xml")));
+        }
+
+        // Sets a record's status in data.xml the way the send and result flows leave it, and shows the lists again.
+        static void SetStatus(Form f, string period, string status)
+        {
+            var doc = new XmlDocument();
+            doc.Load(Db);
+            doc.SelectSingleNode("//File[period='" + period + "']/status").InnerText = status;
+            doc.Save(Db);
+            var tabs = C<TabControl>(f, "tabControl1");
+            tabs.SelectedIndex = 3;
+            tabs.SelectedIndex = 0;
+        }
+
+        [Fact]
+        public void Support_mode_needs_the_code_and_cancels_a_waiting_declaration()
+        {
+            Func<string, Func<Form, bool>> code = c => Ui.On("SimpleInputDialog", d => { C<TextBox>(d, "txtInput").Text = c; Ui.Click(d, "btnOK"); });
+            MethodInfo keyUp = typeof(frmDeclaration).GetMethod("frmDeclaration_KeyUp", BindingFlags.NonPublic | BindingFlags.Instance);
+            Drive(new[] { Q1, M03 }, f =>
+            {
+                SetStatus(f, "Q1", "3");
+                DataGridView wait = Grid(f, "grvDanhSachChoPhanHoi");
+                Assert.Equal(new[] { "Q1" }, Column(wait, "period"));
+                keyUp.Invoke(f, new object[] { f, new KeyEventArgs(Keys.F8) });
+                Assert.False(C<Button>(f, "btHuy").Visible);
+                keyUp.Invoke(f, new object[] { f, new KeyEventArgs(Keys.F8) });
+                Assert.True(C<Button>(f, "btHuy").Visible);
+                Select(wait, 0);
+                Press(f, "btHuy");
+                Assert.Empty(Column(wait, "period"));
+                Assert.Equal(new[] { "Q1", "03" }, Column(Grid(f, "dtgDeclaration"), "period"));
+            }, code("111111"), code("123321"), Answer("TVAN", "btnYes"));
+            Assert.True(Ui.SawText("Mã bảo mật không đúng"));
+        }
+
+        [Fact]
+        public void The_completed_and_refused_filters_narrow_their_lists_by_year_period_and_type()
+        {
+            Drive(new[] { Q1, Htkk("01", "Q", "2/2023", Stands.Mst), M03, Htkk("01", "Q", "3/2024", Stands.Mst) }, f =>
+            {
+                SetStatus(f, "Q1", "10"); SetStatus(f, "Q2", "10"); SetStatus(f, "03", "10"); SetStatus(f, "Q3", "-3");
+                C<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Application.DoEvents();
+                Press(f, "btLoc");
+                DataGridView done = Grid(f, "dtgDeclarationSend");
+                Assert.Equal(3, done.Rows.Count);
+                Choose(f, "cmbNam", "2024");
+                Assert.Equal(new[] { "03", "Q1" }, Column(done, "period").OrderBy(p => p).ToArray());
+                Choose(f, "cmbKy", "Q1");
+                Assert.Equal(new[] { "Q1" }, Column(done, "period"));
+                Choose(f, "cmbKy", "Tất cả");
+                Choose(f, "cmbLoaiTK", "G14");
+                Assert.Equal(new[] { "03" }, Column(done, "period"));
+                C<TabControl>(f, "tabControl1").SelectedIndex = 2;
+                Application.DoEvents();
+                Press(f, "btnLocTkRefuse");
+                DataGridView refused = Grid(f, "dtgDsTkTuChoi");
+                Assert.Equal(new[] { "Q3" }, Column(refused, "period"));
+                Choose(f, "cmbNamTkRefuse", "2023");
+                Assert.Empty(Column(refused, "period"));
+            });
+        }
+    }
+}

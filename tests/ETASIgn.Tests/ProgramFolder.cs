@@ -25,6 +25,17 @@ namespace ETASIgn.Tests
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
                         File.Copy(f, target, true);
                     }
+                if (!done)
+                {
+                    // Under the test host (no entry assembly) Mono's System.Web takes over the configuration
+                    // system the first time a web-service proxy is made, and then finds no application
+                    // config; the program itself, an exe, keeps its own. Let it take over now and put back
+                    // the configuration system that reads the program's config.
+                    var system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                    object own = system.GetValue(null);
+                    new ETASIgn.TVAN.TVANService().Dispose();
+                    system.SetValue(null, own);
+                }
                 done = true;
                 return to;
             }

@@ -24,25 +24,29 @@ namespace ETASIgn.Tests
             {
                 var pending = new List<Func<Form, bool>>(answers);
                 var firstSeen = new Dictionary<Form, DateTime>();
+                var answered = new HashSet<Form>();
                 var timer = new System.Windows.Forms.Timer { Interval = 150 };
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    var open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList();
+                    foreach (Form f in open)
                     {
-                        if (!f.Visible || !f.Modal) continue;
                         if (!firstSeen.ContainsKey(f))
                         {
                             firstSeen[f] = DateTime.Now;
                             lock (Seen) Seen.Add(f.GetType().Name + ": " + Text(f));
                         }
+                        if (answered.Contains(f)) continue;
                         var answer = pending.FirstOrDefault(a => a(f));
-                        if (answer != null) { pending.Remove(answer); continue; }
+                        if (answer != null) { pending.Remove(answer); answered.Add(f); continue; }
                         string type = f.GetType().Name;
                         if (type == "frmMsgBox" || type == "frmErrHandle")
                         {
+                            answered.Add(f);
                             if (!Click(f, "btnOK")) f.Close();
                         }
-                        else if (DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(20))
+                        // Only the newest dialog can be waiting for a user; the others wait for it.
+                        else if (f == open.OrderBy(o => firstSeen[o]).Last() && DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(20))
                         {
                             unanswered.Add(type + ": " + Text(f));
                             f.Close();

@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
+using Xunit;
+
+namespace ETASIgn.Tests
+{
+    // D5-D8: send, fetch results, fetch notices and view a result, through frmDeclaration's own buttons
+    // against the TVAN stand-in; then the rules these jobs rest on.
+    public class SendTests
+    {
+        const string Mst = Stands.Mst;
+
+        static string Fresh()
+        {
+            Stands.Server();
+            Stands.Certificate(Mst);
+            string root = ProgramFolder.Ensure();
+            // The generators read their catalogue beside their assembly, which the test host shadow-copies.
+            string gen = Path.GetDirectoryName(typeof(ImportPDF.clsImportPDF).Assembly.Location);
+            if (!File.Exists(Path.Combine(gen, "DanhMucToKhai.xml"))) File.Copy(Path.Combine(root, "DanhMucToKhai.xml"), Path.Combine(gen, "DanhMucToKhai.xml"));
+            foreach (string d in new[] { "Data", "KetQua" })
+                if (Directory.Exists(Path.Combine(root, d, Mst))) Directory.Delete(Path.Combine(root, d, Mst), true);
+            frmMain.TaiKhoan = frmMain.MatKhau = "";
+            Ui.ClearSeen();
+            return root;
+        }
+
+        static string Htkk(string name, string mst)
+        {
+            string path = Path.Combine(Path.GetTempPath(), name + ".xml");
+            File.WriteAllText(path, "<HSoThueDTu><HSoKhaiThue><TTinChung><TTinTKhaiThue><TKhaiThue><maTKhai>01</maTKhai>" +
+                "<tenTKhai>Tờ khai thuế GTGT (01/GTGT)</tenTKhai><kieuKy>Q</kieuKy><kyKKhai>1/2024</kyKKhai><maCQTNoiNop>10101</maCQTNoiNop>" +
+                "<tenCQTNoiNop>Chi cục Thuế A</tenCQTNoiNop><loaiTKhai>C</loaiTKhai><soLan>0</soLan></TKhaiThue>" +
+                "<NNT><mst>" + mst + "</mst><tenNNT>Cong ty A</tenNNT></NNT></TTinTKhaiThue></TTinChung>" +
+                "<CTieuTKhaiChinh><ct22>" + name.Length + "000</ct22></CTieuTKhaiChinh></HSoKhaiThue></HSoThueDTu>");
+            return path;
+        }
+
+        // Opens the form as "Nop TK" does (shown here without its own modal loop) and imports the given files as Import does.
+        static frmDeclaration Open(params string[] names)
+        {
+            var f = new frmDeclaration(Mst);
+            f.Show();
+            foreach (string n in names) TVANClientXmlDBUtility.ImportFromHTKK_TK_XML(Htkk(n, Mst), Application.StartupPath);
+            Call(f, "Declarationdata");
+            return f;
+        }
+
+        static void Call(object o, string method) { o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
+
+        static T Get<T>(Form f, string name) where T : Control { return (T)Ui.Find(f, name); }
+
+        static void Press(Form f, string button)
+        {
+            Control b = Ui.Find(f, button);
+            for (Control p = b.Parent; p != null; p = p.Parent)
+                if (p is TabPage) ((TabControl)p.Parent).SelectedTab = (TabPage)p;
+            ((Button)b).PerformClick();
+        }
+
+        static void TickAll(DataGridView g) { foreach (DataGridViewRow r in g.Rows) r.Cells[0].Value = true; }
+
+        static Func<Form, bool> Answer(string part, string button)
+        {
+            return f => f.GetType().Name == "frmMsgBox" && Ui.Text(f).Contains(part) && Ui.Click(f, button);
+        }
+
+        // The last progress window of a fetch stays open until the user closes it.
+        static readonly Func<Form, bool> Done = f => f.GetType().Name == "frmLayKetQua" && Ui.Text(f).Contains("Đã lấy xong") && Ui.Click(f, "btnDong");
+
+        static Func<Form, bool> Pick(string mst)
+        {
+            return Ui.On("CertificatePicker", f =>
+            {
+                ListView lv = Get<ListView>(f, "lvCertificates");
+                foreach (ListViewItem i in lv.Items) i.Selected = i.Text.Contains("MST:" + mst);
+                Ui.Click(f, "btnOK");
+            });
+        }
+
+        static Func<Form, bool> Account(string password)
+        {
+            return Ui.On("frmNhapTaiKhoan", f =>
+            {
+                Get<TextBox>(f, "txtTaiKhoan").Text = Stands.User;
+                Get<TextBox>(f, "txtMatKhau").Text = password;
+                Ui.Click(f, "btnOK");
+            });
+        }
+
+        static XmlElement Record(string root, string name)
+        {
+            var db = new XmlDocument();
+            db.Load(Path.Combine(root, "Data", Mst, "data.xml"));
+            return db.SelectNodes("//File").Cast<XmlElement>().First(e => e["xmlName"].InnerText.StartsWith(name) || e["type"].InnerText == name);
+        }
+
+
+        [Fact]
+        public void D5_Send_AsksForTheAccount_AgainAfterAWrongPassword_ThenTheServerAcknowledges()
+        {
+            string root = Fresh();
+            Ui.Run(() =>
+            {
+                var f = Open("d5");
+                TickAll(Get<DataGridView>(f, "dtgDeclaration"));
+                Press(f, "btnSend");
+                f.Close();
+            }, Answer("chưa ký", "btnYes"), Pick(Mst), Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnYes"),
+               Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"), Account("sai-mat-khau"), Account(Stands.Password), Done);
+
+            Assert.True(Ui.SawText("Tài khoản không hợp lệ."));
+            Assert.Equal(2, Ui.Seen.Count(s => s.StartsWith("frmNhapTaiKhoan")));
+            Assert.True(Ui.SawText("Nộp thành công các tờ khai"));
+            XmlElement sent = Record(root, "d5");
+            Assert.Contains("confirmed=\"1\"", File.ReadAllText(Path.Combine(Stands.ServerData, "messages", sent["ref"].InnerText, "message.xml")));
+            Assert.Equal("10", sent["status"].InnerText);
+            Assert.Equal("10", Record(root, "200")["status"].InnerText);
+        }
+
+        // Two declarations signed with Ký; the second file is then changed, so the server refuses its signature.
+        static string SendTwo()
+        {
+            string root = Fresh();
+            Ui.Run(() =>
+            {
+                var f = Open("ok", "bad");
+                TickAll(Get<DataGridView>(f, "dtgDeclaration"));
+                Press(f, "btnSign");
+                string bad = Path.Combine(root, Record(root, "bad")["filePath"].InnerText.TrimStart('\\').Replace('\\', '/'));
+                File.WriteAllText(bad, File.ReadAllText(bad).Replace("<ct22>3000</ct22>", "<ct22>9000</ct22>"));
+                TickAll(Get<DataGridView>(f, "dtgDeclaration"));
+                Press(f, "btnSend");
+                f.Close();
+            }, Pick(Mst), Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnNo"), Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"),
+               Account(Stands.Password), Done);
+            return root;
+        }
+
+        // The filters of a tab, set to the declarations' year (2024), then its list.
+        static int Rows(Form f, string filter, string grid)
+        {
+            foreach (string c in new[] { "cmbNam", "cmbNamTkRefuse", "cmbNamKQ" }) Get<ComboBox>(f, c).Text = "2024";
+            Press(f, filter);
+            return Get<DataGridView>(f, grid).Rows.Count;
+        }
+
+        [Fact]
+        public void D6_FetchResults_MovesStatusesOn_SavesTheNotices_AndListsThemInTheTabs()
+        {
+            string root = SendTwo();
+            XmlElement ok = Record(root, "ok"), bad = Record(root, "bad");
+            Assert.Equal("10", ok["status"].InnerText);
+            Assert.Equal("-3", bad["status"].InnerText);
+            string results = Path.Combine(root, "KetQua", Mst);
+            Assert.Contains("Chấp nhận", File.ReadAllText(Path.Combine(results, ok["ref"].InnerText + ".xml")));
+            Assert.Contains("Chữ ký số không hợp lệ", File.ReadAllText(Path.Combine(results, bad["ref"].InnerText + ".xml")));
+            int done = 0, refused = 0, notices = 0;
+            Ui.Run(() =>
+            {
+                var f = new frmDeclaration(Mst);
+                f.Show();
+                done = Rows(f, "btLoc", "dtgDeclarationSend");
+                refused = Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
+                notices = Rows(f, "btLocKQ", "dtgDeclarationGetData");
+                f.Close();
+            });
+            Assert.Equal(1, done);
+            Assert.Equal(1, refused);
+            Assert.True(notices >= 4, "notices listed: " + notices);
+        }
+
+        [Fact]
+        public void D7_FetchNotices_EndsWithNoMoreNotices_WithoutAnError()
+        {
+            Fresh();
+            Ui.Run(() =>
+            {
+                var f = Open();
+                Press(f, "btnLayThongBao");
+                f.Close();
+            }, Account(Stands.Password), Done);
+            Assert.True(Ui.SawText("Không có thông báo mới cho mã số thuế " + Mst));
+            Assert.False(Ui.Seen.Any(s => s.StartsWith("frmErrHandle")));
+        }
+
+        [Fact]
+        public void D8_ViewResult_HandsTheSavedNoticeToTheViewer()
+        {
+            string root = SendTwo();
+            string shown = Path.Combine(Path.GetTempPath(), "shown-" + Guid.NewGuid().ToString("N"));
+            string viewer = shown + ".sh";
+            // Stand-in for the XML viewer: shows (appends) the file it is given; the program passes a Windows path.
+            File.WriteAllText(viewer, "#!/bin/sh\ncat \"$(printf '%s' \"$1\" | tr '\\\\' /)\" >> " + shown + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
+            const string key = @"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon";
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(key)) k.SetValue("", viewer + ",0");
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var f = new frmDeclaration(Mst);
+                    f.Show();
+                    Rows(f, "btLoc", "dtgDeclarationSend");
+                    Press(f, "btXemKetQuaTKHoanThanh");
+                    Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
+                    Press(f, "btnXemKquaTChoi");
+                    Rows(f, "btLocKQ", "dtgDeclarationGetData");
+                    Press(f, "btnViewFileGet");
+                    f.Close();
+                });
+                for (int i = 0; i < 50 && !File.Exists(shown); i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(500);
+            }
+            finally { Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Classes\iTaxViewerFile", false); }
+            string text = File.ReadAllText(shown);
+            Assert.Contains("<KET_QUA>Chấp nhận</KET_QUA>", text);
+            Assert.Contains("<KET_QUA>Không chấp nhận</KET_QUA>", text);
+        }
+    }
+}

@@ -1,0 +1,262 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography.Xml;
+using System.Windows.Forms;
+using System.Xml;
+using DocumentFormat.OpenXml.Packaging;
+using Xunit;
+
+namespace ETASIgn.Tests
+{
+    // The jobs beside the filing path: send for approval (D9), appendices (D10), change password (D12),
+    // account registration (D13) and the insurance XML signing of frmMain (M4).
+    public class SideJobsTests
+    {
+        static readonly string Work = Path.Combine(Path.GetTempPath(), "side-jobs");
+
+        public SideJobsTests()
+        {
+            // The import reads the form catalogue beside its assembly, which the test host shadow-copies.
+            string generators = Path.GetDirectoryName(typeof(ImportPDF.clsImportPDF).Assembly.Location);
+            File.Copy(Path.Combine(ProgramFolder.Ensure(), "DanhMucToKhai.xml"), Path.Combine(generators, "DanhMucToKhai.xml"), true);
+            Stands.Server();
+            Stands.Certificate(Stands.Mst);
+            foreach (string d in new[] { "Data", "KetQua" })
+                if (Directory.Exists(Path.Combine(Application.StartupPath, d, Stands.Mst))) Directory.Delete(Path.Combine(Application.StartupPath, d, Stands.Mst), true);
+            Directory.CreateDirectory(Work);
+            Ui.ClearSeen();
+        }
+
+        // frmMain's "Nop TK" opens frmDeclaration; the steps run on it once it shows, then it is closed.
+        static void Declarations(Action<Form> steps, params Func<Form, bool>[] answers)
+        {
+            Exception failed = null;
+            Func<Form, bool> form = Ui.On("frmDeclaration", f => f.BeginInvoke(new Action(() =>
+            {
+                try { steps(f); } catch (Exception ex) { failed = ex; }
+                f.Close();
+            })));
+            Ui.Run(() => { var main = new frmMain(); main.Show(); Ui.Click(main, "btNopToKhai"); main.Close(); }, new[] { form }.Concat(answers).ToArray());
+            File.WriteAllText("/tmp/side-seen.txt", string.Join("\n", Ui.Seen)); //DEBUG
+            if (failed != null) throw new Exception("steps failed; dialogs: " + string.Join(" | ", Ui.Seen), failed);
+        }
+
+        // Mono's file dialog: the file name box and its Open button.
+        static Func<Form, bool> Pick(string path)
+        {
+            return f =>
+            {
+                if (f.GetType().Name != "DialogForm") return false;
+                var all = All(f).ToList();
+                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
+                all.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                return true;
+            };
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c)
+        {
+            foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
+        }
+
+        static Func<Form, bool> Later(string type, Action<Form> act) { return Ui.On(type, f => f.BeginInvoke(new Action(() => act(f)))); }
+        static Func<Form, bool> Answer(string text, string button) { return f => f.GetType().Name == "frmMsgBox" && Ui.Text(f).Contains(text) && Ui.Click(f, button); }
+        static readonly Func<Form, bool> Account = Ui.On("frmNhapTaiKhoan", f => { Ui.Find(f, "txtTaiKhoan").Text = Stands.User; Ui.Find(f, "txtMatKhau").Text = Stands.Password; Ui.Click(f, "btnOK"); });
+        static readonly Func<Form, bool> Certificate = Ui.On("CertificatePicker", f => Ui.Click(f, "btnOK"));
+        static string lastResults = "";
+        static readonly Func<Form, bool> Results = f =>
+        {
+            if (f.GetType().Name != "frmLayKetQua" || ((frmLayKetQua)f).timer1.Enabled) return false;
+            lastResults = string.Join("\n", ((ListView)Ui.Find(f, "lvKetQua")).Items.Cast<ListViewItem>().Select(i => string.Join(" | ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
+            return Ui.Click(f, "btnDong");
+        };
+
+        static string Htkk(string type)
+        {
+            string path = Path.Combine(Work, "tk" + type + ".xml");
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><HSoThueDTu><HSoKhaiThue><TTinChung><TTinTKhaiThue><TKhaiThue><maTKhai>" + type +
+                "</maTKhai><tenTKhai>To khai " + type + "</tenTKhai><kieuKy>Y</kieuKy><kyKKhai>2015</kyKKhai><maCQTNoiNop>70100</maCQTNoiNop><tenCQTNoiNop>Cuc thue HCM</tenCQTNoiNop>" +
+                "<soLan>0</soLan><loaiTKhai>C</loaiTKhai></TKhaiThue><NNT><mst>" + Stands.Mst + "</mst></NNT></TTinTKhaiThue></TTinChung><CTieuTKhaiChinh><ct01>100</ct01></CTieuTKhaiChinh></HSoKhaiThue></HSoThueDTu>");
+            return path;
+        }
+
+        static string Xlsx()
+        {
+            string path = Path.Combine(Work, "thuyetminh.xlsx");
+            using (var wb = new ClosedXML.Excel.XLWorkbook()) { wb.AddWorksheet("TM").Cell(1, 1).Value = "Tien"; wb.SaveAs(path); }
+            return path;
+        }
+
+        static string Docx()
+        {
+            string path = Path.Combine(Work, "kiemtoan.docx");
+            using (var doc = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                doc.AddMainDocumentPart().Document = new DocumentFormat.OpenXml.Wordprocessing.Document(new DocumentFormat.OpenXml.Wordprocessing.Body(
+                    new DocumentFormat.OpenXml.Wordprocessing.Paragraph(new DocumentFormat.OpenXml.Wordprocessing.Run(new DocumentFormat.OpenXml.Wordprocessing.Text("Bao cao kiem toan")))));
+            return path;
+        }
+
+        static XmlElement[] Records()
+        {
+            var db = new XmlDocument();
+            db.Load(Path.Combine(Application.StartupPath, "Data", Stands.Mst, "data.xml"));
+            return db.SelectNodes("//File").Cast<XmlElement>().ToArray();
+        }
+
+        static string V(XmlElement e, string name) { XmlNode n = e.SelectSingleNode(name); return n == null ? "" : n.InnerText; }
+
+        static void TickAll(Form f, string grid) { foreach (DataGridViewRow r in ((DataGridView)Ui.Find(f, grid)).Rows) r.Cells[0].Value = true; }
+
+        [Fact]
+        public void SendForApprovalSetsStatus4AndFetchReportsTheApproverState()
+        {
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            string old = config.AppSettings.Settings["suDungTrinhKy"].Value;
+            config.AppSettings.Settings["suDungTrinhKy"].Value = "1";
+            config.Save();
+            try
+            {
+                string status = "";
+                Declarations(f =>
+                {
+                    Ui.Click(f, "btnImport");
+                    TickAll(f, "dtgDeclaration");
+                    Ui.Click(f, "btNopTrinhKy");
+                    status = V(Records()[0], "status");
+                    TickAll(f, "grvDanhSachChoPhanHoi");
+                    Ui.Click(f, "btnGet");
+                }, Pick(Htkk("01")), Answer("gửi trình ký", "btnYes"), Account, Account, Results);
+                Assert.Equal("4", status);
+                Assert.Contains("Lãnh đạo chưa tiếp nhận tờ khai trình ký", lastResults);
+            }
+            finally
+            {
+                config.AppSettings.Settings["suDungTrinhKy"].Value = old;
+                config.Save();
+            }
+        }
+
+        [Fact]
+        public void AttachedAppendicesAreSignedAndSentWithTheirDeclaration()
+        {
+            Declarations(f =>
+            {
+                Ui.Click(f, "btnImport");
+                var grid = (DataGridView)Ui.Find(f, "dtgDeclaration");
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                Ui.Click(f, "btDinhKemPhuLuc");
+                TickAll(f, "dtgDeclaration");
+                Ui.Click(f, "btnSign");
+            }, Pick(Htkk("402")), Later("frmDinhKemPhuLuc", p => { Ui.Click(p, "btChonTepBCTC"); Ui.Click(p, "btChonTepCDTK"); Ui.Click(p, "btGhi"); p.Close(); }),
+               Pick(Xlsx()), Pick(Docx()), Certificate);
+            XmlElement[] records = Records();
+            Assert.Equal(new[] { "402", "322", "323" }, records.Select(r => V(r, "type")));
+            Assert.All(records.Skip(1), r => Assert.Equal(V(records[0], "id"), V(r, "idParent")));
+            Assert.All(records, r => Assert.Equal("1", V(r, "isSign")));
+            Assert.True(File.Exists(Application.StartupPath + V(records[2], "filePath")));
+
+            Declarations(f => { TickAll(f, "dtgDeclaration"); Ui.Click(f, "btnSend"); },
+                Answer("sinh tự động", "btnNo"), Answer("Bạn có chắc chắn thực hiện", "btnYes"), Account, Results);
+            string[] sent = records.Select(r => V(r, "ref")).ToArray();
+            string[] types = Directory.GetDirectories(Path.Combine(Stands.ServerData, "messages"))
+                .Select(d => { var m = new XmlDocument(); m.Load(Path.Combine(d, "message.xml")); return m.DocumentElement; })
+                .Where(m => sent.Contains(m.GetAttribute("ref")) && m.GetAttribute("confirmed") == "1").Select(m => m.GetAttribute("type")).OrderBy(t => t).ToArray();
+            Assert.Equal(new[] { "402;322", "402;323", "G6;402" }, types);
+        }
+
+        // Only imported financial statements (49-52, 402) offer appendices; each gets its notes and balance types.
+        [Fact]
+        public void AppendixRules()
+        {
+            string xlsx = Xlsx();
+            string[] types = { "01", "49", "50", "51", "52" };
+            var visible = new System.Collections.Generic.Dictionary<string, bool>();
+            Declarations(f =>
+            {
+                var grid = (DataGridView)Ui.Find(f, "dtgDeclaration");
+                foreach (string t in types) Ui.Click(f, "btnImport");
+                for (int i = 0; i < types.Length; i++)
+                {
+                    grid.ClearSelection();
+                    grid.Rows[i].Selected = true;
+                    visible[grid.Rows[i].Cells["type"].Value.ToString()] = Ui.Find(f, "btDinhKemPhuLuc").Visible;
+                    Ui.Click(f, "btDinhKemPhuLuc");
+                }
+            }, types.Select(t => Pick(Htkk(t)))
+                .Concat(Enumerable.Repeat(Later("frmDinhKemPhuLuc", p => { Ui.Click(p, "btChonTepBCTC"); Ui.Click(p, "btChonTepCDTK"); Ui.Click(p, "btGhi"); p.Close(); }), 4))
+                .Concat(Enumerable.Repeat(Pick(xlsx), 8)).ToArray());
+            Assert.Equal(new[] { false, true, true, true, true }, types.Select(t => visible[t]));
+            XmlElement[] records = Records();
+            string Children(string type)
+            {
+                string id = V(records.First(r => V(r, "type") == type && V(r, "idParent") == ""), "id");
+                return string.Join(",", records.Where(r => V(r, "idParent") == id).Select(r => V(r, "type")));
+            }
+            Assert.Equal(new[] { "", "11,90", "12,91", "13,92", "14,93" }, types.Select(Children));
+        }
+
+        [Fact]
+        public void ChangedPasswordReplacesTheOldOne()
+        {
+            Func<string, string, Func<Form, bool>> change = (from, to) => Later("frmDoiMatKhau", d =>
+            {
+                Ui.Find(d, "txtMatKhauCu").Text = from;
+                Ui.Find(d, "txtMatKhauMoi").Text = Ui.Find(d, "txtRetypePass").Text = to;
+                Ui.Click(d, "btnOK");
+                if (!d.IsDisposed) d.Close();
+            });
+            string kept = "";
+            Declarations(f =>
+            {
+                Ui.Click(f, "button7");
+                kept = frmMain.MatKhau;
+                Ui.Click(f, "button7");
+                Ui.Click(f, "button7");
+            }, change(Stands.Password, "moi12345"), change(Stands.Password, "khac"), change("moi12345", Stands.Password));
+            Assert.Equal(global::TVAN.Data.Encrypt.MD5("moi12345"), kept);
+            Assert.True(Ui.SawText("Mật khẩu cũ không đúng"));
+            Assert.Equal(2, Ui.Seen.Count(s => s.Contains("Đổi mật khẩu thành công")));
+        }
+
+        [Fact]
+        public void RegistrationReachesTheServer()
+        {
+            string dir = Path.Combine(Application.StartupPath, "Data", Stands.Mst);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "Header_01.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Envelope><Cells><Cell CellID=\"C_4\" Value=\"Cong ty A\" />" +
+                "<Cell CellID=\"C_6\" Value=\"1 Duong B\" /><Cell CellID=\"C_34\" Value=\"Nguyen Van C\" /><Cell CellID=\"C_38\" Value=\"c@congtya.vn\" /></Cells></Envelope>");
+            string user = "dk" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Declarations(f => Ui.Click(f, "btDangKyTaiKhoan"), Later("frmDangKyTaiKhoan", d =>
+            {
+                Ui.Find(d, "txtTaiKhoan").Text = user;
+                Ui.Find(d, "txtMatKhau").Text = Ui.Find(d, "txtRetypePass").Text = "matkhauDK";
+                Ui.Click(d, "btnDangKy");
+                d.Close();
+            }));
+            var accounts = new XmlDocument();
+            accounts.Load(Path.Combine(Stands.ServerData, "accounts.xml"));
+            var account = (XmlElement)accounts.SelectSingleNode("//Account[@user='" + user + "']");
+            Assert.Equal(global::TVAN.Data.Encrypt.MD5("matkhauDK"), account.GetAttribute("pass"));
+            Assert.Equal(Stands.Mst, account.GetAttribute("mst"));
+            Assert.NotEqual("", account.GetAttribute("maDichVu"));
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(Stands.ServerData, "account_" + user + ".pdf")).Substring(0, 4));
+        }
+
+        [Fact]
+        public void InsuranceXmlIsSignedInPlace()
+        {
+            string path = Path.Combine(Work, "baohiem.xml");
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Hoso><MST>" + Stands.Mst + "</MST><Ky>01/2015</Ky></Hoso>");
+            Ui.Run(() => { var main = new frmMain(); main.Show(); Ui.Click(main, "button2"); main.Close(); }, Certificate, Pick(path));
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            doc.Load(path);
+            var signed = new SignedXml(doc);
+            signed.LoadXml((XmlElement)doc.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl)[0]);
+            Assert.True(signed.CheckSignature());
+            Assert.True(Ui.SawText("Ký thành công"));
+        }
+    }
+}

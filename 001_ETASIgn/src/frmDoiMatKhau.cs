@@ -17,8 +17,9 @@ namespace ETASIgn
         public frmDoiMatKhau(string taiKhoan)
         {
             InitializeComponent();
-            this.taiKhoan = taiKhoan;
-            lbTaiKhoan.Text = taiKhoan;
+            // Before any login the session has no account yet: the program's default account name is the MST.
+            this.taiKhoan = string.IsNullOrEmpty(taiKhoan) ? frmMain.MSTDoanhNghiep : taiKhoan;
+            lbTaiKhoan.Text = this.taiKhoan;
         }
 
         private void btnOK_Click(object sender, EventArgs e)

@@ -188,6 +188,8 @@ namespace ETASIgn
                     if (path.Length > 0)
                     {
                         xDoc.Load(path);
+                        if (!ESignLibrary.ESign.SignXmlDocument(path, certificate))
+                            throw new Exception("Không ký được file " + path);
                         TVANClientXmlDBUtility.MsgBox("Ký thành công");
                     }
                     else

@@ -1,7 +1,8 @@
 // Stands in for the TVAN web service the client reaches through its proxies (ETASIgn.TVAN, ETASIgn.TVANXml,
 // ETASIgn.TVANUtilityWS): SOAP 1.1 (document/literal, http://tempuri.org/) on HttpListener at 127.0.0.1, keeping
 // accounts and messages in the data folder given on the command line.
-//   TvanServer.exe <dataFolder> [prefix]                                   serve (default http://127.0.0.1:8085/)
+//   TvanServer.exe <dataFolder> [prefix]                                   serve (default http://127.0.0.1:8085/); GET GoiDichVu.xml
+//                                                                          returns the service packages of the data folder
 //   TvanServer.exe <dataFolder> --add-account <user> <password> [mst]      store an account (password as MD5 text)
 using System;
 using System.Collections.Generic;
@@ -44,17 +45,25 @@ namespace TvanServer
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
-                try { Handle(ctx, tvan, utility); }
+                try { Handle(ctx, store, tvan, utility); }
                 catch (Exception ex) { Console.Error.WriteLine(ex); }
                 finally { ctx.Response.Close(); }
             }
         }
 
-        static void Handle(HttpListenerContext ctx, TvanService tvan, UtilityService utility)
+        static void Handle(HttpListenerContext ctx, Store store, TvanService tvan, UtilityService utility)
         {
             string op = "";
             try
             {
+                // The service packages offered at account registration: GoiDichVu.xml of the data folder.
+                if (ctx.Request.HttpMethod == "GET" && ctx.Request.Url.AbsolutePath.EndsWith("/GoiDichVu.xml", StringComparison.OrdinalIgnoreCase))
+                {
+                    byte[] packages = File.ReadAllBytes(Path.Combine(store.Root, "GoiDichVu.xml"));
+                    ctx.Response.ContentType = "text/xml; charset=utf-8";
+                    ctx.Response.OutputStream.Write(packages, 0, packages.Length);
+                    return;
+                }
                 if (ctx.Request.HttpMethod != "POST") throw new InvalidOperationException("SOAP 1.1 POST expected");
                 XmlDocument req = new XmlDocument();
                 req.XmlResolver = null;

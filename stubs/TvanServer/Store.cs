@@ -1,4 +1,4 @@
-// Part of the TVAN stand-in (see Program.cs): the data folder – server.config, accounts.xml, registrations.xml,
+// Part of the TVAN stand-in (see Program.cs): the data folder – server.config, GoiDichVu.xml, accounts.xml, registrations.xml,
 // agents.xml, state.xml (counters), messages/<REF>/ (envelope.xml, file.bin, message.xml) and uploads/<user>/.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,10 @@ namespace TvanServer
                     "  <TvanIdentity>0100000000</TvanIdentity>\n  <Soffice>soffice</Soffice>\n</TvanServer>\n");
             config = new XmlDocument();
             config.Load(cfg);
+            string packages = Path.Combine(Root, "GoiDichVu.xml");
+            if (!File.Exists(packages))
+                File.WriteAllText(packages, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<GoiDichVu>\n" +
+                    "  <Goi ma=\"TVAN12\" tien=\"1200000\">Gói 12 tháng</Goi>\n  <Goi ma=\"TVAN24\" tien=\"2000000\">Gói 24 tháng</Goi>\n</GoiDichVu>\n");
         }
 
         public string Setting(string name)

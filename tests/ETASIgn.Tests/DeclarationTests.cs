@@ -48,9 +48,6 @@ namespace ETASIgn.Tests
             Stands.Server();
             if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
             Ui.ClearSeen();
-            // The import reads the form catalogue beside its assembly, which the test runner shadow-copies.
-            string generators = Path.GetDirectoryName(Assembly.Load("Generators").Location);
-            File.Copy(Path.Combine(ProgramFolder.Ensure(), "DanhMucToKhai.xml"), Path.Combine(generators, "DanhMucToKhai.xml"), true);
             Ui.Run(() =>
             {
                 Form f = new frmDeclaration(Stands.Mst);
@@ -97,10 +94,12 @@ namespace ETASIgn.Tests
             Assert.Equal("0", new XmlDocument { InnerXml = File.ReadAllText(Db) }.SelectSingleNode("/Envelope/Database/totalFile").InnerText);
         }
 
-        static void Choose(Form f, string combo, string item)
+        // Picks an item of a filter box, then presses the tab's "Lọc".
+        static void Choose(Form f, string combo, string item, string filter)
         {
             var c = C<ComboBox>(f, combo);
             c.SelectedIndex = c.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == item || (i is ComboboxItem && ((ComboboxItem)i).Value.ToString() == item));
+            Press(f, filter);
         }
 
         static string FullPath(string programPath) { return Path.Combine(ProgramFolder.Ensure(), programPath.TrimStart('\\').Replace('\\', '/')); }
@@ -121,13 +120,27 @@ namespace ETASIgn.Tests
             Assert.True(Ui.SawText("Lỗi khi import tờ khai từ HTKK.") && Ui.SawText("0100000002"));
         }
 
-        [Fact]
-        public void View_shows_a_notice_form_through_its_stylesheet_and_a_declaration_in_the_registered_viewer()
+        // The XML viewer stand-in, registered as the README does; the files it is handed are written to the returned log.
+        internal static string Viewer()
         {
             string log = Path.Combine(Path.GetTempPath(), "viewers-" + Guid.NewGuid().ToString("N") + ".log");
             Environment.SetEnvironmentVariable("VIEWERS_LOG", log);
             string viewers = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "Viewers"));
             Process.Start(new ProcessStartInfo(Path.Combine(viewers, "register")) { UseShellExecute = false }).WaitForExit();
+            return log;
+        }
+
+        // The files the viewer was handed, once it has been handed `count` (it runs on its own).
+        internal static string[] Shown(string log, int count)
+        {
+            for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < count); i++) System.Threading.Thread.Sleep(100);
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+        }
+
+        [Fact]
+        public void View_shows_a_notice_form_through_its_stylesheet_and_a_declaration_in_the_registered_viewer()
+        {
+            string log = Viewer();
             string shown = null, declaration = null;
             Drive(new[] { Q1, M03 }, f =>
             {
@@ -139,8 +152,7 @@ namespace ETASIgn.Tests
                 Press(f, "btnView");
             }, Ui.On("frmViewXml", v => { shown = Ui.Text(v); v.Close(); }));
             Assert.Contains("06005", shown);
-            for (int i = 0; i < 50 && !File.Exists(log); i++) System.Threading.Thread.Sleep(100);
-            Assert.Equal(declaration, File.ReadAllText(log).Trim());
+            Assert.Equal(new[] { declaration }, Shown(log, 1));
         }
 
         // The answer to the message box that says `text`: its button.
@@ -235,6 +247,8 @@ namespace ETASIgn.Tests
             Assert.True(Ui.SawText("Mã bảo mật không đúng"));
         }
 
+        // Both lists open on the current year. Under Mono a year or period box raises TextChanged before its new
+        // SelectedIndex is set, so its own refilter uses the previous choice: the user's "Lọc" gives the list.
         [Fact]
         public void The_completed_and_refused_filters_narrow_their_lists_by_year_period_and_type()
         {
@@ -243,22 +257,26 @@ namespace ETASIgn.Tests
                 SetStatus(f, "Q1", "10"); SetStatus(f, "Q2", "10"); SetStatus(f, "03", "10"); SetStatus(f, "Q3", "-3");
                 C<TabControl>(f, "tabControl1").SelectedIndex = 1;
                 Application.DoEvents();
-                Press(f, "btLoc");
                 DataGridView done = Grid(f, "dtgDeclarationSend");
+                Press(f, "btLoc");
+                Assert.Empty(Column(done, "period"));
+                Choose(f, "cmbNam", "Tất cả", "btLoc");
                 Assert.Equal(3, done.Rows.Count);
-                Choose(f, "cmbNam", "2024");
+                Choose(f, "cmbNam", "2024", "btLoc");
                 Assert.Equal(new[] { "03", "Q1" }, Column(done, "period").OrderBy(p => p).ToArray());
-                Choose(f, "cmbKy", "Q1");
+                Choose(f, "cmbKy", "Q1", "btLoc");
                 Assert.Equal(new[] { "Q1" }, Column(done, "period"));
-                Choose(f, "cmbKy", "Tất cả");
-                Choose(f, "cmbLoaiTK", "G14");
+                Choose(f, "cmbKy", "Tất cả", "btLoc");
+                Choose(f, "cmbLoaiTK", "G14", "btLoc");
                 Assert.Equal(new[] { "03" }, Column(done, "period"));
                 C<TabControl>(f, "tabControl1").SelectedIndex = 2;
                 Application.DoEvents();
-                Press(f, "btnLocTkRefuse");
                 DataGridView refused = Grid(f, "dtgDsTkTuChoi");
+                Press(f, "btnLocTkRefuse");
+                Assert.Empty(Column(refused, "period"));
+                Choose(f, "cmbNamTkRefuse", "2024", "btnLocTkRefuse");
                 Assert.Equal(new[] { "Q3" }, Column(refused, "period"));
-                Choose(f, "cmbNamTkRefuse", "2023");
+                Choose(f, "cmbNamTkRefuse", "2023", "btnLocTkRefuse");
                 Assert.Empty(Column(refused, "period"));
             });
         }

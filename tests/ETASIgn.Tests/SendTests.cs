@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using Microsoft.Win32;
 using Xunit;
 
 namespace ETASIgn.Tests
@@ -20,9 +19,6 @@ namespace ETASIgn.Tests
             Stands.Server();
             Stands.Certificate(Mst);
             string root = ProgramFolder.Ensure();
-            // The generators read their catalogue beside their assembly, which the test host shadow-copies.
-            string gen = Path.GetDirectoryName(typeof(ImportPDF.clsImportPDF).Assembly.Location);
-            if (!File.Exists(Path.Combine(gen, "DanhMucToKhai.xml"))) File.Copy(Path.Combine(root, "DanhMucToKhai.xml"), Path.Combine(gen, "DanhMucToKhai.xml"));
             foreach (string d in new[] { "Data", "KetQua" })
                 if (Directory.Exists(Path.Combine(root, d, Mst))) Directory.Delete(Path.Combine(root, d, Mst), true);
             frmMain.TaiKhoan = frmMain.MatKhau = "";
@@ -98,6 +94,14 @@ namespace ETASIgn.Tests
             var db = new XmlDocument();
             db.Load(Path.Combine(root, "Data", Mst, "data.xml"));
             return db.SelectNodes("//File").Cast<XmlElement>().First(e => e["xmlName"].InnerText.StartsWith(name) || e["type"].InnerText == name);
+        }
+
+        // Sets fields of a record in data.xml, as the send and fetch flows do.
+        static void Set(string root, string name, params string[] fieldValues)
+        {
+            XmlElement e = Record(root, name);
+            for (int i = 0; i < fieldValues.Length; i += 2) e[fieldValues[i]].InnerText = fieldValues[i + 1];
+            e.OwnerDocument.Save(Path.Combine(root, "Data", Mst, "data.xml"));
         }
 
 
@@ -186,41 +190,78 @@ namespace ETASIgn.Tests
                 f.Close();
             }, Account(Stands.Password), Done);
             Assert.True(Ui.SawText("Không có thông báo mới cho mã số thuế " + Mst));
-            Assert.False(Ui.Seen.Any(s => s.StartsWith("frmErrHandle")));
+            Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
         }
 
         [Fact]
-        public void D8_ViewResult_HandsTheSavedNoticeToTheViewer()
+        public void D8_ViewResult_ShowsTheSavedNoticeInTheViewer()
         {
             string root = SendTwo();
-            string shown = Path.Combine(Path.GetTempPath(), "shown-" + Guid.NewGuid().ToString("N"));
-            string viewer = shown + ".sh";
-            // Stand-in for the XML viewer: shows (appends) the file it is given; the program passes a Windows path.
-            File.WriteAllText(viewer, "#!/bin/sh\ncat \"$(printf '%s' \"$1\" | tr '\\\\' /)\" >> " + shown + "\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
-            const string key = @"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon";
-            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(key)) k.SetValue("", viewer + ",0");
-            try
+            string log = DeclarationTests.Viewer();
+            Ui.Run(() =>
             {
-                Ui.Run(() =>
+                var f = new frmDeclaration(Mst);
+                f.Show();
+                Rows(f, "btLoc", "dtgDeclarationSend");
+                Press(f, "btXemKetQuaTKHoanThanh");
+                Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
+                Press(f, "btnXemKquaTChoi");
+                Rows(f, "btLocKQ", "dtgDeclarationGetData");
+                Press(f, "btnViewFileGet");
+                f.Close();
+            });
+            string[] shown = DeclarationTests.Shown(log, 3);
+            Assert.Equal(3, shown.Length);
+            Assert.All(shown, p => Assert.StartsWith(Path.Combine(root, "KetQua", Mst), p));
+            Assert.Contains("<KET_QUA>Chấp nhận</KET_QUA>", File.ReadAllText(shown[0]));
+            Assert.Contains("<KET_QUA>Không chấp nhận</KET_QUA>", File.ReadAllText(shown[1]));
+        }
+
+        // ;100 (received: status 3) and ;101 (the result: 10 or -3) are D6's path. For a message TVAN does not hold it
+        // answers ;888 on the plain channel and ;103 on the approval one (status 4): both put the declaration back
+        // among the unsent ones.
+        [Fact]
+        public void FetchResults_ErrorReplies_PutTheDeclarationBackAmongTheUnsent()
+        {
+            string root = Fresh();
+            Ui.Run(() =>
+            {
+                var f = Open("lost", "held");
+                Set(root, "lost", "status", "2");
+                Set(root, "held", "status", "4");
+                Call(f, "DeclarationWaitData");
+                Press(f, "btnGet");
+                f.Close();
+            }, Account(Stands.Password), Done);
+            Assert.Equal("1", Record(root, "lost")["status"].InnerText);
+            Assert.Equal("1", Record(root, "held")["status"].InnerText);
+        }
+
+        // The registration checks of a send read form 01 (G12;200) in data.xml and its last reply in KetQua.
+        [Fact]
+        public void RegistrationChecks_FollowForm01sStatusAndLastReply()
+        {
+            string root = Fresh();
+            var seen = new System.Collections.Generic.List<string>();
+            Ui.Run(() =>
+            {
+                var f = Open("reg");
+                Directory.CreateDirectory(Path.Combine(root, "KetQua", Mst));
+                Action check = () => seen.Add(TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN() + "," + TVANClientXmlDBUtility.DangChoDangKySuDungDichVuTVAN());
+                check();
+                Set(root, "reg", "sendType", "G12", "type", "200", "status", "3");
+                check();
+                string reference = Record(root, "reg")["ref"].InnerText;
+                foreach (string error in new[] { "", "E01" })
                 {
-                    var f = new frmDeclaration(Mst);
-                    f.Show();
-                    Rows(f, "btLoc", "dtgDeclarationSend");
-                    Press(f, "btXemKetQuaTKHoanThanh");
-                    Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
-                    Press(f, "btnXemKquaTChoi");
-                    Rows(f, "btLocKQ", "dtgDeclarationGetData");
-                    Press(f, "btnViewFileGet");
-                    f.Close();
-                });
-                for (int i = 0; i < 50 && !File.Exists(shown); i++) System.Threading.Thread.Sleep(100);
-                System.Threading.Thread.Sleep(500);
-            }
-            finally { Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Classes\iTaxViewerFile", false); }
-            string text = File.ReadAllText(shown);
-            Assert.Contains("<KET_QUA>Chấp nhận</KET_QUA>", text);
-            Assert.Contains("<KET_QUA>Không chấp nhận</KET_QUA>", text);
+                    Set(root, "reg", "status", "10");
+                    File.WriteAllText(Path.Combine(root, "KetQua", Mst, reference + ".xml"), "<DeclarationGets><ref>" + reference + "</ref><Contents><content><Root/><path/>" +
+                        "<ngaynhan/><resultText/><resultCode/><errorText/><errorCode>" + error + "</errorCode></content></Contents></DeclarationGets>");
+                    check();
+                }
+                f.Close();
+            });
+            Assert.Equal(new[] { "0,-1", "0,1", "1,-1", "2,-1" }, seen);
         }
     }
 }

@@ -39,7 +39,6 @@ namespace ETASIgn.Tests
                 f.Close();
             })));
             Ui.Run(() => { var main = new frmMain(); main.Show(); Ui.Click(main, "btNopToKhai"); main.Close(); }, new[] { form }.Concat(answers).ToArray());
-            File.WriteAllText("/tmp/side-seen.txt", string.Join("\n", Ui.Seen)); //DEBUG
             if (failed != null) throw new Exception("steps failed; dialogs: " + string.Join(" | ", Ui.Seen), failed);
         }
 
@@ -98,6 +97,9 @@ namespace ETASIgn.Tests
             return path;
         }
 
+        // frmDinhKemPhuLuc reuses its file dialog, so each opening of the form chooses one file.
+        static Func<Form, bool> Attach(string chooser) { return Later("frmDinhKemPhuLuc", p => { Ui.Click(p, chooser); Ui.Click(p, "btGhi"); p.Close(); }); }
+
         static XmlElement[] Records()
         {
             var db = new XmlDocument();
@@ -148,10 +150,10 @@ namespace ETASIgn.Tests
                 grid.ClearSelection();
                 grid.Rows[0].Selected = true;
                 Ui.Click(f, "btDinhKemPhuLuc");
+                Ui.Click(f, "btDinhKemPhuLuc");
                 TickAll(f, "dtgDeclaration");
                 Ui.Click(f, "btnSign");
-            }, Pick(Htkk("402")), Later("frmDinhKemPhuLuc", p => { Ui.Click(p, "btChonTepBCTC"); Ui.Click(p, "btChonTepCDTK"); Ui.Click(p, "btGhi"); p.Close(); }),
-               Pick(Xlsx()), Pick(Docx()), Certificate);
+            }, Pick(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Pick(Xlsx()), Pick(Docx()), Certificate);
             XmlElement[] records = Records();
             Assert.Equal(new[] { "402", "322", "323" }, records.Select(r => V(r, "type")));
             Assert.All(records.Skip(1), r => Assert.Equal(V(records[0], "id"), V(r, "idParent")));
@@ -184,16 +186,17 @@ namespace ETASIgn.Tests
                     grid.Rows[i].Selected = true;
                     visible[grid.Rows[i].Cells["type"].Value.ToString()] = Ui.Find(f, "btDinhKemPhuLuc").Visible;
                     Ui.Click(f, "btDinhKemPhuLuc");
+                    Ui.Click(f, "btDinhKemPhuLuc");
                 }
             }, types.Select(t => Pick(Htkk(t)))
-                .Concat(Enumerable.Repeat(Later("frmDinhKemPhuLuc", p => { Ui.Click(p, "btChonTepBCTC"); Ui.Click(p, "btChonTepCDTK"); Ui.Click(p, "btGhi"); p.Close(); }), 4))
+                .Concat(Enumerable.Range(0, 8).Select(i => Attach(i % 2 == 0 ? "btChonTepBCTC" : "btChonTepCDTK")))
                 .Concat(Enumerable.Repeat(Pick(xlsx), 8)).ToArray());
             Assert.Equal(new[] { false, true, true, true, true }, types.Select(t => visible[t]));
             XmlElement[] records = Records();
             string Children(string type)
             {
                 string id = V(records.First(r => V(r, "type") == type && V(r, "idParent") == ""), "id");
-                return string.Join(",", records.Where(r => V(r, "idParent") == id).Select(r => V(r, "type")));
+                return string.Join(",", records.Where(r => V(r, "idParent") == id).Select(r => V(r, "type")).OrderBy(t => t));
             }
             Assert.Equal(new[] { "", "11,90", "12,91", "13,92", "14,93" }, types.Select(Children));
         }

@@ -29,6 +29,9 @@ namespace ETASIgn.Tests
                 timer.Tick += (s, e) =>
                 {
                     var open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList();
+                    // A dialog that closed may be shown again later: it is then a new dialog.
+                    answered.RemoveWhere(f => !open.Contains(f));
+                    foreach (Form gone in firstSeen.Keys.Where(f => !open.Contains(f)).ToList()) firstSeen.Remove(gone);
                     foreach (Form f in open)
                     {
                         if (!firstSeen.ContainsKey(f))
@@ -46,7 +49,7 @@ namespace ETASIgn.Tests
                             if (!Click(f, "btnOK")) f.Close();
                         }
                         // Only the newest dialog can be waiting for a user; the others wait for it.
-                        else if (f == open.OrderBy(o => firstSeen[o]).Last() && DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(20))
+                        else if (f == open.Where(firstSeen.ContainsKey).OrderBy(o => firstSeen[o]).Last() && DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(20))
                         {
                             unanswered.Add(type + ": " + Text(f));
                             f.Close();

@@ -65,7 +65,7 @@ namespace ETASIgn.Tests
             return g.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[col].Value)).ToArray();
         }
 
-        static void Select(DataGridView g, int row)
+        internal static void Select(DataGridView g, int row)
         {
             g.CurrentCell = g.Rows[row].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
             g.ClearSelection();

@@ -189,7 +189,8 @@ namespace ETASIgn.Tests
                 Press(f, "btnLayThongBao");
                 f.Close();
             }, Account(Stands.Password), Done);
-            Assert.True(Ui.SawText("Không có thông báo mới cho mã số thuế " + Mst));
+            // The end of the notices: the server's own text, or "Hết thông báo" once some were fetched.
+            Assert.True(Ui.SawText("Không có thông báo mới cho mã số thuế " + Mst) || Ui.SawText("Hết thông báo"));
             Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
         }
 
@@ -197,7 +198,7 @@ namespace ETASIgn.Tests
         public void D8_ViewResult_ShowsTheSavedNoticeInTheViewer()
         {
             string root = SendTwo();
-            string log = DeclarationTests.Viewer();
+            string log = DeclarationTests.Viewer(), notice = null;
             Ui.Run(() =>
             {
                 var f = new frmDeclaration(Mst);
@@ -207,12 +208,16 @@ namespace ETASIgn.Tests
                 Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
                 Press(f, "btnXemKquaTChoi");
                 Rows(f, "btLocKQ", "dtgDeclarationGetData");
+                DataGridView g = Get<DataGridView>(f, "dtgDeclarationGetData");
+                notice = g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["path"].Value.ToString()).First(p => p.EndsWith(".xml"));
+                DeclarationTests.Select(g, g.Rows.Cast<DataGridViewRow>().First(r => r.Cells["path"].Value.ToString() == notice).Index);
                 Press(f, "btnViewFileGet");
                 f.Close();
             });
             string[] shown = DeclarationTests.Shown(log, 3);
             Assert.Equal(3, shown.Length);
             Assert.All(shown, p => Assert.StartsWith(Path.Combine(root, "KetQua", Mst), p));
+            Assert.Equal(Path.Combine(root, "KetQua", Mst, notice), shown[2]);
             Assert.Contains("<KET_QUA>Chấp nhận</KET_QUA>", File.ReadAllText(shown[0]));
             Assert.Contains("<KET_QUA>Không chấp nhận</KET_QUA>", File.ReadAllText(shown[1]));
         }

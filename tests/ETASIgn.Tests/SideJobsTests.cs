@@ -100,6 +100,17 @@ namespace ETASIgn.Tests
         // frmDinhKemPhuLuc reuses its file dialog, so each opening of the form chooses one file.
         static Func<Form, bool> Attach(string chooser) { return Later("frmDinhKemPhuLuc", p => { Ui.Click(p, chooser); Ui.Click(p, "btGhi"); p.Close(); }); }
 
+        // Selects the declaration of the type in the unsent list and clicks "Đính kèm phụ lục" if it shows.
+        static bool OpenAppendices(Form f, string type)
+        {
+            var grid = (DataGridView)Ui.Find(f, "dtgDeclaration");
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["type"].Value.ToString() == type && r.Cells["idParent"].Value.ToString() == "").Selected = true;
+            bool shown = Ui.Find(f, "btDinhKemPhuLuc").Visible;
+            Ui.Click(f, "btDinhKemPhuLuc");
+            return shown;
+        }
+
         static XmlElement[] Records()
         {
             var db = new XmlDocument();
@@ -146,11 +157,8 @@ namespace ETASIgn.Tests
             Declarations(f =>
             {
                 Ui.Click(f, "btnImport");
-                var grid = (DataGridView)Ui.Find(f, "dtgDeclaration");
-                grid.ClearSelection();
-                grid.Rows[0].Selected = true;
-                Ui.Click(f, "btDinhKemPhuLuc");
-                Ui.Click(f, "btDinhKemPhuLuc");
+                OpenAppendices(f, "402");
+                OpenAppendices(f, "402");
                 TickAll(f, "dtgDeclaration");
                 Ui.Click(f, "btnSign");
             }, Pick(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Pick(Xlsx()), Pick(Docx()), Certificate);
@@ -162,7 +170,7 @@ namespace ETASIgn.Tests
 
             Declarations(f => { TickAll(f, "dtgDeclaration"); Ui.Click(f, "btnSend"); },
                 Answer("sinh tự động", "btnNo"), Answer("Bạn có chắc chắn thực hiện", "btnYes"), Account, Results);
-            string[] sent = records.Select(r => V(r, "ref")).ToArray();
+            string[] sent = Records().Select(r => V(r, "ref")).ToArray();
             string[] types = Directory.GetDirectories(Path.Combine(Stands.ServerData, "messages"))
                 .Select(d => { var m = new XmlDocument(); m.Load(Path.Combine(d, "message.xml")); return m.DocumentElement; })
                 .Where(m => sent.Contains(m.GetAttribute("ref")) && m.GetAttribute("confirmed") == "1").Select(m => m.GetAttribute("type")).OrderBy(t => t).ToArray();
@@ -178,15 +186,11 @@ namespace ETASIgn.Tests
             var visible = new System.Collections.Generic.Dictionary<string, bool>();
             Declarations(f =>
             {
-                var grid = (DataGridView)Ui.Find(f, "dtgDeclaration");
                 foreach (string t in types) Ui.Click(f, "btnImport");
-                for (int i = 0; i < types.Length; i++)
+                foreach (string t in types)
                 {
-                    grid.ClearSelection();
-                    grid.Rows[i].Selected = true;
-                    visible[grid.Rows[i].Cells["type"].Value.ToString()] = Ui.Find(f, "btDinhKemPhuLuc").Visible;
-                    Ui.Click(f, "btDinhKemPhuLuc");
-                    Ui.Click(f, "btDinhKemPhuLuc");
+                    visible[t] = OpenAppendices(f, t);
+                    OpenAppendices(f, t);
                 }
             }, types.Select(t => Pick(Htkk(t)))
                 .Concat(Enumerable.Range(0, 8).Select(i => Attach(i % 2 == 0 ? "btChonTepBCTC" : "btChonTepCDTK")))

@@ -27,18 +27,6 @@ namespace ETASIgn.Tests
             return path;
         }
 
-        // Mono's OpenFileDialog is a form: type the file name in its name box and press Open.
-        static Func<Form, bool> Pick(string path)
-        {
-            return Ui.On("DialogForm", f =>
-            {
-                object owner = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                Func<string, object> field = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-                ((ComboBox)field("fileNameComboBox")).Text = path;
-                ((Button)field("openSaveButton")).PerformClick();
-            });
-        }
-
         static T C<T>(Form f, string name) where T : Control { return (T)Ui.Find(f, name); }
 
         // A clean data folder, the stand-in server, and the form shown for the test MST on a UI thread of its own; the
@@ -55,7 +43,7 @@ namespace ETASIgn.Tests
                 foreach (string p in files) C<Button>(f, "btnImport").PerformClick();
                 try { job(f); }
                 finally { f.Close(); }
-            }, files.Select(Pick).Concat(answers).ToArray());
+            }, files.Select(p => Ui.Files(p)).Concat(answers).ToArray());
         }
 
         static DataGridView Grid(Form f, string name) { return C<DataGridView>(f, name); }
@@ -155,22 +143,6 @@ namespace ETASIgn.Tests
             Assert.Equal(new[] { declaration }, Shown(log, 1));
         }
 
-        // The answer to the message box that says `text`: its button.
-        static Func<Form, bool> Answer(string text, string button)
-        {
-            return m => m.GetType().Name == "frmMsgBox" && Ui.Text(m).Contains(text) && Ui.Click(m, button);
-        }
-
-        static Func<Form, bool> Certificate(string mst)
-        {
-            return Ui.On("CertificatePicker", p =>
-            {
-                var lv = C<ListView>(p, "lvCertificates");
-                lv.Items.Cast<ListViewItem>().First(i => i.Text.Contains("MST:" + mst)).Selected = true;
-                Ui.Click(p, "btnOK");
-            });
-        }
-
         [Fact]
         public void Sign_signs_the_ticked_file_and_warns_of_a_certificate_of_another_MST()
         {
@@ -184,7 +156,7 @@ namespace ETASIgn.Tests
                 Press(f, "btnSign");
                 Assert.Equal("Đã ký", g.Rows[0].Cells["isSign"].Value);
                 signed = FullPath(Convert.ToString(g.Rows[0].Cells["filePath"].Value));
-            }, Certificate(Stands.Mst));
+            }, Ui.Certificate(Stands.Mst));
             var doc = new XmlDocument { PreserveWhitespace = true };
             doc.Load(signed);
             var sx = new System.Security.Cryptography.Xml.SignedXml(doc);
@@ -196,7 +168,7 @@ namespace ETASIgn.Tests
                 g.Rows[0].Cells[0].Value = true;
                 Press(f, "btnSign");
                 Assert.Equal("Chưa ký", g.Rows[0].Cells["isSign"].Value);
-            }, Certificate("0100000002"), Answer("không phải của doanh nghiệp", "btnNo"));
+            }, Ui.Certificate("0100000002"), Ui.Answer("không phải của doanh nghiệp", "btnNo"));
             Assert.True(Ui.SawText("Chữ ký số không phải của doanh nghiệp: " + Stands.Mst));
         }
 
@@ -209,7 +181,7 @@ namespace ETASIgn.Tests
                 Select(g, 0);
                 Press(f, "btXoa");
                 Assert.Equal(new[] { "03" }, Column(g, "period"));
-            }, Answer("xóa tờ khai", "btnYes"));
+            }, Ui.Answer("xóa tờ khai", "btnYes"));
             Assert.Contains("Xóa tờ khai từ form nộp tờ khai", File.ReadAllText(Path.Combine(Dir, "UserLog.xml")));
         }
 
@@ -243,7 +215,7 @@ namespace ETASIgn.Tests
                 Press(f, "btHuy");
                 Assert.Empty(Column(wait, "period"));
                 Assert.Equal(new[] { "Q1", "03" }, Column(Grid(f, "dtgDeclaration"), "period"));
-            }, code("111111"), code("123321"), Answer("TVAN", "btnYes"));
+            }, code("111111"), code("123321"), Ui.Answer("TVAN", "btnYes"));
             Assert.True(Ui.SawText("Mã bảo mật không đúng"));
         }
 

@@ -164,11 +164,7 @@ namespace ETASIgn.Tests
             var c = Host(out dir, out db);
             Stands.Certificate("0100000002");
             Ui.Run(() => result = c.SendToKhaiDangKyDLT("0100000002", Example("DangKyDaiLy.htm"), Example("DangKyDaiLy.xml"), File.ReadAllText(Example("DangKyDaiLy.xml")), true, "0"),
-                Ui.On("CertificatePicker", f =>
-                {
-                    foreach (ListViewItem i in ((ListView)Ui.Find(f, "lvCertificates")).Items) i.Selected = i.Text.Contains("MST:0100000002");
-                    Ui.Click(f, "btnOK");
-                }));
+                Ui.Certificate("0100000002"));
             Assert.StartsWith("0|Đăng ký tài khoản thành công! Tài khoản: 0100000002", result);
             Assert.True(File.Exists(Path.Combine(Stands.ServerData, "agent_0100000002.pdf")));
         }

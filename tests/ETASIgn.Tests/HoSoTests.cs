@@ -43,19 +43,6 @@ namespace ETASIgn.Tests
             if (error != null) throw new Exception("steps on frmHoSo failed", error);
         }
 
-        // Mono's file dialog is a Form (CommonDialog.DialogForm): type the names into its file-name box and press Open.
-        static Func<Form, bool> Choose(params string[] files)
-        {
-            return Ui.On("DialogForm", f =>
-            {
-                object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                FieldInfo box = typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo open = typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance);
-                ((ComboBox)box.GetValue(dialog)).Text = files.Length == 1 ? files[0] : string.Join(" ", files.Select(p => "\"" + p + "\""));
-                ((Button)open.GetValue(dialog)).PerformClick();
-            });
-        }
-
         static TVANClientXmlDB_File HoSo(frmHoSo f, string id) { return TVANClientXmlDBUtility.GetHoSoFromID(f.hoSoPath, id); }
 
         [Fact]
@@ -69,7 +56,7 @@ namespace ETASIgn.Tests
                 f.btnThem.PerformClick();
                 added = HoSo(f, "1");
                 attachments = f.dgvDinhKem.Rows.Count;
-            }, Choose(pdf, attached));
+            }, Ui.Files(pdf, attached));
 
             Assert.Equal("Ho so dang ky", added.name);
             Assert.Equal("20", added.sendFunction);
@@ -134,12 +121,7 @@ namespace ETASIgn.Tests
                 f.btnNop.PerformClick();
                 vanBan = TVANClientXmlDBUtility.GetVanBanFromXMLByID(f.vanBanPath, "1");
             },
-            Ui.On("frmNhapTaiKhoan", a =>
-            {
-                Ui.Find(a, "txtTaiKhoan").Text = Stands.User;
-                Ui.Find(a, "txtMatKhau").Text = Stands.Password;
-                Ui.Click(a, "btnOK");
-            }),
+            Ui.Account(Stands.Password),
             Ui.On("frmViewXml", v => { receiptShown = true; v.Close(); }));
 
             Assert.True(receiptShown);

@@ -61,33 +61,8 @@ namespace ETASIgn.Tests
 
         static void TickAll(DataGridView g) { foreach (DataGridViewRow r in g.Rows) r.Cells[0].Value = true; }
 
-        static Func<Form, bool> Answer(string part, string button)
-        {
-            return f => f.GetType().Name == "frmMsgBox" && Ui.Text(f).Contains(part) && Ui.Click(f, button);
-        }
-
         // The last progress window of a fetch stays open until the user closes it.
         static readonly Func<Form, bool> Done = f => f.GetType().Name == "frmLayKetQua" && Ui.Text(f).Contains("Đã lấy xong") && Ui.Click(f, "btnDong");
-
-        static Func<Form, bool> Pick(string mst)
-        {
-            return Ui.On("CertificatePicker", f =>
-            {
-                ListView lv = Get<ListView>(f, "lvCertificates");
-                foreach (ListViewItem i in lv.Items) i.Selected = i.Text.Contains("MST:" + mst);
-                Ui.Click(f, "btnOK");
-            });
-        }
-
-        static Func<Form, bool> Account(string password)
-        {
-            return Ui.On("frmNhapTaiKhoan", f =>
-            {
-                Get<TextBox>(f, "txtTaiKhoan").Text = Stands.User;
-                Get<TextBox>(f, "txtMatKhau").Text = password;
-                Ui.Click(f, "btnOK");
-            });
-        }
 
         static XmlElement Record(string root, string name)
         {
@@ -115,8 +90,8 @@ namespace ETASIgn.Tests
                 TickAll(Get<DataGridView>(f, "dtgDeclaration"));
                 Press(f, "btnSend");
                 f.Close();
-            }, Answer("chưa ký", "btnYes"), Pick(Mst), Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnYes"),
-               Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"), Account("sai-mat-khau"), Account(Stands.Password), Done);
+            }, Ui.Answer("chưa ký", "btnYes"), Ui.Certificate(Mst), Ui.Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnYes"),
+               Ui.Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"), Ui.Account("sai-mat-khau"), Ui.Account(Stands.Password), Done);
 
             Assert.True(Ui.SawText("Tài khoản không hợp lệ."));
             Assert.Equal(2, Ui.Seen.Count(s => s.StartsWith("frmNhapTaiKhoan")));
@@ -141,8 +116,8 @@ namespace ETASIgn.Tests
                 TickAll(Get<DataGridView>(f, "dtgDeclaration"));
                 Press(f, "btnSend");
                 f.Close();
-            }, Pick(Mst), Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnNo"), Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"),
-               Account(Stands.Password), Done);
+            }, Ui.Certificate(Mst), Ui.Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnNo"), Ui.Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"),
+               Ui.Account(Stands.Password), Done);
             return root;
         }
 
@@ -188,7 +163,7 @@ namespace ETASIgn.Tests
                 var f = Open();
                 Press(f, "btnLayThongBao");
                 f.Close();
-            }, Account(Stands.Password), Done);
+            }, Ui.Account(Stands.Password), Done);
             // The end of the notices: the server's own text, or "Hết thông báo" once some were fetched.
             Assert.True(Ui.SawText("Không có thông báo mới cho mã số thuế " + Mst) || Ui.SawText("Hết thông báo"));
             Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
@@ -237,7 +212,7 @@ namespace ETASIgn.Tests
                 Call(f, "DeclarationWaitData");
                 Press(f, "btnGet");
                 f.Close();
-            }, Account(Stands.Password), Done);
+            }, Ui.Account(Stands.Password), Done);
             Assert.Equal("1", Record(root, "lost")["status"].InnerText);
             Assert.Equal("1", Record(root, "held")["status"].InnerText);
         }

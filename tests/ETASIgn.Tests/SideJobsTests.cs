@@ -42,27 +42,8 @@ namespace ETASIgn.Tests
             if (failed != null) throw new Exception("steps failed; dialogs: " + string.Join(" | ", Ui.Seen), failed);
         }
 
-        // Mono's file dialog: the file name box and its Open button.
-        static Func<Form, bool> Pick(string path)
-        {
-            return f =>
-            {
-                if (f.GetType().Name != "DialogForm") return false;
-                var all = All(f).ToList();
-                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
-                all.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-                return true;
-            };
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control c)
-        {
-            foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
-        }
-
         static Func<Form, bool> Later(string type, Action<Form> act) { return Ui.On(type, f => f.BeginInvoke(new Action(() => act(f)))); }
-        static Func<Form, bool> Answer(string text, string button) { return f => f.GetType().Name == "frmMsgBox" && Ui.Text(f).Contains(text) && Ui.Click(f, button); }
-        static readonly Func<Form, bool> Account = Ui.On("frmNhapTaiKhoan", f => { Ui.Find(f, "txtTaiKhoan").Text = Stands.User; Ui.Find(f, "txtMatKhau").Text = Stands.Password; Ui.Click(f, "btnOK"); });
+        static readonly Func<Form, bool> Account = Ui.Account(Stands.Password);
         static readonly Func<Form, bool> Certificate = Ui.On("CertificatePicker", f => Ui.Click(f, "btnOK"));
         static string lastResults = "";
         static readonly Func<Form, bool> Results = f =>
@@ -140,7 +121,7 @@ namespace ETASIgn.Tests
                     status = V(Records()[0], "status");
                     TickAll(f, "grvDanhSachChoPhanHoi");
                     Ui.Click(f, "btnGet");
-                }, Pick(Htkk("01")), Answer("gửi trình ký", "btnYes"), Account, Account, Results);
+                }, Ui.Files(Htkk("01")), Ui.Answer("gửi trình ký", "btnYes"), Account, Account, Results);
                 Assert.Equal("4", status);
                 Assert.Contains("Lãnh đạo chưa tiếp nhận tờ khai trình ký", lastResults);
             }
@@ -161,7 +142,7 @@ namespace ETASIgn.Tests
                 OpenAppendices(f, "402");
                 TickAll(f, "dtgDeclaration");
                 Ui.Click(f, "btnSign");
-            }, Pick(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Pick(Xlsx()), Pick(Docx()), Certificate);
+            }, Ui.Files(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Ui.Files(Xlsx()), Ui.Files(Docx()), Certificate);
             XmlElement[] records = Records();
             Assert.Equal(new[] { "402", "322", "323" }, records.Select(r => V(r, "type")));
             Assert.All(records.Skip(1), r => Assert.Equal(V(records[0], "id"), V(r, "idParent")));
@@ -169,7 +150,7 @@ namespace ETASIgn.Tests
             Assert.True(File.Exists(Application.StartupPath + V(records[2], "filePath")));
 
             Declarations(f => { TickAll(f, "dtgDeclaration"); Ui.Click(f, "btnSend"); },
-                Answer("sinh tự động", "btnNo"), Answer("Bạn có chắc chắn thực hiện", "btnYes"), Account, Results);
+                Ui.Answer("sinh tự động", "btnNo"), Ui.Answer("Bạn có chắc chắn thực hiện", "btnYes"), Account, Results);
             string[] sent = Records().Select(r => V(r, "ref")).ToArray();
             string[] types = Directory.GetDirectories(Path.Combine(Stands.ServerData, "messages"))
                 .Select(d => { var m = new XmlDocument(); m.Load(Path.Combine(d, "message.xml")); return m.DocumentElement; })
@@ -192,9 +173,9 @@ namespace ETASIgn.Tests
                     visible[t] = OpenAppendices(f, t);
                     OpenAppendices(f, t);
                 }
-            }, types.Select(t => Pick(Htkk(t)))
+            }, types.Select(t => Ui.Files(Htkk(t)))
                 .Concat(Enumerable.Range(0, 8).Select(i => Attach(i % 2 == 0 ? "btChonTepBCTC" : "btChonTepCDTK")))
-                .Concat(Enumerable.Repeat(Pick(xlsx), 8)).ToArray());
+                .Concat(Enumerable.Repeat(Ui.Files(xlsx), 8)).ToArray());
             Assert.Equal(new[] { false, true, true, true, true }, types.Select(t => visible[t]));
             XmlElement[] records = Records();
             string Children(string type)
@@ -257,7 +238,7 @@ namespace ETASIgn.Tests
         {
             string path = Path.Combine(Work, "baohiem.xml");
             File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Hoso><MST>" + Stands.Mst + "</MST><Ky>01/2015</Ky></Hoso>");
-            Ui.Run(() => { var main = new frmMain(); main.Show(); Ui.Click(main, "button2"); main.Close(); }, Certificate, Pick(path));
+            Ui.Run(() => { var main = new frmMain(); main.Show(); Ui.Click(main, "button2"); main.Close(); }, Certificate, Ui.Files(path));
             var doc = new XmlDocument { PreserveWhitespace = true };
             doc.Load(path);
             var signed = new SignedXml(doc);

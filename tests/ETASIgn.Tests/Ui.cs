@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -99,6 +100,46 @@ namespace ETASIgn.Tests
                 act(f);
                 return true;
             };
+        }
+
+        // The message box that says `text`: its button.
+        public static Func<Form, bool> Answer(string text, string button)
+        {
+            return f => f.GetType().Name == "frmMsgBox" && Text(f).Contains(text) && Click(f, button);
+        }
+
+        // The account prompt: the test account with the given password.
+        public static Func<Form, bool> Account(string password)
+        {
+            return On("frmNhapTaiKhoan", f =>
+            {
+                Find(f, "txtTaiKhoan").Text = Stands.User;
+                Find(f, "txtMatKhau").Text = password;
+                Click(f, "btnOK");
+            });
+        }
+
+        // The certificate picker: the certificate of the MST.
+        public static Func<Form, bool> Certificate(string mst)
+        {
+            return On("CertificatePicker", f =>
+            {
+                foreach (ListViewItem i in ((ListView)Find(f, "lvCertificates")).Items) i.Selected = i.Text.Contains("MST:" + mst);
+                Click(f, "btnOK");
+            });
+        }
+
+        // Mono's file dialog is a Form (CommonDialog.DialogForm): type the names into its file-name box and press Open.
+        public static Func<Form, bool> Files(params string[] files)
+        {
+            return On("DialogForm", f =>
+            {
+                object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                FieldInfo box = typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo open = typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance);
+                ((ComboBox)box.GetValue(dialog)).Text = files.Length == 1 ? files[0] : string.Join(" ", files.Select(p => "\"" + p + "\""));
+                ((Button)open.GetValue(dialog)).PerformClick();
+            });
         }
 
         public static void ClearSeen() { lock (Seen) Seen.Clear(); }

@@ -252,11 +252,7 @@ namespace ETASIgn
             }
             if (frmMain.TaiKhoan.Length == 0 && !TVANClientXmlDBUtility.NhapTaiKhoanGiaoDich()) return null;
             if (frmDeclaration.TVANUrl == "")
-            {
-                XmlDocument cfg = new XmlDocument();
-                cfg.Load(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath);
-                frmDeclaration.TVANUrl = cfg.SelectSingleNode("/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']/value").InnerText;
-            }
+                frmDeclaration.TVANUrl = Properties.Settings.Default.ETAXSign_TVAN_TVANService;
 
             MSG_Info msg = new MSG_Info();
             msg.MSG_FUNCTION = f.sendFunction;

@@ -47,12 +47,9 @@ namespace MakeCert
             p12.Save(pfx, "p".ToCharArray(), random);
             var cert = new X509Certificate2(pfx.ToArray(), "p", X509KeyStorageFlags.PersistKeySet | X509KeyStorageFlags.Exportable);
 
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Add(cert);
-            store.Close();
-            // Mono's store keeps only the certificate; it finds the key in its key-pair store under the
-            // container named by Mono.Security's certificate hash, so put the key there.
+            // Mono's store keeps only the certificate; it finds the key in its key-pair store under the container
+            // named by Mono.Security's certificate hash. The key goes there first, so that no reader of the store
+            // ever finds the certificate without it.
             Type mx = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
             if (mx != null)
             {
@@ -60,6 +57,18 @@ namespace MakeCert
                 var csp = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", "") });
                 csp.ImportParameters(((RSA)cert.PrivateKey).ExportParameters(true));
                 csp.PersistKeyInCsp = true;
+            }
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(cert);
+            store.Close();
+            store.Open(OpenFlags.ReadOnly);
+            X509Certificate2Collection added = store.Certificates.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false);
+            store.Close();
+            if (added.Count == 0 || !added[0].HasPrivateKey)
+            {
+                Console.Error.WriteLine("the store holds the certificate without its private key");
+                return 2;
             }
             Console.WriteLine(cert.Subject);
             Console.WriteLine("Serial " + cert.SerialNumber + ", thumbprint " + cert.Thumbprint + ", valid to " + cert.NotAfter.ToString("yyyy-MM-dd"));

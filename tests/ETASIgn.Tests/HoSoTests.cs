@@ -91,7 +91,7 @@ namespace ETASIgn.Tests
                 f.btnKy.PerformClick();
                 signed = HoSo(f, "1");
                 files = new[] { signed.filePath }.Concat(TVANClientXmlDBUtility.GetFileDinhKemHoSo(f.hoSoPath, "1").Select(d => d.DuongDan)).ToArray();
-            }, Ui.On("CertificatePicker", p => Ui.Click(p, "btnOK")));
+            }, Ui.Certificate(Stands.Mst));
 
             Assert.True(Ui.SawText("Ký thành công"));
             Assert.Equal("1", signed._isSign);

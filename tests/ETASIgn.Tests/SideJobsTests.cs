@@ -44,7 +44,7 @@ namespace ETASIgn.Tests
 
         static Func<Form, bool> Later(string type, Action<Form> act) { return Ui.On(type, f => f.BeginInvoke(new Action(() => act(f)))); }
         static readonly Func<Form, bool> Account = Ui.Account(Stands.Password);
-        static readonly Func<Form, bool> Certificate = Ui.On("CertificatePicker", f => Ui.Click(f, "btnOK"));
+        static readonly Func<Form, bool> Certificate = Ui.Certificate(Stands.Mst);
         static string lastResults = "";
         static readonly Func<Form, bool> Results = f =>
         {
@@ -214,11 +214,11 @@ namespace ETASIgn.Tests
         {
             string dir = Path.Combine(Application.StartupPath, "Data", Stands.Mst);
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Header_01.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Envelope><Cells><Cell CellID=\"C_4\" Value=\"Cong ty A\" />" +
-                "<Cell CellID=\"C_6\" Value=\"1 Duong B\" /><Cell CellID=\"C_34\" Value=\"Nguyen Van C\" /><Cell CellID=\"C_38\" Value=\"c@congtya.vn\" /></Cells></Envelope>");
-            string user = "dk" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            File.Copy(Path.Combine(Stands.Root, "stubs", "Htkk", "Header_01.xml"), Path.Combine(dir, "Header_01.xml"), true);
+            string user = "dk" + Guid.NewGuid().ToString("N").Substring(0, 8), shown = "";
             Declarations(f => Ui.Click(f, "btDangKyTaiKhoan"), Later("frmDangKyTaiKhoan", d =>
             {
+                shown = Ui.Find(d, "lbThongTinDN").Text;
                 Ui.Find(d, "txtTaiKhoan").Text = user;
                 Ui.Find(d, "txtMatKhau").Text = Ui.Find(d, "txtRetypePass").Text = "matkhauDK";
                 Ui.Click(d, "btnDangKy");
@@ -229,6 +229,7 @@ namespace ETASIgn.Tests
             var account = (XmlElement)accounts.SelectSingleNode("//Account[@user='" + user + "']");
             Assert.Equal(global::TVAN.Data.Encrypt.MD5("matkhauDK"), account.GetAttribute("pass"));
             Assert.Equal(Stands.Mst, account.GetAttribute("mst"));
+            Assert.Contains("Tên doanh nghiệp: Công ty A\nĐịa chỉ: Số 1 Đường B\nNgười liên hệ: Nguyễn Văn C", shown);
             Assert.NotEqual("", account.GetAttribute("maDichVu"));
             Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(Stands.ServerData, "account_" + user + ".pdf")).Substring(0, 4));
         }

@@ -17,10 +17,11 @@ namespace ETASIgn.Tests
         public static string ServerData;
         static Process server;
 
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
+
         static string Tool(string name)
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
-            return Path.Combine(root, "stubs", name, "bin", "Debug", "net48", name + ".exe");
+            return Path.Combine(Root, "stubs", name, "bin", "Debug", "net48", name + ".exe");
         }
 
         static void RunTool(string name, string args)
@@ -60,6 +61,7 @@ namespace ETASIgn.Tests
             {
                 X509Certificate2 cert = Find(mst);
                 if (cert == null) { RunTool("MakeCert", mst + " \"Cong ty " + mst + "\""); cert = Find(mst); }
+                if (cert == null) throw new Exception("the store has no certificate with its key for MST " + mst);
                 return cert;
             }
         }

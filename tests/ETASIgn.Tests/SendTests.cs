@@ -179,9 +179,12 @@ namespace ETASIgn.Tests
                 var f = new frmDeclaration(Mst);
                 f.Show();
                 Rows(f, "btLoc", "dtgDeclarationSend");
+                // The viewers run on their own: each is waited for, so that the log keeps the order they were asked in.
                 Press(f, "btXemKetQuaTKHoanThanh");
+                DeclarationTests.Shown(log, 1);
                 Rows(f, "btnLocTkRefuse", "dtgDsTkTuChoi");
                 Press(f, "btnXemKquaTChoi");
+                DeclarationTests.Shown(log, 2);
                 Rows(f, "btLocKQ", "dtgDeclarationGetData");
                 DataGridView g = Get<DataGridView>(f, "dtgDeclarationGetData");
                 notice = g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["path"].Value.ToString()).First(p => p.EndsWith(".xml"));

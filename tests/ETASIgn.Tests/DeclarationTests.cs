@@ -113,7 +113,7 @@ namespace ETASIgn.Tests
         {
             string log = Path.Combine(Path.GetTempPath(), "viewers-" + Guid.NewGuid().ToString("N") + ".log");
             Environment.SetEnvironmentVariable("VIEWERS_LOG", log);
-            string viewers = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "Viewers"));
+            string viewers = Path.Combine(Stands.Root, "stubs", "Viewers");
             Process.Start(new ProcessStartInfo(Path.Combine(viewers, "register")) { UseShellExecute = false }).WaitForExit();
             return log;
         }

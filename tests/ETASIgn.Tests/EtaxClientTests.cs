@@ -13,7 +13,7 @@ namespace ETASIgn.Tests
     {
         static string Example(string rel)
         {
-            return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "examples", "EtaxHost", rel));
+            return Path.Combine(Stands.Root, "examples", "EtaxHost", rel);
         }
 
         // The server, the program's files, and the example host's database of MST 0100000001 in a clean Data folder.

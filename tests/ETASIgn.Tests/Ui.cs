@@ -119,15 +119,16 @@ namespace ETASIgn.Tests
             });
         }
 
-        // The certificate picker: the certificate of the MST that has its key (the token's; the rows follow the list it shows).
+        // The certificate picker: the MST's signing certificate, as Stands.Certificate gives it (the rows follow the list it shows).
         public static Func<Form, bool> Certificate(string mst)
         {
             return On("CertificatePicker", f =>
             {
+                string token = Stands.Certificate(mst).Thumbprint;
                 var listed = (System.Security.Cryptography.X509Certificates.X509Certificate2Collection)f.GetType()
                     .GetField("certificates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                 foreach (ListViewItem i in ((ListView)Find(f, "lvCertificates")).Items)
-                    i.Selected = i.Text.Contains("MST:" + mst) && listed[i.Index].HasPrivateKey;
+                    i.Selected = listed[i.Index].Thumbprint == token;
                 Click(f, "btnOK");
             });
         }

@@ -8,6 +8,7 @@ using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
@@ -26,10 +27,31 @@ namespace MakeCert
             }
             string mst = args[0];
             string cn = args.Length > 1 ? args[1] : "Test " + mst;
+            // A certificate whose key the store cannot give back is taken out again, and a new key pair is made.
+            for (int attempt = 0; attempt < 5; attempt++)
+            {
+                X509Certificate2 cert = Make(mst, cn);
+                if (cert == null) continue;
+                Console.WriteLine(cert.Subject);
+                Console.WriteLine("Serial " + cert.SerialNumber + ", thumbprint " + cert.Thumbprint + ", valid to " + cert.NotAfter.ToString("yyyy-MM-dd"));
+                return 0;
+            }
+            Console.Error.WriteLine("the store does not give back the certificate with its private key");
+            return 2;
+        }
+
+        // Makes the certificate with a new key pair and adds both to the store; returns the store's copy, or null
+        // (and leaves neither in the store) when that copy has no private key.
+        static X509Certificate2 Make(string mst, string cn)
+        {
             var random = new SecureRandom();
             var keyGen = new RsaKeyPairGenerator();
             keyGen.Init(new KeyGenerationParameters(random, 2048));
-            AsymmetricCipherKeyPair keys = keyGen.GenerateKeyPair();
+            // Mono's key-pair file keeps each part of the key padded to full length (D to the modulus's length, the
+            // others to half of it), and the certificate its store hands out refuses a part that then begins with a
+            // zero byte: such key pairs are not used.
+            AsymmetricCipherKeyPair keys;
+            do keys = keyGen.GenerateKeyPair(); while (Padded((RsaPrivateCrtKeyParameters)keys.Private));
             var name = new X509Name(new[] { X509Name.CN, X509Name.UID }, new[] { cn, "MST:" + mst });
             var gen = new X509V3CertificateGenerator();
             gen.SetSerialNumber(BigInteger.ValueOf(DateTime.UtcNow.Ticks));
@@ -51,10 +73,11 @@ namespace MakeCert
             // named by Mono.Security's certificate hash. The key goes there first, so that no reader of the store
             // ever finds the certificate without it.
             Type mx = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            RSACryptoServiceProvider csp = null;
             if (mx != null)
             {
                 byte[] hash = (byte[])mx.GetProperty("Hash").GetValue(Activator.CreateInstance(mx, cert.RawData));
-                var csp = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", "") });
+                csp = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", "") });
                 csp.ImportParameters(((RSA)cert.PrivateKey).ExportParameters(true));
                 csp.PersistKeyInCsp = true;
             }
@@ -62,17 +85,26 @@ namespace MakeCert
             store.Open(OpenFlags.ReadWrite);
             store.Add(cert);
             store.Close();
-            store.Open(OpenFlags.ReadOnly);
+            store.Open(OpenFlags.ReadWrite);
             X509Certificate2Collection added = store.Certificates.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false);
+            if (added.Count > 0 && added[0].HasPrivateKey) { store.Close(); return added[0]; }
+            Console.Error.WriteLine("the store gave the certificate back without its private key: it is taken out again");
+            store.Remove(cert);
             store.Close();
-            if (added.Count == 0 || !added[0].HasPrivateKey)
-            {
-                Console.Error.WriteLine("the store holds the certificate without its private key");
-                return 2;
-            }
-            Console.WriteLine(cert.Subject);
-            Console.WriteLine("Serial " + cert.SerialNumber + ", thumbprint " + cert.Thumbprint + ", valid to " + cert.NotAfter.ToString("yyyy-MM-dd"));
-            return 0;
+            if (csp != null) { csp.PersistKeyInCsp = false; csp.Clear(); }
+            return null;
+        }
+
+        static bool Padded(RsaPrivateCrtKeyParameters key)
+        {
+            int length = (key.Modulus.BitLength + 7) / 8;
+            return Bytes(key.Exponent) < length || Bytes(key.P) < length / 2 || Bytes(key.Q) < length / 2
+                || Bytes(key.DP) < length / 2 || Bytes(key.DQ) < length / 2 || Bytes(key.QInv) < length / 2;
+        }
+
+        static int Bytes(BigInteger value)
+        {
+            return (value.BitLength + 7) / 8;
         }
     }
 }

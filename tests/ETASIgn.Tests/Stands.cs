@@ -36,22 +36,29 @@ namespace ETASIgn.Tests
             lock (typeof(Stands))
             {
                 if (server != null && !server.HasExited) return;
-                // A test server left over from an earlier run still holds the port: end it.
-                Process.Start(new ProcessStartInfo("pkill", "-f \"TvanServer.exe .*tvan-\"") { UseShellExecute = false }).WaitForExit();
-                Thread.Sleep(300);
+                if (Listening()) throw new Exception("127.0.0.1:8085 is held by another server: the tests need that port free");
                 ServerData = Path.Combine(Path.GetTempPath(), "tvan-" + Guid.NewGuid().ToString("N"));
                 RunTool("TvanServer", "\"" + ServerData + "\" --add-account " + User + " " + Password + " " + Mst);
                 server = Process.Start(new ProcessStartInfo("mono", "\"" + Tool("TvanServer") + "\" \"" + ServerData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
                 server.OutputDataReceived += (s, e) => { };
                 server.BeginOutputReadLine();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+                // The tests run in an application domain of their own, which is unloaded at the end of the run.
+                EventHandler end = (s, e) => { try { server.Kill(); server.WaitForExit(5000); } catch { } };
+                AppDomain.CurrentDomain.DomainUnload += end;
+                AppDomain.CurrentDomain.ProcessExit += end;
                 for (int i = 0; i < 100; i++)
                 {
-                    try { using (new TcpClient("127.0.0.1", 8085)) return; }
-                    catch (SocketException) { Thread.Sleep(100); }
+                    if (Listening()) return;
+                    Thread.Sleep(100);
                 }
                 throw new Exception("the TVAN stand-in did not start");
             }
+        }
+
+        static bool Listening()
+        {
+            try { using (new TcpClient("127.0.0.1", 8085)) return true; }
+            catch (SocketException) { return false; }
         }
 
         // The certificate of the signing device for an MST, made by the README's command when the store lacks one.

@@ -29,7 +29,8 @@ namespace ETASIgn.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 150 };
                 timer.Tick += (s, e) =>
                 {
-                    var open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList();
+                    // Only this run's own dialogs: those of a run that timed out belong to another thread.
+                    var open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired).ToList();
                     // A dialog that closed may be shown again later: it is then a new dialog.
                     answered.RemoveWhere(f => !open.Contains(f));
                     foreach (Form gone in firstSeen.Keys.Where(f => !open.Contains(f)).ToList()) firstSeen.Remove(gone);
@@ -59,12 +60,19 @@ namespace ETASIgn.Tests
                 };
                 timer.Start();
                 try { action(); }
+                catch (ThreadAbortException ex) { error = ex; Thread.ResetAbort(); }
                 catch (Exception ex) { error = ex; }
                 finally { timer.Stop(); timer.Dispose(); }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            if (!thread.Join(TimeSpan.FromMinutes(3))) throw new TimeoutException("the UI did not finish");
+            if (!thread.Join(TimeSpan.FromMinutes(3)))
+            {
+                // Ended, so that its windows close and leave the next run alone; where it stood is reported.
+                thread.Abort();
+                thread.Join(TimeSpan.FromSeconds(10));
+                lock (Seen) throw new TimeoutException("the UI did not finish; dialogs: " + string.Join(" | ", Seen) + "; it stood at: " + (error == null ? "?" : error.StackTrace));
+            }
             if (error != null) throw new Exception("UI action failed", error);
             if (unanswered.Count > 0) throw new Exception("unanswered dialogs: " + string.Join(" | ", unanswered));
         }

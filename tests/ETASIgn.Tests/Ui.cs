@@ -141,16 +141,20 @@ namespace ETASIgn.Tests
             });
         }
 
-        // Mono's file dialog is a Form (CommonDialog.DialogForm): type the names into its file-name box and press Open.
+        // Mono's file dialog is a Form (CommonDialog.DialogForm): type the files' folder into its file-name box and press
+        // Open, which goes there (the dialog refuses the files while it stands in a folder that is gone, such as the last
+        // folder it remembers, or a Desktop that HOME lacks), then type the names and press Open.
         public static Func<Form, bool> Files(params string[] files)
         {
             return On("DialogForm", f =>
             {
                 object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                FieldInfo box = typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo open = typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance);
-                ((ComboBox)box.GetValue(dialog)).Text = files.Length == 1 ? files[0] : string.Join(" ", files.Select(p => "\"" + p + "\""));
-                ((Button)open.GetValue(dialog)).PerformClick();
+                var box = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                var open = (Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                box.Text = System.IO.Path.GetDirectoryName(files[0]);
+                open.PerformClick();
+                box.Text = files.Length == 1 ? files[0] : string.Join(" ", files.Select(p => "\"" + p + "\""));
+                open.PerformClick();
             });
         }
 

@@ -41,7 +41,10 @@ namespace EvveFen
                 fI.Close();
                 PdfReader r = new PdfReader(inputFile);
 
-                sap = PdfStamper.CreateSignature(r, new FileStream(OutputFile, FileMode.Create), '\0').SignatureAppearance;
+                // The signed PDF is built in memory and written to OutputFile only once it is signed, so a
+                // failed signing leaves OutputFile (which may be InputFile) as it was and holds no handle on it.
+                MemoryStream fO = new MemoryStream();
+                sap = PdfStamper.CreateSignature(r, fO, '\0').SignatureAppearance;
                 sap.SignDate = DateTime.Now;
 
                 iTextSharp.text.Font font = new iTextSharp.text.Font(BaseFont.CreateFont(System.Windows.Forms.Application.StartupPath + "\\times.ttf", BaseFont.IDENTITY_H, false));
@@ -95,6 +98,7 @@ namespace EvveFen
                     dic.Put(PdfName.Contents, new PdfString(outc).SetHexWriting(true));
 
                     sap.Close(dic);
+                    File.WriteAllBytes(OutputFile, fO.ToArray());
 
                     return true;
                 }
@@ -130,6 +134,9 @@ namespace EvveFen
 
             CmsSigner signer = new CmsSigner(signerCert);
             signer.IncludeOption = X509IncludeOption.EndCertOnly;
+            // SHA-256 for the signature itself; the content stays the SHA-1 digest of the byte range that
+            // the adbe.pkcs7.sha1 sub-filter carries.
+            signer.DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1");
 
             try
             {

@@ -76,6 +76,24 @@ namespace ETASIgn.Tests
             cms.CheckSignature(new X509Certificate2Collection(cert), true);
             Assert.Equal(cert.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
             Assert.Equal(hash, cms.ContentInfo.Content);
+            Assert.Equal("2.16.840.1.101.3.4.2.1", cms.SignerInfos[0].DigestAlgorithm.Value);
+        }
+
+        // Signing in place that cannot finish (here the certificate has no private key) leaves the PDF as it was, and free.
+        [Fact]
+        public void SignHashed_that_fails_leaves_the_file_as_it_was()
+        {
+            ProgramFolder.Ensure();
+            var cert = new X509Certificate2(MakeCertificate("CN=Cong ty A, UID=MST:0100000001").RawData);
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string pdf = MakePdf(Path.Combine(dir, "in.pdf"));
+            byte[] before = File.ReadAllBytes(pdf);
+
+            Assert.False(EvveFen.clsEvveFen.SignHashed(cert, pdf, pdf));
+
+            using (new FileStream(pdf, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            Assert.Equal(before, File.ReadAllBytes(pdf));
         }
 
         static byte[] TrimDer(byte[] padded)

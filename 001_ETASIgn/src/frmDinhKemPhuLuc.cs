@@ -92,7 +92,17 @@ namespace ETASIgn
                 // The overwrite flag is true, so choosing again for the same return replaces the
                 // earlier copy with the same extension. The copy is made on disk at once, before
                 // Ghi is pressed, so closing without saving still leaves the file in the folder.
-                f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_BCTC_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
+                try
+                {
+                    f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_BCTC_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
+                }
+                catch (IOException ex)
+                {
+                    // The earlier copy is still open in another program: the attachment stays as it was.
+                    TVANClientXmlDBUtility.ErrorBox(ex, "Không chép được tệp phụ lục. Hãy đóng tệp phụ lục đang mở rồi chọn lại.");
+                    LoadPhuLucBCTC();
+                    return;
+                }
                 // Re-read from the destination so that FullName, and from it filePath, points at
                 // the copy and not at the user's original.
                 f = new FileInfo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_BCTC_" + fileToKhai.period + fileToKhai.year + f.Extension));
@@ -270,7 +280,17 @@ namespace ETASIgn
                 // Same path rule as the financial statement notes, with the prefix "PL_CĐTK_".
                 // With the same period and year, the two attachments collide only if their
                 // prefixes match, and these never do.
-                f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
+                try
+                {
+                    f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
+                }
+                catch (IOException ex)
+                {
+                    // The earlier copy is still open in another program: the attachment stays as it was.
+                    TVANClientXmlDBUtility.ErrorBox(ex, "Không chép được tệp phụ lục. Hãy đóng tệp phụ lục đang mở rồi chọn lại.");
+                    LoadPhuLucCDTC();
+                    return;
+                }
                 f = new FileInfo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension));
                 if (phuLucCDTK == null)
                 {

@@ -158,6 +158,27 @@ namespace ETASIgn.Tests
             Assert.Equal(new[] { "402;322", "402;323", "G6;402" }, types);
         }
 
+        // Choosing the file again while the stored copy is open in another program says so, and the attachment stays.
+        [Fact]
+        public void ChoosingAgainWhileTheCopyIsOpenSaysSo()
+        {
+            string xlsx = Xlsx();
+            Exception failed = null;
+            Declarations(f => { Ui.Click(f, "btnImport"); OpenAppendices(f, "49"); OpenAppendices(f, "49"); }, Ui.Files(Htkk("49")), Attach("btChonTepBCTC"), Later("frmDinhKemPhuLuc", p =>
+            {
+                try
+                {
+                    using (File.Open(Application.StartupPath + Ui.Find(p, "linkBCTC").Text, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        Ui.Click(p, "btChonTepBCTC");
+                }
+                catch (Exception ex) { failed = ex; }
+                p.Close();
+            }), Ui.Files(xlsx), Ui.Files(xlsx));
+            Assert.Null(failed);
+            Assert.True(Ui.SawText("Không chép được tệp phụ lục"));
+            Assert.Equal(new[] { "49", "11" }, Records().Select(r => V(r, "type")));
+        }
+
         // Only imported financial statements (49-52, 402) offer appendices; each gets its notes and balance types.
         [Fact]
         public void AppendixRules()

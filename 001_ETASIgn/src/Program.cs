@@ -55,11 +55,13 @@ namespace ETASIgn
 
             int header_len = header.Length, barcode_len = barCode.Length;
 
-            trang = (int)barcode_len / (maxBarcodeLength - header_len);
+            // Chunks needed, the last one possibly short, so that no trailing characters are left out.
+            trang = (int)(barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
 
             if (trang < soTrang)
             {
-                maxBarcodeLength = (int)barcode_len / soTrang;
+                // One chunk a page: its characters, rounded up, plus the header.
+                maxBarcodeLength = (int)(barcode_len + soTrang - 1) / soTrang + header_len;
                 trang = soTrang;
             }
             else
@@ -78,6 +80,8 @@ namespace ETASIgn
             }
 
 
+            // Chunks already given to the earlier pages.
+            int truoc = 0;
             for (int from = 1; from <= soTrang; from++)
             {
                 PDFBarCodeValue _value;
@@ -96,15 +100,16 @@ namespace ETASIgn
                     temp = header;
 
                     for (int j = 0; j < (maxBarcodeLength - header_len); j++)
-                        if ((from + i - 1) * maxBarcodeLength + j < barcode_len)
+                        if ((truoc + i) * (maxBarcodeLength - header_len) + j < barcode_len)
                         {
-                            temp += barCode[(from + i - 1) * (maxBarcodeLength - header_len) + j].ToString();
+                            temp += barCode[(truoc + i) * (maxBarcodeLength - header_len) + j].ToString();
                         }
                         else
                             break;
 
                     _value.Value.Add(temp);
                 }
+                truoc += slTuong[from - 1];
                 barCodeValue.Add(_value);
             }
             return true;

@@ -268,5 +268,24 @@ namespace ETASIgn.Tests
             Assert.True(signed.CheckSignature());
             Assert.True(Ui.SawText("Ký thành công"));
         }
+
+        // Program.CreateBarcode: the chunks of all pages, less their header, give back the whole barcode in order,
+        // with several chunks a page and with fewer chunks than pages.
+        [Fact]
+        public void BarcodeChunksKeepEveryCharacterOnce()
+        {
+            Type program = typeof(frmMain).Assembly.GetType("ETASIgn.Program");
+            Type value = program.GetNestedType("PDFBarCodeValue");
+            string barcode = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+            foreach (var c in new[] { new { Length = 36, Pages = 2 }, new { Length = 10, Pages = 3 } })
+            {
+                var args = new object[] { barcode.Substring(0, c.Length), "H", 6, c.Pages, Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(value)) };
+                program.GetMethod("CreateBarcode").Invoke(null, args);
+                var pages = ((System.Collections.IEnumerable)args[4]).Cast<object>().ToList();
+                Assert.Equal(c.Pages, pages.Count);
+                string joined = string.Concat(pages.SelectMany(p => ((System.Collections.ArrayList)value.GetField("Value").GetValue(p)).Cast<string>()).Select(s => s.Substring(1)));
+                Assert.Equal(barcode.Substring(0, c.Length), joined);
+            }
+        }
     }
 }

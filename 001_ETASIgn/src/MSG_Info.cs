@@ -227,11 +227,13 @@ namespace ETASIgn
                 this.APP_SEND = headerNode.SelectSingleNode("SendApplication/name").InnerText;
                 try
                 {
-                    // createMessageIssue is optional. DateTime.Parse uses the current culture, so
-                    // a day-first value with a day above 12 can fail in a month-first culture. It
-                    // then falls back to the local time now.
+                    // createMessageIssue is optional. The day-first form this class writes is read
+                    // as such in any culture; other forms go through DateTime.Parse with the current
+                    // culture, and a value that still cannot be read falls back to the local time now.
+                    DateTime ngayKB;
                     if (headerNode.SelectSingleNode("SendApplication/createMessageIssue") != null)
-                        this.NGAY_KB = DateTime.Parse(headerNode.SelectSingleNode("SendApplication/createMessageIssue").InnerText);
+                        this.NGAY_KB = DateTime.TryParseExact(headerNode.SelectSingleNode("SendApplication/createMessageIssue").InnerText, "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out ngayKB)
+                            ? ngayKB : DateTime.Parse(headerNode.SelectSingleNode("SendApplication/createMessageIssue").InnerText);
                 }
                 catch
                 {
@@ -242,15 +244,15 @@ namespace ETASIgn
                 this.NGAY_XL = DateTime.Now;
                 try
                 {
-                    // name is read without a null check, so a missing name skips every later
-                    // AdditionalInformation field. A non-numeric year does the same from that
-                    // point on. In both cases the fields stay at their previous values.
-                    this.MSG_NAME = bodyNode.SelectSingleNode("Declaration/AdditionalInformation/name").InnerText;
-                    // An empty year is skipped and MSG_YEAR keeps its previous value, which is 0
-                    // on a new instance.
+                    // Each field is read only when present, so a missing one leaves the others read.
+                    if (bodyNode.SelectSingleNode("Declaration/AdditionalInformation/name") != null)
+                        this.MSG_NAME = bodyNode.SelectSingleNode("Declaration/AdditionalInformation/name").InnerText;
+                    // An empty or non-numeric year is skipped and MSG_YEAR keeps its previous value,
+                    // which is 0 on a new instance.
+                    int nam;
                     if (bodyNode.SelectSingleNode("Declaration/AdditionalInformation/year") != null)
-                        if (bodyNode.SelectSingleNode("Declaration/AdditionalInformation/year").InnerText != "")
-                            this.MSG_YEAR = int.Parse(bodyNode.SelectSingleNode("Declaration/AdditionalInformation/year").InnerText);
+                        if (int.TryParse(bodyNode.SelectSingleNode("Declaration/AdditionalInformation/year").InnerText, out nam))
+                            this.MSG_YEAR = nam;
                     if (bodyNode.SelectSingleNode("Declaration/AdditionalInformation/period") != null)
                         this.MSG_PERIOD = bodyNode.SelectSingleNode("Declaration/AdditionalInformation/period").InnerText;
                     if (bodyNode.SelectSingleNode("Declaration/AdditionalInformation/errorCode") != null)

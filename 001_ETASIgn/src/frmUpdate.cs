@@ -61,9 +61,10 @@ namespace ETASIgn
             try
             {
                 if (!Directory.Exists(urlsave))
-                    ketqua = "0|Đường dẫn lưu phai không đúng";
-                WebClient mywebclient = new WebClient();
-                byte[] data = mywebclient.DownloadData(urlfile);
+                    return "0|Đường dẫn lưu phai không đúng";
+                byte[] data;
+                using (WebClient mywebclient = new WebClient())
+                    data = mywebclient.DownloadData(urlfile);
                 string fulpatch = urlsave + @"\" + filename;
                 if (data == null || data.Length < 1)
                 {
@@ -78,8 +79,7 @@ namespace ETASIgn
             }
             catch (Exception ex)
             {
-                // The failure message carries the stack trace, not the exception message.
-                ketqua = "0|Update gặp lỗi: " + ex.StackTrace;
+                ketqua = "0|Update gặp lỗi: " + ex.Message;
             }
             return ketqua;
         }

@@ -31,7 +31,9 @@ class SingletonFormProvider
     {
         var frm = sender as Form;
         if (frm == null) return;
-        // Closing is cancelled and the form is hidden. The cached instance stays alive and is
+        // On application exit, shutdown or its owner's closing the form closes and leaves the cache.
+        if (e.CloseReason != CloseReason.UserClosing) { mTypeFormLookup.Remove(frm.GetType()); return; }
+        // A user's close is cancelled and the form is hidden. The cached instance stays alive and is
         // shown again next time.
         e.Cancel = true;
         frm.Hide();

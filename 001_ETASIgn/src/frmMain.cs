@@ -114,15 +114,17 @@ namespace ETASIgn
         private void btNopToKhai_Click(object sender, EventArgs e)
         {
             // Opens a new modal form each time, independent of the shared frmDec.
-            frmDeclaration frm = new frmDeclaration("0100000001");
-            frm.ShowDialog();
+            using (frmDeclaration frm = new frmDeclaration("0100000001"))
+                frm.ShowDialog();
         }
 
         private void btNopHS_Click(object sender, EventArgs e)
         {
-            frmHoSo frm = new frmHoSo("0100000002-999", "70100", "Cục thue HCM");
-            frm.SetMST("0100000002-999", "70100", "Cục thue HCM");
-            frm.ShowDialog();
+            using (frmHoSo frm = new frmHoSo("0100000002-999", "70100", "Cục thue HCM"))
+            {
+                frm.SetMST("0100000002-999", "70100", "Cục thue HCM");
+                frm.ShowDialog();
+            }
         }
 
         private void btNopVanBan_Click(object sender, EventArgs e)

@@ -54,7 +54,7 @@ namespace EvveFen
                 sap.SetVisibleSignature(new Rectangle(30, 60, 400, 30), 1, null);
                 sap.SetCrypto(null, chain, null, PdfSignatureAppearance.WincerSigned);
 
-                PdfSignature pdfSignature = new PdfSignature(PdfName.AdobePpkms, PdfName.AdbePkcs7Sha1);
+                PdfSignature pdfSignature = new PdfSignature(PdfName.AdobePpkms, PdfName.AdbePkcs7Detached);
                 pdfSignature.Date = new PdfDate(sap.SignDate);
                 pdfSignature.Name = "";
                 if (null != sap.Reason)
@@ -72,7 +72,8 @@ namespace EvveFen
                 exc[PdfName.Contents] = contentEstimated * 2 + 2;
                 sap.PreClose(exc);
 
-                HashAlgorithm sha = new SHA1CryptoServiceProvider();
+                // The signed byte range itself goes to the detached CMS, which digests it with SHA-256.
+                MemoryStream range = new MemoryStream();
 
                 Stream d = sap.RangeStream;
 
@@ -80,14 +81,13 @@ namespace EvveFen
                 byte[] buff = new byte[8192];
                 while ((read = d.Read(buff, 0, 8192)) > 0)
                 {
-                    sha.TransformBlock(buff, 0, read, buff, 0);
+                    range.Write(buff, 0, read);
 
                 }
                 d.Close();
-                sha.TransformFinalBlock(buff, 0, 0);
                 buff = null;
 
-                byte[] pkcs7 = SignMsg(sha.Hash, card, false);
+                byte[] pkcs7 = SignMsg(range.ToArray(), card, true);
 
                 if (null != pkcs7)
                 {
@@ -107,7 +107,7 @@ namespace EvveFen
                     stp = null;
                     sap = null;
 
-                    sha = null;
+                    range = null;
 
                     return false;
                 }
@@ -134,8 +134,7 @@ namespace EvveFen
 
             CmsSigner signer = new CmsSigner(signerCert);
             signer.IncludeOption = X509IncludeOption.EndCertOnly;
-            // SHA-256 for the signature itself; the content stays the SHA-1 digest of the byte range that
-            // the adbe.pkcs7.sha1 sub-filter carries.
+            // SHA-256, not SHA-1, for the digest of the signed content.
             signer.DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1");
 
             try

@@ -69,13 +69,13 @@ namespace ETASIgn.Tests
             var signedBytes = new MemoryStream();
             for (int i = 0; i < range.Size; i += 2)
                 signedBytes.Write(all, range.GetAsNumber(i).IntValue, range.GetAsNumber(i + 1).IntValue);
-            byte[] hash = SHA1.Create().ComputeHash(signedBytes.ToArray());
+            Assert.Equal(PdfName.AdbePkcs7Detached, sigDict.GetAsName(PdfName.Subfilter));
 
-            var cms = new SignedCms();
+            // A detached CMS over the signed byte range, digested with SHA-256.
+            var cms = new SignedCms(new ContentInfo(signedBytes.ToArray()), true);
             cms.Decode(TrimDer(contents));
             cms.CheckSignature(new X509Certificate2Collection(cert), true);
             Assert.Equal(cert.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
-            Assert.Equal(hash, cms.ContentInfo.Content);
             Assert.Equal("2.16.840.1.101.3.4.2.1", cms.SignerInfos[0].DigestAlgorithm.Value);
         }
 

@@ -126,6 +126,7 @@ namespace ETASIgn
                 catch (Exception ex)
                 {
                     TVANClientXmlDBUtility.ErrorBox(ex, "Lỗi gọi server TVAN");
+                    frm.Dispose();
                     return;
                 }
 
@@ -134,6 +135,7 @@ namespace ETASIgn
                 if (nguon.Length == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Không kết nối được với service của TVAN.");
+                    frm.Dispose();
                     return;
                 }
 
@@ -179,6 +181,7 @@ namespace ETASIgn
                 if (doc.SelectSingleNode("Envelope/Body/Content").InnerText.Contains("Có lỗi khi thực hiện"))
                 {
                     TVANClientXmlDBUtility.ErrorBox(new Exception(doc.SelectSingleNode("Envelope/Body/Content").InnerText), "Lỗi kết nối TVAN");
+                    frm.Dispose();
                     return;
                 }
 
@@ -235,8 +238,7 @@ namespace ETASIgn
                         string textRPLDV = doc.SelectSingleNode("Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerXml;
                         // Signing replies: "-1" means not yet received by the approver, "2" means
                         // refused and the status goes back to "1", and "0" means not yet signed.
-                        // Any other value leaves tiepnhantoikhai false, so the record is polled
-                        // again.
+                        // Any other value is shown as it stands, and the batch moves on.
                         if (textRPLDV == "-1")
                         {
                             thongbao = "Lãnh đạo chưa tiếp nhận tờ khai trình ký";
@@ -255,6 +257,11 @@ namespace ETASIgn
                         {
                             thongbao = "Lãnh đạo chưa ký";
                             file_PDF = "";
+                            tiepnhantoikhai = true;
+                        }
+                        else
+                        {
+                            thongbao = textRPLDV;
                             tiepnhantoikhai = true;
                         }
                     }
@@ -344,9 +351,9 @@ namespace ETASIgn
                         File.WriteAllBytes(save, contentsk2);
                         XmlDocument doc22 = new XmlDocument();
                         doc22.XmlResolver = null;
-                        // The saved attachment is parsed as XML, so a PDF body here throws, and
-                        // the error ends the batch through the caller's catch.
-                        doc22.Load(save);
+                        // Only an XML attachment is parsed; a PDF is kept as it came.
+                        if (fileTypes == "3")
+                            doc22.Load(save);
 
                         // Notice documents with these root tags are saved again with whitespace
                         // preserved. Each check saves the same document, so a file matching
@@ -382,7 +389,7 @@ namespace ETASIgn
                         docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "10";
                         TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "10");
                         thongbao = "Trả lời từ cục thuế: " + msgInfo.MSG_RESULTTEXT;
-                        if (msgInfo.MSG_ERRORCODE != null)
+                        if (!string.IsNullOrEmpty(msgInfo.MSG_ERRORCODE))
                         {
                             if ((msgInfo.MSG_ERRORCODE).Length > 0)
                             {
@@ -400,7 +407,7 @@ namespace ETASIgn
                                 }
                             }
                         }
-                        else
+                        else if (fileTypes == "3")
                         { createDataNTDTAndUpdateXML(save, docKQ); }
                     }
                     else if (fileType == ";100")
@@ -481,14 +488,14 @@ namespace ETASIgn
 
                         byte[] content = Convert.FromBase64String(doc.SelectSingleNode("Envelope/Body/Content/Declaration/AttachDocuments/AttachDocumentItem/AttachedFiles/AttachedFile/content").InnerText);
 
-                        // ;105 attachments are always saved as .xml, but fileTypes still decides
-                        // the <path> recorded below, so the recorded extension can differ from the
-                        // saved one.
-                        save = DuongDanKetQua(msgInfo.MSGID + ".xml");
+                        // As for ;101, fileTypes decides both the saved extension and the <path>
+                        // recorded below, and only an XML attachment is parsed.
+                        save = DuongDanKetQua(msgInfo.MSGID + (fileTypes == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(save, content);
                         XmlDocument doc22 = new XmlDocument();
                         doc22.XmlResolver = null;
-                        doc22.Load(save);
+                        if (fileTypes == "3")
+                            doc22.Load(save);
 
                         XmlNodeList list = doc22.GetElementsByTagName("THONGBAO");
                         if (list.Count > 0)
@@ -609,6 +616,7 @@ namespace ETASIgn
             frm.timer1.Enabled = false;
             frm.prBar.Visible = false;
             frm.ShowDialog();
+            frm.Dispose();
 
             // The declaration lists are reloaded once after the batch, so the status changes made
             // above show on the form.

@@ -110,6 +110,7 @@ namespace ETASIgn
                         frmLayKetQua.Dispose();
                         return;
                     }
+                    continue;
                 }
                 if (phancung.Contains("Có lỗi khi thực hiện"))
                 {
@@ -153,7 +154,7 @@ namespace ETASIgn
 
                         if (!Directory.Exists(xmlKetQuaDatabasePath))
                             Directory.CreateDirectory(xmlKetQuaDatabasePath);
-                        kqDatabase = xmlKetQuaDatabasePath + renew.REF + ".xml";
+                        kqDatabase = DuongDanKetQua(renew.REF + ".xml");
                         if (File.Exists(kqDatabase))
                         {
                             xdoctonkhoan.Load(kqDatabase);
@@ -168,6 +169,8 @@ namespace ETASIgn
                             xdoctonkhoan.Save(kqDatabase);
                         }
                     }
+                    else
+                        xdoctonkhoan.LoadXml(TVANClientXmlDBUtility.CreateKetQuaDatabase(renew, info).ToString());
                 }
                 #endregion
 
@@ -230,6 +233,11 @@ namespace ETASIgn
                                 path_infom = "";
                                 ko_mo_thu_muc_sau_cung = true;
                             }
+                            else
+                            {
+                                _infom = infom;
+                                ko_mo_thu_muc_sau_cung = true;
+                            }
                         }
                         else
                         {
@@ -268,7 +276,8 @@ namespace ETASIgn
 
                                     TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, renew.REF, _infom);
 
-                                    xdoctonkhoan.Save(kqDatabase);
+                                    if (kqDatabase != "")
+                                        xdoctonkhoan.Save(kqDatabase);
                                     //Cập nhật sau cùng vì nếu cập nhật lúc đầu, thì khi lấy lên,
                                     //nó sẽ tìm trong file kq nếu không thấy thì tạo file mới sẽ lưu đè lên các dữ liệu cũ
                                     TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "-3");
@@ -310,7 +319,8 @@ namespace ETASIgn
 
                         XmlDocument xdocd = new XmlDocument();
                         xdocd.XmlResolver = null;
-                        xdocd.Load(path_infom);
+                        if (filetype == "3")
+                            xdocd.Load(path_infom);
 
 
                         XmlNodeList elemListTBNH2d = xdocd.GetElementsByTagName("THONGBAO");
@@ -349,7 +359,7 @@ namespace ETASIgn
 
 
                         _infom = info.MSG_RESULTTEXT;
-                        if (info.MSG_ERRORCODE != null)
+                        if (!string.IsNullOrEmpty(info.MSG_ERRORCODE))
                         {
                             if (info.MSG_ERRORCODE.Length > 0)
                             {
@@ -371,7 +381,7 @@ namespace ETASIgn
                                 }
                             }
                         }
-                        else
+                        else if (filetype == "3")
                             createDataNTDTAndUpdateXML(path_infom, xdoctonkhoan);
                     }
                     else
@@ -458,11 +468,12 @@ namespace ETASIgn
                                         if (!Directory.Exists(xmlKetQuaDatabasePath))
                                             Directory.CreateDirectory(xmlKetQuaDatabasePath);
                                         Byte[] resultbyte = Convert.FromBase64String(xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AttachDocuments/AttachDocumentItem/AttachedFiles/AttachedFile/content").InnerText);
-                                        path_infom = DuongDanKetQua(info.MSGID + ".xml");
+                                        path_infom = DuongDanKetQua(info.MSGID + (filetype == "3" ? ".xml" : ".pdf"));
                                         File.WriteAllBytes(path_infom, resultbyte);
                                         XmlDocument xdocc = new XmlDocument();
                                         xdocc.XmlResolver = null;
-                                        xdocc.Load(path_infom);
+                                        if (filetype == "3")
+                                            xdocc.Load(path_infom);
 
                                         XmlNodeList elemListTBNH2c = xdocc.GetElementsByTagName("THONGBAO");
                                         if (elemListTBNH2c.Count > 0)
@@ -546,7 +557,8 @@ namespace ETASIgn
                         if (renew != null)
                             TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, renew.REF, _infom);
 
-                        xdoctonkhoan.Save(kqDatabase);
+                        if (kqDatabase != "")
+                            xdoctonkhoan.Save(kqDatabase);
 
                         #endregion
 

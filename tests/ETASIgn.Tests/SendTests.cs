@@ -169,6 +169,103 @@ namespace ETASIgn.Tests
             Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
         }
 
+        // A notice as the TVAN stand-in builds it (Notices.Build): a bank's answer to a payment (06001) as XML, or any other file.
+        static string Notice(string type, string reference, string errorCode, string fileType, byte[] file)
+        {
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><Envelope><Header><Reference><version>1.00</version><messageId>" + Guid.NewGuid() +
+                "</messageId></Reference><SendApplication><name>TVAN</name></SendApplication><From><name>TVAN</name><identity>0100000000</identity></From>" +
+                "<To><identity>" + Mst + "</identity></To><Subject><type>" + type + "</type><function>30</function><reference>" + reference + "</reference></Subject>" +
+                "</Header><Body><Content><Declaration><reference>" + reference + "</reference><AdditionalInformation><content>Thông báo</content><name>Thông báo</name>" +
+                "<year></year><period></period>" + (errorCode == null ? "" : "<errorCode>" + errorCode + "</errorCode><errorText></errorText>") +
+                "<resultCode>06001</resultCode><resultText>Ngân hàng chấp nhận</resultText></AdditionalInformation>" + (file == null ? "" :
+                "<AttachDocuments><AttachDocumentItem><sequence>1</sequence><AttachedFiles><AttachedFile><fileName>ThongBao</fileName><fileType>" + fileType +
+                "</fileType><content>" + Convert.ToBase64String(file) + "</content><description>Thông báo của ngân hàng</description></AttachedFile>" +
+                "</AttachedFiles></AttachDocumentItem></AttachDocuments>") + "</Declaration></Content></Body></Envelope>";
+        }
+
+        static readonly byte[] Pdf = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n");
+        static readonly byte[] Gnt = System.Text.Encoding.UTF8.GetBytes("<DATA><HEADER><TRAN_CODE>06001</TRAN_CODE></HEADER><BODY><ROW><GIAODICH><CHUNGTU>" +
+            "<NDUNG_CTU_NH><MAHIEU_CTU>GNT-NH01-2024</MAHIEU_CTU><SO_CTU>0000001</SO_CTU></NDUNG_CTU_NH></CHUNGTU></GIAODICH></ROW></BODY></DATA>");
+
+        // A payment (GNT) waiting for the bank's answer: its voucher has no number yet; the answer gives it one.
+        static string Voucher(string root, string name, string reference)
+        {
+            string file = Path.Combine(root, "Data", Mst, name + "-gnt.xml");
+            File.WriteAllText(file, System.Text.Encoding.UTF8.GetString(Gnt).Replace("GNT-NH01-2024", "").Replace("0000001", ""));
+            Set(root, name, "status", "2", "ref", reference, "filePath", "\\Data\\" + Mst + "\\" + name + "-gnt.xml", "xmlPath", "");
+            return file;
+        }
+
+        // A confirmed message in the stand-in's data folder, as it stores one, with its notices waiting in the given order.
+        static string Message(string reference, string channel, string approval, params string[] notices)
+        {
+            var m = new XmlDocument();
+            XmlElement e = (XmlElement)m.AppendChild(m.CreateElement("Message"));
+            foreach (string[] a in new[] { new[] { "ref", reference }, new[] { "owner", Stands.User }, new[] { "channel", channel }, new[] { "mst", Mst },
+                new[] { "confirmed", "1" }, new[] { "approval", approval } })
+                e.SetAttribute(a[0], a[1]);
+            for (int i = 0; i < notices.Length; i++)
+            {
+                XmlElement n = (XmlElement)e.AppendChild(m.CreateElement("Notice"));
+                n.SetAttribute("seq", (i - notices.Length).ToString());
+                n.SetAttribute("delivered", "0");
+                n.InnerText = notices[i];
+            }
+            Directory.CreateDirectory(Path.Combine(Stands.ServerData, "messages", reference));
+            m.Save(Path.Combine(Stands.ServerData, "messages", reference, "message.xml"));
+            return reference;
+        }
+
+        // Replies out of the common run: a result that is a PDF, a bank's answer whose error code is empty (its voucher number
+        // is kept), an approver's state other than -1, 0 and 2.
+        [Fact]
+        public void FetchResults_PdfResult_EmptyErrorCode_OtherApproverState()
+        {
+            string root = Fresh();
+            string[] r = { Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString() };
+            string voucher = null;
+            Ui.Run(() =>
+            {
+                var f = Open("pdf", "gnt", "held");
+                Set(root, "pdf", "status", "2", "ref", Message(r[0], "0", "-1", Notice(";101", r[0], null, "0", Pdf)));
+                voucher = Voucher(root, "gnt", Message(r[1], "0", "-1", Notice(";101", r[1], "", "3", Gnt)));
+                Set(root, "held", "status", "4", "ref", Message(r[2], "1", "1"));
+                Call(f, "DeclarationWaitData");
+                Press(f, "btnGet");
+                f.Close();
+            }, Ui.Account(Stands.Password), Done);
+            Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
+            Assert.Equal("10", Record(root, "pdf")["status"].InnerText);
+            Assert.Contains(Directory.GetFiles(Path.Combine(root, "KetQua", Mst), "*.pdf"), p => File.ReadAllText(p).StartsWith("%PDF"));
+            Assert.Equal("10", Record(root, "gnt")["status"].InnerText);
+            Assert.Contains("<SO_CTU>0000001</SO_CTU>", File.ReadAllText(voucher));
+            Assert.Equal("4", Record(root, "held")["status"].InnerText);
+        }
+
+        // The same notices fetched with "Lấy thông báo", after a wrong password, and a notice that names no declaration.
+        [Fact]
+        public void D7_FetchNotices_AfterAWrongPassword_TakesPdfAndEmptyErrorCodeAndUnreferencedNotices()
+        {
+            string root = Fresh();
+            string reference = Guid.NewGuid().ToString(), voucher = null;
+            Message(reference, "0", "-1", Notice(";101", reference, null, "0", Pdf), Notice(";101", reference, "", "3", Gnt), Notice(";102", "", null, null, null));
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var f = Open("gnt");
+                    voucher = Voucher(root, "gnt", reference);
+                    Press(f, "btnLayThongBao");
+                    f.Close();
+                }, Ui.Account("sai-mat-khau"), Ui.Account(Stands.Password), Done);
+            }
+            finally { Directory.Delete(Path.Combine(Stands.ServerData, "messages", reference), true); }
+            Assert.Equal(2, Ui.Seen.Count(s => s.StartsWith("frmNhapTaiKhoan")));
+            Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
+            Assert.Contains(Directory.GetFiles(Path.Combine(root, "KetQua", Mst), "*.pdf"), p => File.ReadAllText(p).StartsWith("%PDF"));
+            Assert.Contains("<SO_CTU>0000001</SO_CTU>", File.ReadAllText(voucher));
+        }
+
         [Fact]
         public void D8_ViewResult_ShowsTheSavedNoticeInTheViewer()
         {

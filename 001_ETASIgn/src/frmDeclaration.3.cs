@@ -629,8 +629,9 @@ namespace ETASIgn
         /// <summary>
         /// Builds a path for a returned file under xmlKetQuaDatabasePath and throws
         /// InvalidDataException unless the resolved path sits directly in that folder. The name
-        /// comes from the server's MSGID, so a name with separators or ".." is rejected instead of
-        /// being written elsewhere. An empty folder path is checked against the current directory.
+        /// comes from the server (a MSGID or a reference), so a name with separators or ".." is
+        /// rejected instead of being written elsewhere. An empty folder path is checked against the
+        /// current directory.
         /// </summary>
         private string DuongDanKetQua(string tenFile)
         {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.IO;
 using System.Threading;
+using System.Security;
 using System.Security.Cryptography;
 using System.Globalization;
 using System.Drawing.Drawing2D;
@@ -63,6 +64,7 @@ namespace ETASIgn
                         // duplicate name. Keys sort as text, so "(10)..." is listed before
                         // "(2)...".
                         toKhaiLoi.Add("(" + toKhaiLoi.Count.ToString() + ")" + msg[2], "Tờ khai không có nội dung");
+                        continue;
                     }
                     else if (type == 1)
                     {
@@ -82,11 +84,12 @@ namespace ETASIgn
                     TVANClientXmlDBUtility.ErrorBox(err, "Lỗi gọi server TVAN");
                 }
 
-                // ketQuaTraVe is still empty after an exception or after the empty-file branch.
-                // Either way the whole run ends here, without the progress form or the summary.
+                // ketQuaTraVe is still empty after an exception (the empty-file branch goes on to
+                // the next declaration). The whole run ends here, without the summary.
                 if (ketQuaTraVe.Length == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Không kết nối được với service của TVAN.");
+                    tienTrinh.Dispose();
                     return;
                 }
 
@@ -101,6 +104,7 @@ namespace ETASIgn
                 {
                     // A ;999 reply stops the run at once; declarations after it are not sent.
                     MsgBox(resultTran.SelectSingleNode("Envelope/Body/Content").InnerText);
+                    tienTrinh.Dispose();
                     return;
                 }
 
@@ -130,6 +134,7 @@ namespace ETASIgn
                     if (resultTran.SelectSingleNode("Envelope/Body/Content").InnerText.Contains("Có lỗi khi thực hiện"))
                     {
                         TVANClientXmlDBUtility.ErrorBox(new Exception(resultTran.SelectSingleNode("Envelope/Body/Content").InnerText), "Lỗi kết nối TVAN");
+                        tienTrinh.Dispose();
                         return;
                     }
                 }
@@ -139,6 +144,7 @@ namespace ETASIgn
                     // stored text independent of the user's culture.
                     TVANClientXmlDBUtility.UpdateNgayKeKhaiFromXMLByID(xmlDatabasePath, mangTKGui.GetKey(index) as string, DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture), (type != 1 ? "2" : "4"));
                     tkThanhCong += Environment.NewLine + "   [" + msg[2] + "]";
+                    soTKHoanThanh += 1;
 
                     TVANClientXmlDB_File file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKGui.GetKey(index).ToString());
 
@@ -159,15 +165,13 @@ namespace ETASIgn
                     }
                     tienTrinh.lbTKDangGui.Text = msg[2] as string;
 
-                    soTKHoanThanh += 1;
                     tienTrinh.SoTKHoanThanh = soTKHoanThanh;
-                    // soTKHoanThanh counts every processed declaration, failed ones included. The
-                    // shown count leaves out the current one: with 3 selected and the second just
-                    // done, it reads "1 / 3".
+                    // soTKHoanThanh counts the declarations sent successfully so far, the current
+                    // one included when it succeeded; failed ones are left out.
                     if (type == 1)
-                        tienTrinh.lbKetQua.Text = String.Format("Đã gửi thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh - 1, tienTrinh.soTK);
+                        tienTrinh.lbKetQua.Text = String.Format("Đã gửi thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh, tienTrinh.soTK);
                     else
-                        tienTrinh.lbKetQua.Text = String.Format("Đã nộp thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh - 1, tienTrinh.soTK);
+                        tienTrinh.lbKetQua.Text = String.Format("Đã nộp thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh, tienTrinh.soTK);
                     tienTrinh.ShowDialog();
                     // Declarations already sent stay sent when the user stops.
                     if (tienTrinh.stop)
@@ -479,7 +483,7 @@ namespace ETASIgn
             msgBuilder.Append("<SendApplication><name>ETAX_V25</name>");
             msgBuilder.Append("<version>28.0</version>" +
                                "<update>06-03-2017</update>" +
-                               "<companyName>" + System.Configuration.ConfigurationManager.AppSettings.Get("companyName").ToString() + "</companyName>");
+                               "<companyName>" + SecurityElement.Escape(System.Configuration.ConfigurationManager.AppSettings.Get("companyName").ToString()) + "</companyName>");
             msgBuilder.Append("<companyIdentity>" + (IsDaiLy ? MstDaiLy : frmMain.MSTDoanhNghiep) + "</companyIdentity>");
             msgBuilder.Append("<createMessageIssue>" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", DateTimeFormatInfo.InvariantInfo) + "</createMessageIssue>");
             msgBuilder.Append("<Signature>");
@@ -501,13 +505,13 @@ namespace ETASIgn
 
             //Noi nhan la chi cuc thue
             msgBuilder.Append("<To>");
-            msgBuilder.Append("<name>" + ChiCucThueName + "</name>");
+            msgBuilder.Append("<name>" + SecurityElement.Escape(ChiCucThueName) + "</name>");
             msgBuilder.Append("<identity>" + ChiCucThueCode + "</identity>");
             msgBuilder.Append("</To>");
 
             //TVan tao dong bo thong tin doanh nghiep len server chinh
             msgBuilder.Append("<TVAN>");
-            msgBuilder.Append("<name>" + System.Configuration.ConfigurationManager.AppSettings.Get("TVANname").ToString() + "</name>");
+            msgBuilder.Append("<name>" + SecurityElement.Escape(System.Configuration.ConfigurationManager.AppSettings.Get("TVANname").ToString()) + "</name>");
             msgBuilder.Append("<identity>" + System.Configuration.ConfigurationManager.AppSettings.Get("TVANidentity").ToString() + "</identity>");
             msgBuilder.Append("</TVAN>");
 
@@ -573,7 +577,7 @@ namespace ETASIgn
                 msgBuilder.Append("</Agent>");
 
                 msgBuilder.Append("<RepresentativePerson><contactFunction>.</contactFunction>");
-                msgBuilder.Append("<name>" + System.Configuration.ConfigurationManager.AppSettings.Get("Agentname").ToString() + "</name>");
+                msgBuilder.Append("<name>" + SecurityElement.Escape(System.Configuration.ConfigurationManager.AppSettings.Get("Agentname").ToString()) + "</name>");
 
                 msgBuilder.Append("</RepresentativePerson>");
 
@@ -581,7 +585,7 @@ namespace ETASIgn
                 msgBuilder.Append("<statement></statement>");
                 msgBuilder.Append("<content></content> ");
 
-                msgBuilder.Append("<name>" + item.name + "</name> ");
+                msgBuilder.Append("<name>" + SecurityElement.Escape(item.name) + "</name> ");
                 msgBuilder.Append("<year>" + item.year + "</year> ");
                 msgBuilder.Append("<period>" + item.period + "</period> ");
                 msgBuilder.Append("<lanKeKhai>" + item.lanKeKhai + "</lanKeKhai> ");
@@ -604,7 +608,7 @@ namespace ETASIgn
                 msgBuilder.Append("<description></description>");
                 msgBuilder.Append("<AttachedFiles>");
                 msgBuilder.Append(" <AttachedFile>");
-                msgBuilder.Append("<fileName>" + item.name + "</fileName>");
+                msgBuilder.Append("<fileName>" + SecurityElement.Escape(item.name) + "</fileName>");
                 msgBuilder.Append("<fileType>" + item.fileType + "</fileType>");
                 msgBuilder.Append("<content></content>");
                 msgBuilder.Append("<description></description>");

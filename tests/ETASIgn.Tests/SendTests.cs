@@ -102,6 +102,35 @@ namespace ETASIgn.Tests
             Assert.Equal("10", Record(root, "200")["status"].InnerText);
         }
 
+        // A declaration name with "&" (HTKK's tenTKhai) goes into the envelope as text, so the server takes it; a signed file
+        // emptied before the send is reported among the errors, and the other declaration is still sent.
+        [Fact]
+        public void Send_ADeclarationNameWithAnAmpersand_AndAnEmptiedFile()
+        {
+            string root = Fresh();
+            Ui.Run(() =>
+            {
+                var f = Open();
+                foreach (string n in new[] { "empty", "full" })
+                {
+                    string htkk = Htkk(n, Mst);
+                    File.WriteAllText(htkk, File.ReadAllText(htkk).Replace("(01/GTGT)", "(01/GTGT) &amp; phụ lục"));
+                    TVANClientXmlDBUtility.ImportFromHTKK_TK_XML(htkk, Application.StartupPath);
+                }
+                Call(f, "Declarationdata");
+                TickAll(Get<DataGridView>(f, "dtgDeclaration"));
+                Press(f, "btnSign");
+                File.WriteAllText(Path.Combine(root, Record(root, "empty")["filePath"].InnerText.TrimStart('\\').Replace('\\', '/')), "");
+                TickAll(Get<DataGridView>(f, "dtgDeclaration"));
+                Press(f, "btnSend");
+                f.Close();
+            }, Ui.Certificate(Mst), Ui.Answer("chưa đăng ký sử dụng dịch vụ TVAN", "btnNo"), Ui.Answer("Hệ thống tiến hành nộp 2 tờ khai", "btnYes"),
+               Ui.Account(Stands.Password), Done);
+            Assert.True(Ui.SawText("Tờ khai không có nội dung"));
+            string sent = Path.Combine(Stands.ServerData, "messages", Record(root, "full")["ref"].InnerText, "message.xml");
+            Assert.Contains("confirmed=\"1\"", File.Exists(sent) ? File.ReadAllText(sent) : "");
+        }
+
         // Two declarations signed with Ký; the second file is then changed, so the server refuses its signature.
         static string SendTwo()
         {

@@ -184,11 +184,10 @@ namespace ETASIgn
                                 }//end try
                             }
 
-                            // This reads the DataGridView row at index i, not the oList entry at
-                            // index i. The interop path is only correct while grid rows and oList
-                            // keep the same order.
+                            // The interop path takes an Excel file (fileType "1") whose type is in
+                            // InteropList, read from this oList entry's own record.
                             if (System.Configuration.ConfigurationManager.AppSettings["UseInterop"] == "1")
-                                if (System.Configuration.ConfigurationManager.AppSettings["InteropList"].Contains(dtgDeclaration.Rows[i].Cells["type"].Value.ToString()) == true && dtgDeclaration.Rows[i].Cells["type"].Value == (object)"1")
+                                if (System.Configuration.ConfigurationManager.AppSettings["InteropList"].Contains(_file.type) == true && _file.fileType == "1")
                                     flag16_2012_TT126 = true;
                                 else flag16_2012_TT126 = false;
                             bool kq = false;

@@ -15,6 +15,7 @@ using System.Configuration;
 using System.Collections;
 using System.Web;
 using System.Net.Mail;
+using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Diagnostics;
@@ -454,9 +455,7 @@ namespace ETASIgn
             {
                 Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 XmlDocument xmldoc = new XmlDocument();
-                xmldoc.Load(config.FilePath);
                 string settingXpath = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
-                XmlNode serverURL = xmldoc.SelectSingleNode(settingXpath);
                 config.AppSettings.Settings["usename"].Value = txtTaiKhoan.Text;
                 config.AppSettings.Settings["pass"].Value = frmMain.Encrypt(global::TVAN.Data.Encrypt.MD5(txtMatKhau.Text));
                 if (config.AppSettings.Settings["view"] == null)
@@ -467,7 +466,10 @@ namespace ETASIgn
                 isFastView = chkViewPdf.Checked;
                 config.Save(ConfigurationSaveMode.Full);
                 ConfigurationManager.RefreshSection("appSettings");
-                serverURL.InnerXml = " <value>" + txtTVANServiceUrl.Text + "</value>";
+                // Loaded after config.Save, so saving it keeps the account just written.
+                xmldoc.Load(config.FilePath);
+                XmlNode serverURL = xmldoc.SelectSingleNode(settingXpath);
+                serverURL.InnerXml = " <value>" + SecurityElement.Escape(txtTVANServiceUrl.Text) + "</value>";
                 xmldoc.Save(config.FilePath);
                 TVANClientXmlDBUtility.MsgBox("Ghi cấu hình thành công!");
                
@@ -574,7 +576,6 @@ namespace ETASIgn
                 }
                 else
                     btXoa.Enabled = false;
-                btXoa.Enabled = true;
             }
         }
         #region Nộp tờ khai trình ký

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography.Xml;
 using System.Windows.Forms;
 using System.Xml;
@@ -158,6 +159,43 @@ namespace ETASIgn.Tests
             Assert.Equal(new[] { "402;322", "402;323", "G6;402" }, types);
         }
 
+        // Sets appSettings the way a start of the program reads them from its config file, in the loaded configuration (under
+        // Mono, RefreshSection rereads nothing); gives back the keys with their old values.
+        static string[] AppSettings(params string[] keyValues)
+        {
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var loaded = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(system);
+            string[] old = (string[])keyValues.Clone();
+            for (int i = 0; i < keyValues.Length; i += 2)
+            {
+                old[i + 1] = loaded.AppSettings.Settings[keyValues[i]].Value;
+                loaded.AppSettings.Settings[keyValues[i]].Value = keyValues[i + 1];
+            }
+            return old;
+        }
+
+        // With interop signing on for the notes type (UseInterop, InteropList), a send signs its Excel file through Excel,
+        // which these machines lack (the stand-in says so), instead of with the certificate.
+        [Fact]
+        public void InteropSigningTakesTheListedExcelFileOfASend()
+        {
+            string[] old = AppSettings("UseInterop", "1", "InteropList", "322");
+            try
+            {
+                Declarations(f =>
+                {
+                    Ui.Click(f, "btnImport");
+                    OpenAppendices(f, "402");
+                    TickAll(f, "dtgDeclaration");
+                    Ui.Click(f, "btnSend");
+                }, Ui.Files(Htkk("402")), Attach("btChonTepBCTC"), Ui.Files(Xlsx()), Ui.Answer("chưa ký", "btnYes"), Certificate,
+                    Ui.Answer("sinh tự động", "btnNo"), Ui.Answer("Bạn có chắc chắn thực hiện", "btnNo"));
+                Assert.True(Ui.SawText("Máy này không có Microsoft Excel"));
+                Assert.Equal(new[] { "1", "0" }, Records().Select(r => V(r, "isSign")));
+            }
+            finally { AppSettings(old); }
+        }
+
         // Only imported financial statements (49-52, 402) offer appendices; each gets its notes and balance types.
         [Fact]
         public void AppendixRules()
@@ -207,6 +245,31 @@ namespace ETASIgn.Tests
             Assert.Equal(global::TVAN.Data.Encrypt.MD5("moi12345"), kept);
             Assert.True(Ui.SawText("Mật khẩu cũ không đúng"));
             Assert.Equal(2, Ui.Seen.Count(s => s.Contains("Đổi mật khẩu thành công")));
+        }
+
+        // "Ghi" of the settings page (LoadConfig takes the page off the tabs; its handler stays): the account it writes
+        // stays in the config file.
+        [Fact]
+        public void SavedSettingsKeepTheAccount()
+        {
+            string file = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath, before = File.ReadAllText(file);
+            try
+            {
+                Declarations(f =>
+                {
+                    Func<string, object> field = n => typeof(frmDeclaration).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                    ((TextBox)field("txtTaiKhoan")).Text = "taikhoan2";
+                    ((TextBox)field("txtMatKhau")).Text = "matkhau2";
+                    typeof(frmDeclaration).GetMethod("btGhi_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
+                });
+                Assert.True(Ui.SawText("Ghi cấu hình thành công!"));
+                Assert.Equal("taikhoan2", ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["usename"].Value);
+            }
+            finally
+            {
+                File.WriteAllText(file, before);
+                ConfigurationManager.RefreshSection("appSettings");
+            }
         }
 
         [Fact]

@@ -541,11 +541,12 @@ namespace ETASIgn
                 // catch below handles.
                 DataFolderName = xmlDatabasePath.Substring(0, xmlDatabasePath.IndexOf("MST"));
                 xmlDatabasePath = Application.StartupPath + @"\" + xmlDatabasePath;
-                // Application.Exit does not return from this method, so the steps below still run.
+                // Application.Exit does not return from this method, so the return ends it here.
                 if (frmMain.MSTDoanhNghiep.Length == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Chua truyen vao ma so thue");
                     Application.Exit();
+                    return;
                 }
                 // The "MST" placeholder is swapped for this business's tax code, giving each tax
                 // code its own database file.
@@ -610,7 +611,7 @@ namespace ETASIgn
                 this.Close(); 
             }
             finally { this.Cursor = Cursors.Default; }
-            // This step is reached after the catch path too, but not after the early return above.
+            // This step is reached after the catch path too, but not after the early returns above.
             frmDeclaration.myApp.checkFont();
             frmDeclaration.myApp.SetTitleFont(this, false);
             // This throwaway form is used only to build the title and prompt strings with the font

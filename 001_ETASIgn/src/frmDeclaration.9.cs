@@ -443,6 +443,11 @@ namespace ETASIgn
 
                                 xmlDocGNT.Save(xmlGNT.Replace(".xml", "_GNT.xml"));
                             }
+                            else
+                            {
+                                TVANClientXmlDBUtility.MsgBox("File kết quả " + xmlGNT + " không có chứng từ để xem.");
+                                return;
+                            }
                         }
 
                         try

@@ -177,12 +177,20 @@ namespace ETASIgn
                             case "12":
                             case "13":
                             case "14":
+                            case "322":
+                            case "328":
+                            case "573":
+                            case "579":
                                 frm.phuLucBCTC = phuLuc;
                                 break;
                             case "90":
                             case "91":
                             case "92":
                             case "93":
+                            case "323":
+                            case "327":
+                            case "572":
+                            case "578":
                                 frm.phuLucCDTK = phuLuc;
                                 break;
                         }

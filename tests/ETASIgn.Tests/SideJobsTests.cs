@@ -141,11 +141,13 @@ namespace ETASIgn.Tests
                 Ui.Click(f, "btnImport");
                 OpenAppendices(f, "402");
                 OpenAppendices(f, "402");
+                OpenAppendices(f, "402");
                 TickAll(f, "dtgDeclaration");
                 Ui.Click(f, "btnSign");
-            }, Ui.Files(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Ui.Files(Xlsx()), Ui.Files(Docx()), Certificate);
+            }, Ui.Files(Htkk("402")), Attach("btChonTepBCTC"), Attach("btChonTepCDTK"), Attach("btChonTepBCTC"), Ui.Files(Xlsx()), Ui.Files(Docx()), Ui.Files(Xlsx()), Certificate);
+            // The notes chosen again on reopening replace the stored ones.
             XmlElement[] records = Records();
-            Assert.Equal(new[] { "402", "322", "323" }, records.Select(r => V(r, "type")));
+            Assert.Equal(new[] { "322", "323", "402" }, records.Select(r => V(r, "type")).OrderBy(t => t));
             Assert.All(records.Skip(1), r => Assert.Equal(V(records[0], "id"), V(r, "idParent")));
             Assert.All(records, r => Assert.Equal("1", V(r, "isSign")));
             Assert.True(File.Exists(Application.StartupPath + V(records[2], "filePath")));

@@ -1665,12 +1665,12 @@ namespace ETASIgn
         #region Lấy tờ khai từ Xml Node
         private static TVANClientXmlDB_File GetFileFromNode(XmlNode n)
         {
+            TVANClientXmlDB_File f = new TVANClientXmlDB_File();
             try
             {
                 // Dates are parsed with French culture, so stored day-first values such as
                 // "25/03/2015 10:00:00" are read correctly.
                 IFormatProvider culture = new CultureInfo("fr-FR", false);
-                TVANClientXmlDB_File f = new TVANClientXmlDB_File();
                 f.id = n.SelectSingleNode("id").InnerText;
                 f.idParent = n.SelectSingleNode("idParent").InnerText;
                 // sendType is combined with type as "G12;200", which is the key form used by the
@@ -1721,9 +1721,7 @@ namespace ETASIgn
                 f.fileType = n.SelectSingleNode("fileType").InnerText;
                 f.loaiToKhai = n.SelectSingleNode("addition").InnerText;
                 f.isImport = n.SelectSingleNode("isImport").InnerText;
-                // This tests isImportXmlHTKK but reads isXMLHTKK. A node with the first and not
-                // the second throws, and the whole record is then dropped as null.
-                if (n.SelectSingleNode("isImportXmlHTKK") != null) f.isImportXmlHTKK = n.SelectSingleNode("isXMLHTKK").InnerText;
+                if (n.SelectSingleNode("isImportXmlHTKK") != null) f.isImportXmlHTKK = n.SelectSingleNode("isImportXmlHTKK").InnerText;
                 else f.isImportXmlHTKK = "0";
                 if (n.SelectSingleNode("isVanBan") != null) f.isVanBan = n.SelectSingleNode("isVanBan").InnerText;
                 else f.isVanBan = "0";
@@ -1742,9 +1740,8 @@ namespace ETASIgn
             }
             catch (Exception ex)
             {
-                // The record is passed as null, and WriteLog returns at once for null, so this
-                // failure is not logged.
-                TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Loi doc du lieu GetFileFromNode", null);
+                // The fields read so far are logged with the failure; the record is dropped as null.
+                TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Loi doc du lieu GetFileFromNode", f);
                 return null;
             }
         }
@@ -2905,14 +2902,14 @@ namespace ETASIgn
                 strNewNode.Append("<addDate></addDate>");
                 strNewNode.Append("<addition>" + f.loaiToKhai + "</addition>");
                 strNewNode.Append("<listItem></listItem>");
-                strNewNode.Append("<xmlName></xmlName>");
-                strNewNode.Append("<xmlPath></xmlPath>");
+                strNewNode.Append("<xmlName>" + f.xmlName + "</xmlName>");
+                strNewNode.Append("<xmlPath>" + f.xmlPath + "</xmlPath>");
                 strNewNode.Append("<typeIn></typeIn>");
                 strNewNode.Append("<listTypeIn></listTypeIn>");
                 strNewNode.Append("<listItemHTM></listItemHTM>");
                 strNewNode.Append("<pathHTM></pathHTM>");
                 strNewNode.Append("<fileType>" + f.fileType + "</fileType>");
-                strNewNode.Append("<dateSign></dateSign>");
+                strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
                 strNewNode.Append("<type>" + f.type + "</type>");
                 strNewNode.Append("<name>" + f.name + "</name>");
                 strNewNode.Append("<sendFunction>" + f.sendFunction + "</sendFunction>");
@@ -2925,7 +2922,7 @@ namespace ETASIgn
                 strNewNode.Append("<filePath>" + f.filePath + "</filePath>");
                 strNewNode.Append("<isSign>" + f._isSign + "</isSign>");
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
-                strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
+                strNewNode.Append("<dateCreate>" + f.dateCreate.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
                 strNewNode.Append("<dateEdit>" + f.dateEdit + "</dateEdit>");
                 strNewNode.Append("<userEdit>" + f.userEdit + "</userEdit>");
@@ -2936,7 +2933,7 @@ namespace ETASIgn
                 strNewNode.Append("<isImport>" + f.isImport + "</isImport>");
                 strNewNode.Append("<ghiChu>" + f.ghiChu + "</ghiChu>");
                 strNewNode.Append("<lanKeKhai>" + f.lanKeKhai + "</lanKeKhai>");
-                strNewNode.Append("<ngayKeKhai>" + f.ngayKeKhai + "</ngayKeKhai>");
+                strNewNode.Append("<ngayKeKhai>" + f.ngayKeKhai.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</ngayKeKhai>");
                 strNewNode.Append("<version>" + f.version + "</version>");
 
                 pEl1.InnerXml = strNewNode.ToString();
@@ -2996,7 +2993,7 @@ namespace ETASIgn
                 strNewNode.Append("<filePath>" + f.filePath + "</filePath>");
                 strNewNode.Append("<isSign>" + f._isSign + "</isSign>");
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
-                strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
+                strNewNode.Append("<dateCreate>" + f.dateCreate.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
                 strNewNode.Append("<dateEdit>" + f.dateEdit + "</dateEdit>");
                 strNewNode.Append("<userEdit>" + f.userEdit + "</userEdit>");

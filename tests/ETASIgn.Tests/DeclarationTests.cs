@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -195,6 +196,35 @@ namespace ETASIgn.Tests
             var tabs = C<TabControl>(f, "tabControl1");
             tabs.SelectedIndex = 3;
             tabs.SelectedIndex = 0;
+        }
+
+        // Records read back as they were stored: one carrying the HTKK-import flag stays listed, and one appended
+        // (as an appendix is) on a month-first system keeps its file name, path and dates.
+        [Fact]
+        public void Records_read_back_as_they_were_stored()
+        {
+            Drive(new[] { Q1, M03 }, f =>
+            {
+                var doc = new XmlDocument();
+                doc.Load(Db);
+                doc.SelectSingleNode("//File[period='Q1']").AppendChild(doc.CreateElement("isImportXmlHTKK")).InnerText = "1";
+                doc.Save(Db);
+                var tabs = C<TabControl>(f, "tabControl1");
+                tabs.SelectedIndex = 3;
+                tabs.SelectedIndex = 0;
+                Assert.Equal(new[] { "Q1", "03" }, Column(Grid(f, "dtgDeclaration"), "period"));
+
+                TVANClientXmlDB_File a = TVANClientXmlDBUtility.GetFileFromID(Db, doc.SelectSingleNode("//File[period='03']/id").InnerText);
+                var date = new DateTime(2015, 3, 25, 10, 0, 0);
+                a.id = "9"; a.xmlName = "PL_032024.xml"; a.xmlPath = "\\Data\\PL_032024.xml"; a.dateSign = "25/03/2015 10:00:00"; a.dateCreate = a.ngayKeKhai = date;
+                CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                try { TVANClientXmlDBUtility.AppendFileToDataXML(Db, a, 9); }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+                TVANClientXmlDB_File b = TVANClientXmlDBUtility.GetFileFromID(Db, "9");
+                Assert.Equal(new[] { "PL_032024.xml", "\\Data\\PL_032024.xml", "25/03/2015 10:00:00" }, new[] { b.xmlName, b.xmlPath, b.dateSign });
+                Assert.Equal(new[] { date, date }, new[] { b.dateCreate, b.ngayKeKhai });
+            });
         }
 
         [Fact]

@@ -3340,9 +3340,9 @@ namespace ETASIgn
 
             if (d.sendType != "G12;200")
             {
-                // The cast throws when no "G12;200" reply was recorded, because the indexer
-                // returns null for a missing key.
-                if (!(bool)arMapKQuaToKhai["G12;200"])
+                // The indexer returns null when no "G12;200" reply was recorded, which counts as
+                // not accepted.
+                if ((bool?)arMapKQuaToKhai["G12;200"] != true)
                 {
                     sRet = "Chua dang ky su dung TVAN";
                     return sRet;
@@ -3350,7 +3350,7 @@ namespace ETASIgn
             }
             if (d.sendType != "G12;201")
             {
-                if (!(bool)arMapKQuaToKhai["G12;201"])
+                if ((bool?)arMapKQuaToKhai["G12;201"] != true)
                 {
                     sRet = "Chua dang ky nop ho so thue qua TVAN";
                     return sRet;
@@ -3701,12 +3701,10 @@ namespace ETASIgn
                 else if (re == -1) return reTmp;
                 else
                 {
-                    // This branch reads the "G12;220" and "G12;219" entries, yet it is reached
-                    // when either member of each pair is present. If only "G12;201" or only
-                    // "G12;203" was matched, the "as" cast yields null and dereferencing it
-                    // throws.
-                    DateTime dOld = (mapToKhai["G12;220"] as TVANClientXmlDB_KetQua).ngayKeKhai;
-                    DateTime dNew = (mapToKhai["G12;219"] as TVANClientXmlDB_KetQua).ngayKeKhai;
+                    // Either member of each pair may be the one present: "G12;220" or else
+                    // "G12;201", "G12;219" or else "G12;203".
+                    DateTime dOld = ((mapToKhai["G12;220"] ?? mapToKhai["G12;201"]) as TVANClientXmlDB_KetQua).ngayKeKhai;
+                    DateTime dNew = ((mapToKhai["G12;219"] ?? mapToKhai["G12;203"]) as TVANClientXmlDB_KetQua).ngayKeKhai;
                     if (dOld > dNew)
                     {
                         return re;
@@ -3746,11 +3744,11 @@ namespace ETASIgn
                 {
                     string kyLanK = ky_nam.Substring(0, ky_nam.IndexOf("/"));
                     string namLanK = ky_nam.Substring(ky_nam.IndexOf("/") + 1);
-                    // The years and periods are compared as strings, ignoring case, so their
-                    // ordering depends on the digit counts matching. For example, "9" sorts after
-                    // "10".
+                    // The years and periods are compared as strings, ignoring case; the periods
+                    // are first padded with zeros to the same length, so "9" sorts before "10".
+                    int w = Math.Max(kyLanK.Length, ky.Length);
                     if (string.Compare(namLanK, nam, true) < 0) return true;
-                    if (namLanK == nam & string.Compare(kyLanK, ky, true) <= 0) return true;
+                    if (namLanK == nam & string.Compare(kyLanK.PadLeft(w, '0'), ky.PadLeft(w, '0'), true) <= 0) return true;
                     return false;
                 }
 

@@ -220,31 +220,47 @@ namespace ETASIgn.Tests
             Assert.Equal("1", Record(root, "held")["status"].InnerText);
         }
 
-        // The registration checks of a send read form 01 (G12;200) in data.xml and its last reply in KetQua.
+        // The registration checks of a send read form 01 (G12;200) in data.xml and its last reply in KetQua; the filing
+        // permission reads the accepted registrations of declaration types (G12;201, stopped by G12;203) and their start periods.
         [Fact]
         public void RegistrationChecks_FollowForm01sStatusAndLastReply()
         {
             string root = Fresh();
             var seen = new System.Collections.Generic.List<string>();
+            string rule = null;
             Ui.Run(() =>
             {
-                var f = Open("reg");
+                var f = Open("reg", "dk201", "dk203");
                 Directory.CreateDirectory(Path.Combine(root, "KetQua", Mst));
                 Action check = () => seen.Add(TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN() + "," + TVANClientXmlDBUtility.DangChoDangKySuDungDichVuTVAN());
+                Action<string, string, string> reply = (name, resultCode, error) =>
+                {
+                    string r = Record(root, name)["ref"].InnerText;
+                    File.WriteAllText(Path.Combine(root, "KetQua", Mst, r + ".xml"), "<DeclarationGets><ref>" + r + "</ref><Contents><content><Root/><path/>" +
+                        "<ngaynhan/><resultText/><resultCode>" + resultCode + "</resultCode><errorText/><errorCode>" + error + "</errorCode></content></Contents></DeclarationGets>");
+                };
+                rule = TVANClientXmlDBUtility.KiemTraNghiepVu(new System.Collections.SortedList { { 0, new System.Collections.ArrayList { "", "", "", Record(root, "reg")["id"].InnerText } } });
                 check();
                 Set(root, "reg", "sendType", "G12", "type", "200", "status", "3");
                 check();
-                string reference = Record(root, "reg")["ref"].InnerText;
                 foreach (string error in new[] { "", "E01" })
                 {
                     Set(root, "reg", "status", "10");
-                    File.WriteAllText(Path.Combine(root, "KetQua", Mst, reference + ".xml"), "<DeclarationGets><ref>" + reference + "</ref><Contents><content><Root/><path/>" +
-                        "<ngaynhan/><resultText/><resultCode/><errorText/><errorCode>" + error + "</errorCode></content></Contents></DeclarationGets>");
+                    reply("reg", "", error);
                     check();
                 }
+                // Filing of form 01 registered from period 9/2024 (and stopped from 1/2024, before that registration).
+                var monthly = new TVANClientXmlDB_File { type = "01", period = "10", year = "2024", fileType = "3" };
+                Set(root, "dk201", "sendType", "G12", "type", "201", "status", "10", "ngayKeKhai", "01/09/2024 00:00:00");
+                reply("dk201", "01:02(9/2024)", "");
+                seen.Add(TVANClientXmlDBUtility.DaDuocPhepNopToKhai(monthly).ToString());
+                Set(root, "dk203", "sendType", "G12", "type", "203", "status", "10", "ngayKeKhai", "01/01/2024 00:00:00");
+                reply("dk203", "01:02(1/2024)", "");
+                seen.Add(TVANClientXmlDBUtility.DaDuocPhepNopToKhai(monthly).ToString());
                 f.Close();
             });
-            Assert.Equal(new[] { "0,-1", "0,1", "1,-1", "2,-1" }, seen);
+            Assert.Equal("Chua dang ky su dung TVAN", rule);
+            Assert.Equal(new[] { "0,-1", "0,1", "1,-1", "2,-1", "1", "1" }, seen);
         }
     }
 }

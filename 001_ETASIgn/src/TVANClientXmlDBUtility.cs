@@ -1134,23 +1134,24 @@ namespace ETASIgn
                     }
                     #endregion
                     //Xử lý 999
+                    string xslName = activeForm.xslName;
                     if (elementID_ThongBao == "999")
                     {
                         // Reply ID "999" switches to the "-999" variant of the stylesheet. For
                         // example, "TB.xsl" becomes "TB-999.xsl". This assumes the name has
-                        // exactly one dot.
-                        activeForm.xslName = activeForm.xslName.Split('.')[0] + "-999." + activeForm.xslName.Split('.')[1];
+                        // exactly one dot. The catalogue entry itself keeps its name.
+                        xslName = activeForm.xslName.Split('.')[0] + "-999." + activeForm.xslName.Split('.')[1];
                     }
-                    if (!File.Exists(Application.StartupPath + "\\HtmFile\\" + activeForm.xslName))
+                    if (!File.Exists(Application.StartupPath + "\\HtmFile\\" + xslName))
                     {
-                        MsgBox("Không tìm thấy file : " + Application.StartupPath + "\\HtmFile\\" + activeForm.xslName);
+                        MsgBox("Không tìm thấy file : " + Application.StartupPath + "\\HtmFile\\" + xslName);
                         return;
                     }
 
                     FileInfo fileInfo = new FileInfo(filePath);
                     CreatePDF.clsCreatePDF createList = new CreatePDF.clsCreatePDF();
                     //Xử lý template 
-                    string templateContent = createList.getContentFileHTML(Application.StartupPath + "\\HtmFile\\" + activeForm.xslName);
+                    string templateContent = createList.getContentFileHTML(Application.StartupPath + "\\HtmFile\\" + xslName);
                     // The stylesheet is copied to a fixed name so the processing instruction added
                     // below can refer to it relatively.
                     File.WriteAllText(Application.StartupPath + "\\HtmFile\\tempToKhaiXSL.xsl", templateContent);

@@ -144,6 +144,20 @@ namespace ETASIgn.Tests
             Assert.Equal(new[] { declaration }, Shown(log, 1));
         }
 
+        // A reply answered with MSG_ID 999 is shown through its form's "-999" stylesheet however often it is viewed.
+        [Fact]
+        public void View_shows_a_999_reply_through_its_stylesheet_each_time()
+        {
+            string reply = Path.Combine(Path.GetTempPath(), "tb999-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(reply, "<?xml version=\"1.0\" encoding=\"utf-8\"?><DATA><HEADER><TRAN_CODE>06005</TRAN_CODE><MSG_ID>999</MSG_ID></HEADER><BODY><LOI>Sai tai khoan</LOI></BODY></DATA>");
+            var shown = new System.Collections.Generic.List<string>();
+            Drive(new string[0], f => { for (int i = 0; i < 3; i++) TVANClientXmlDBUtility.ViewFileXml(reply, "06005"); },
+                Enumerable.Repeat(Ui.On("frmViewXml", v => { shown.Add(Ui.Text(v)); v.Close(); }), 3).ToArray());
+            Assert.False(Ui.SawText("Không tìm thấy file"));
+            Assert.Equal(3, shown.Count);
+            Assert.All(shown, t => Assert.Contains("Sai tai khoan", t));
+        }
+
         [Fact]
         public void Sign_signs_the_ticked_file_and_warns_of_a_certificate_of_another_MST()
         {

@@ -3927,11 +3927,10 @@ namespace ETASIgn
                     }
                 }
                 bool isSigned = false;
-                // When InteropList is missing, Contains throws, and the catch returns false. The
-                // non-short-circuit "&" evaluates it even when UseInterop is not "1".
+                // InteropList is read only when UseInterop is "1".
                 if (ConfigurationManager.AppSettings["UseInterop"] == "1"
-                    & ConfigurationManager.AppSettings["InteropList"].Contains(f.type)
-                    & f.fileType == "1")
+                    && ConfigurationManager.AppSettings["InteropList"].Contains(f.type)
+                    && f.fileType == "1")
                 {
                     isSigned = TSDUtilC.clsExcelInterop.AddDigitalSignature(filePath);
                 }

@@ -808,8 +808,9 @@ namespace ETASIgn
             // Runs on the WaitWindow worker. The inputs come from the static fields set by
             // CreateFileXlsx, so two conversions must not overlap.
             XmlNode nFile = createList.getNodeFileHTML(_id, _xmlDatabasePath);
-            // Only types "01" and "42" are converted. For any other type in InteropList,
-            // _ResultCreateFileXlsx keeps its previous value.
+            // Only types "01" and "42" are converted. For any other type in InteropList the
+            // result is false.
+            _ResultCreateFileXlsx = false;
             if (nFile.SelectSingleNode("type").InnerText == "01")
             {
                 _ResultCreateFileXlsx = CreateFileXlsxInterop(_xmlDatabasePath, _startUpPath, _mstDN, _id, ref _filePath);
@@ -2572,9 +2573,7 @@ namespace ETASIgn
                 {
                     string val = XMLValueData(nodeSendTag.Attributes["Value"].Value);
                     string[] values = Regex.Split(val, "###");
-                    // "values.Length >= 2" still reads values[2], so an entry with exactly two
-                    // parts throws and ends the load.
-                    if (values.Length >= 2)
+                    if (values.Length >= 3)
                         arList.Add(values[1].Trim(), values[2].Trim());
                 }
                 return arList;
@@ -2816,10 +2815,9 @@ namespace ETASIgn
                 docSource.Load(frmDeclaration.xmlKetQuaDatabasePath + "\\" + f.REF + ".xml");
                 XmlNode rootNodeSource = null;
                 string addpath = "";
-                // resultCode is a raw XPath tail that is spliced inside the quoted ref predicate,
-                // so the final quote lands after it.
+                // resultCode is a raw XPath tail that is spliced after the quoted ref value.
                 if (resultCode.Length != 0) addpath = " and resultCode " + resultCode;
-                rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + addpath + "']");
+                rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + "'" + addpath + "]");
                 if (rootNodeSource != null)
                 {
                     XmlNode contentNode = docSource.SelectSingleNode("/DeclarationGets/Contents");
@@ -4398,13 +4396,13 @@ namespace ETASIgn
                     }
                 }
 
-                // The database upload result is overwritten below, so a failure here is not
-                // reported.
                 result =
                     service.UploadFile(username,
                                         password,
                                         System.IO.File.ReadAllBytes(xmlDatabasePath),
                                         frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
+                if (result.Length > 0)
+                    return result;
 
                 byte[] pdfFileTemp = service.CreatePDF(
                     username,

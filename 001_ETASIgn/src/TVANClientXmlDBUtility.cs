@@ -808,8 +808,9 @@ namespace ETASIgn
             // Runs on the WaitWindow worker. The inputs come from the static fields set by
             // CreateFileXlsx, so two conversions must not overlap.
             XmlNode nFile = createList.getNodeFileHTML(_id, _xmlDatabasePath);
-            // Only types "01" and "42" are converted. For any other type in InteropList,
-            // _ResultCreateFileXlsx keeps its previous value.
+            // Only types "01" and "42" are converted. For any other type in InteropList the
+            // result is false.
+            _ResultCreateFileXlsx = false;
             if (nFile.SelectSingleNode("type").InnerText == "01")
             {
                 _ResultCreateFileXlsx = CreateFileXlsxInterop(_xmlDatabasePath, _startUpPath, _mstDN, _id, ref _filePath);
@@ -1134,23 +1135,24 @@ namespace ETASIgn
                     }
                     #endregion
                     //Xử lý 999
+                    string xslName = activeForm.xslName;
                     if (elementID_ThongBao == "999")
                     {
                         // Reply ID "999" switches to the "-999" variant of the stylesheet. For
                         // example, "TB.xsl" becomes "TB-999.xsl". This assumes the name has
-                        // exactly one dot.
-                        activeForm.xslName = activeForm.xslName.Split('.')[0] + "-999." + activeForm.xslName.Split('.')[1];
+                        // exactly one dot. The catalogue entry itself keeps its name.
+                        xslName = activeForm.xslName.Split('.')[0] + "-999." + activeForm.xslName.Split('.')[1];
                     }
-                    if (!File.Exists(Application.StartupPath + "\\HtmFile\\" + activeForm.xslName))
+                    if (!File.Exists(Application.StartupPath + "\\HtmFile\\" + xslName))
                     {
-                        MsgBox("Không tìm thấy file : " + Application.StartupPath + "\\HtmFile\\" + activeForm.xslName);
+                        MsgBox("Không tìm thấy file : " + Application.StartupPath + "\\HtmFile\\" + xslName);
                         return;
                     }
 
                     FileInfo fileInfo = new FileInfo(filePath);
                     CreatePDF.clsCreatePDF createList = new CreatePDF.clsCreatePDF();
                     //Xử lý template 
-                    string templateContent = createList.getContentFileHTML(Application.StartupPath + "\\HtmFile\\" + activeForm.xslName);
+                    string templateContent = createList.getContentFileHTML(Application.StartupPath + "\\HtmFile\\" + xslName);
                     // The stylesheet is copied to a fixed name so the processing instruction added
                     // below can refer to it relatively.
                     File.WriteAllText(Application.StartupPath + "\\HtmFile\\tempToKhaiXSL.xsl", templateContent);
@@ -1665,12 +1667,12 @@ namespace ETASIgn
         #region Lấy tờ khai từ Xml Node
         private static TVANClientXmlDB_File GetFileFromNode(XmlNode n)
         {
+            TVANClientXmlDB_File f = new TVANClientXmlDB_File();
             try
             {
                 // Dates are parsed with French culture, so stored day-first values such as
                 // "25/03/2015 10:00:00" are read correctly.
                 IFormatProvider culture = new CultureInfo("fr-FR", false);
-                TVANClientXmlDB_File f = new TVANClientXmlDB_File();
                 f.id = n.SelectSingleNode("id").InnerText;
                 f.idParent = n.SelectSingleNode("idParent").InnerText;
                 // sendType is combined with type as "G12;200", which is the key form used by the
@@ -1721,9 +1723,7 @@ namespace ETASIgn
                 f.fileType = n.SelectSingleNode("fileType").InnerText;
                 f.loaiToKhai = n.SelectSingleNode("addition").InnerText;
                 f.isImport = n.SelectSingleNode("isImport").InnerText;
-                // This tests isImportXmlHTKK but reads isXMLHTKK. A node with the first and not
-                // the second throws, and the whole record is then dropped as null.
-                if (n.SelectSingleNode("isImportXmlHTKK") != null) f.isImportXmlHTKK = n.SelectSingleNode("isXMLHTKK").InnerText;
+                if (n.SelectSingleNode("isImportXmlHTKK") != null) f.isImportXmlHTKK = n.SelectSingleNode("isImportXmlHTKK").InnerText;
                 else f.isImportXmlHTKK = "0";
                 if (n.SelectSingleNode("isVanBan") != null) f.isVanBan = n.SelectSingleNode("isVanBan").InnerText;
                 else f.isVanBan = "0";
@@ -1742,9 +1742,8 @@ namespace ETASIgn
             }
             catch (Exception ex)
             {
-                // The record is passed as null, and WriteLog returns at once for null, so this
-                // failure is not logged.
-                TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Loi doc du lieu GetFileFromNode", null);
+                // The fields read so far are logged with the failure; the record is dropped as null.
+                TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Loi doc du lieu GetFileFromNode", f);
                 return null;
             }
         }
@@ -2574,9 +2573,7 @@ namespace ETASIgn
                 {
                     string val = XMLValueData(nodeSendTag.Attributes["Value"].Value);
                     string[] values = Regex.Split(val, "###");
-                    // "values.Length >= 2" still reads values[2], so an entry with exactly two
-                    // parts throws and ends the load.
-                    if (values.Length >= 2)
+                    if (values.Length >= 3)
                         arList.Add(values[1].Trim(), values[2].Trim());
                 }
                 return arList;
@@ -2818,10 +2815,9 @@ namespace ETASIgn
                 docSource.Load(frmDeclaration.xmlKetQuaDatabasePath + "\\" + f.REF + ".xml");
                 XmlNode rootNodeSource = null;
                 string addpath = "";
-                // resultCode is a raw XPath tail that is spliced inside the quoted ref predicate,
-                // so the final quote lands after it.
+                // resultCode is a raw XPath tail that is spliced after the quoted ref value.
                 if (resultCode.Length != 0) addpath = " and resultCode " + resultCode;
-                rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + addpath + "']");
+                rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + "'" + addpath + "]");
                 if (rootNodeSource != null)
                 {
                     XmlNode contentNode = docSource.SelectSingleNode("/DeclarationGets/Contents");
@@ -2905,14 +2901,14 @@ namespace ETASIgn
                 strNewNode.Append("<addDate></addDate>");
                 strNewNode.Append("<addition>" + f.loaiToKhai + "</addition>");
                 strNewNode.Append("<listItem></listItem>");
-                strNewNode.Append("<xmlName></xmlName>");
-                strNewNode.Append("<xmlPath></xmlPath>");
+                strNewNode.Append("<xmlName>" + f.xmlName + "</xmlName>");
+                strNewNode.Append("<xmlPath>" + f.xmlPath + "</xmlPath>");
                 strNewNode.Append("<typeIn></typeIn>");
                 strNewNode.Append("<listTypeIn></listTypeIn>");
                 strNewNode.Append("<listItemHTM></listItemHTM>");
                 strNewNode.Append("<pathHTM></pathHTM>");
                 strNewNode.Append("<fileType>" + f.fileType + "</fileType>");
-                strNewNode.Append("<dateSign></dateSign>");
+                strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
                 strNewNode.Append("<type>" + f.type + "</type>");
                 strNewNode.Append("<name>" + f.name + "</name>");
                 strNewNode.Append("<sendFunction>" + f.sendFunction + "</sendFunction>");
@@ -2925,7 +2921,7 @@ namespace ETASIgn
                 strNewNode.Append("<filePath>" + f.filePath + "</filePath>");
                 strNewNode.Append("<isSign>" + f._isSign + "</isSign>");
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
-                strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
+                strNewNode.Append("<dateCreate>" + f.dateCreate.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
                 strNewNode.Append("<dateEdit>" + f.dateEdit + "</dateEdit>");
                 strNewNode.Append("<userEdit>" + f.userEdit + "</userEdit>");
@@ -2936,7 +2932,7 @@ namespace ETASIgn
                 strNewNode.Append("<isImport>" + f.isImport + "</isImport>");
                 strNewNode.Append("<ghiChu>" + f.ghiChu + "</ghiChu>");
                 strNewNode.Append("<lanKeKhai>" + f.lanKeKhai + "</lanKeKhai>");
-                strNewNode.Append("<ngayKeKhai>" + f.ngayKeKhai + "</ngayKeKhai>");
+                strNewNode.Append("<ngayKeKhai>" + f.ngayKeKhai.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</ngayKeKhai>");
                 strNewNode.Append("<version>" + f.version + "</version>");
 
                 pEl1.InnerXml = strNewNode.ToString();
@@ -2996,7 +2992,7 @@ namespace ETASIgn
                 strNewNode.Append("<filePath>" + f.filePath + "</filePath>");
                 strNewNode.Append("<isSign>" + f._isSign + "</isSign>");
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
-                strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
+                strNewNode.Append("<dateCreate>" + f.dateCreate.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
                 strNewNode.Append("<dateEdit>" + f.dateEdit + "</dateEdit>");
                 strNewNode.Append("<userEdit>" + f.userEdit + "</userEdit>");
@@ -3343,9 +3339,9 @@ namespace ETASIgn
 
             if (d.sendType != "G12;200")
             {
-                // The cast throws when no "G12;200" reply was recorded, because the indexer
-                // returns null for a missing key.
-                if (!(bool)arMapKQuaToKhai["G12;200"])
+                // The indexer returns null when no "G12;200" reply was recorded, which counts as
+                // not accepted.
+                if ((bool?)arMapKQuaToKhai["G12;200"] != true)
                 {
                     sRet = "Chua dang ky su dung TVAN";
                     return sRet;
@@ -3353,7 +3349,7 @@ namespace ETASIgn
             }
             if (d.sendType != "G12;201")
             {
-                if (!(bool)arMapKQuaToKhai["G12;201"])
+                if ((bool?)arMapKQuaToKhai["G12;201"] != true)
                 {
                     sRet = "Chua dang ky nop ho so thue qua TVAN";
                     return sRet;
@@ -3704,12 +3700,10 @@ namespace ETASIgn
                 else if (re == -1) return reTmp;
                 else
                 {
-                    // This branch reads the "G12;220" and "G12;219" entries, yet it is reached
-                    // when either member of each pair is present. If only "G12;201" or only
-                    // "G12;203" was matched, the "as" cast yields null and dereferencing it
-                    // throws.
-                    DateTime dOld = (mapToKhai["G12;220"] as TVANClientXmlDB_KetQua).ngayKeKhai;
-                    DateTime dNew = (mapToKhai["G12;219"] as TVANClientXmlDB_KetQua).ngayKeKhai;
+                    // Either member of each pair may be the one present: "G12;220" or else
+                    // "G12;201", "G12;219" or else "G12;203".
+                    DateTime dOld = ((mapToKhai["G12;220"] ?? mapToKhai["G12;201"]) as TVANClientXmlDB_KetQua).ngayKeKhai;
+                    DateTime dNew = ((mapToKhai["G12;219"] ?? mapToKhai["G12;203"]) as TVANClientXmlDB_KetQua).ngayKeKhai;
                     if (dOld > dNew)
                     {
                         return re;
@@ -3749,11 +3743,11 @@ namespace ETASIgn
                 {
                     string kyLanK = ky_nam.Substring(0, ky_nam.IndexOf("/"));
                     string namLanK = ky_nam.Substring(ky_nam.IndexOf("/") + 1);
-                    // The years and periods are compared as strings, ignoring case, so their
-                    // ordering depends on the digit counts matching. For example, "9" sorts after
-                    // "10".
+                    // The years and periods are compared as strings, ignoring case; the periods
+                    // are first padded with zeros to the same length, so "9" sorts before "10".
+                    int w = Math.Max(kyLanK.Length, ky.Length);
                     if (string.Compare(namLanK, nam, true) < 0) return true;
-                    if (namLanK == nam & string.Compare(kyLanK, ky, true) <= 0) return true;
+                    if (namLanK == nam & string.Compare(kyLanK.PadLeft(w, '0'), ky.PadLeft(w, '0'), true) <= 0) return true;
                     return false;
                 }
 
@@ -3931,11 +3925,10 @@ namespace ETASIgn
                     }
                 }
                 bool isSigned = false;
-                // When InteropList is missing, Contains throws, and the catch returns false. The
-                // non-short-circuit "&" evaluates it even when UseInterop is not "1".
+                // InteropList is read only when UseInterop is "1".
                 if (ConfigurationManager.AppSettings["UseInterop"] == "1"
-                    & ConfigurationManager.AppSettings["InteropList"].Contains(f.type)
-                    & f.fileType == "1")
+                    && ConfigurationManager.AppSettings["InteropList"].Contains(f.type)
+                    && f.fileType == "1")
                 {
                     isSigned = TSDUtilC.clsExcelInterop.AddDigitalSignature(filePath);
                 }
@@ -4403,13 +4396,13 @@ namespace ETASIgn
                     }
                 }
 
-                // The database upload result is overwritten below, so a failure here is not
-                // reported.
                 result =
                     service.UploadFile(username,
                                         password,
                                         System.IO.File.ReadAllBytes(xmlDatabasePath),
                                         frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
+                if (result.Length > 0)
+                    return result;
 
                 byte[] pdfFileTemp = service.CreatePDF(
                     username,

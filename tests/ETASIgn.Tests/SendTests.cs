@@ -129,6 +129,9 @@ namespace ETASIgn.Tests
             Assert.True(Ui.SawText("Tờ khai không có nội dung"));
             string sent = Path.Combine(Stands.ServerData, "messages", Record(root, "full")["ref"].InnerText, "message.xml");
             Assert.Contains("confirmed=\"1\"", File.Exists(sent) ? File.ReadAllText(sent) : "");
+            // Its result is fetched and kept under that name too.
+            Assert.DoesNotContain(Ui.Seen, s => s.StartsWith("frmErrHandle"));
+            Assert.Equal("10", Record(root, "full")["status"].InnerText);
         }
 
         // Two declarations signed with Ký; the second file is then changed, so the server refuses its signature.

@@ -92,14 +92,8 @@ namespace ETASIgn
                 // The overwrite flag is true, so choosing again for the same return replaces the
                 // earlier copy with the same extension. The copy is made on disk at once, before
                 // Ghi is pressed, so closing without saving still leaves the file in the folder.
-                try
+                if (!ChepPhuLuc(f, Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_BCTC_" + fileToKhai.period + fileToKhai.year + f.Extension)))
                 {
-                    f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_BCTC_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
-                }
-                catch (IOException ex)
-                {
-                    // The earlier copy is still open in another program: the attachment stays as it was.
-                    TVANClientXmlDBUtility.ErrorBox(ex, "Không chép được tệp phụ lục. Hãy đóng tệp phụ lục đang mở rồi chọn lại.");
                     LoadPhuLucBCTC();
                     return;
                 }
@@ -209,6 +203,22 @@ namespace ETASIgn
             return null;
         }
 
+        // Copies the chosen file over the stored copy of an appendix. While the earlier copy is open in another
+        // program the copy is refused: that is said, and false is returned so that the attachment stays as it was.
+        private bool ChepPhuLuc(FileInfo f, string dich)
+        {
+            try
+            {
+                f.CopyTo(dich, true);
+                return true;
+            }
+            catch (IOException ex)
+            {
+                TVANClientXmlDBUtility.ErrorBox(ex, "Không chép được tệp phụ lục. Hãy đóng tệp phụ lục đang mở rồi chọn lại.");
+                return false;
+            }
+        }
+
         private bool Save()
         {
             // Each slot that holds a record is appended whenever this runs, whether or not it
@@ -280,14 +290,8 @@ namespace ETASIgn
                 // Same path rule as the financial statement notes, with the prefix "PL_CĐTK_".
                 // With the same period and year, the two attachments collide only if their
                 // prefixes match, and these never do.
-                try
+                if (!ChepPhuLuc(f, Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension)))
                 {
-                    f.CopyTo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension), true);
-                }
-                catch (IOException ex)
-                {
-                    // The earlier copy is still open in another program: the attachment stays as it was.
-                    TVANClientXmlDBUtility.ErrorBox(ex, "Không chép được tệp phụ lục. Hãy đóng tệp phụ lục đang mở rồi chọn lại.");
                     LoadPhuLucCDTC();
                     return;
                 }

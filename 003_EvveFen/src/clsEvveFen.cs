@@ -1,13 +1,8 @@
 using System;
-using System.Collections;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Org.BouncyCastle.X509;
-using Org.BouncyCastle.Cms;
-using Org.BouncyCastle.Security;
-using Org.BouncyCastle.Crypto;
-using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Pkcs;
@@ -28,7 +23,6 @@ namespace EvveFen
             PdfSignatureAppearance sap = null;
             PdfDictionary dic = null;
             System.util.NullValueDictionary<PdfName, int> exc = new System.util.NullValueDictionary<PdfName, int>();
-            PdfStamper stp = null;
 
             try
             {
@@ -66,7 +60,6 @@ namespace EvveFen
                     pdfSignature.Location = sap.Location;
                 }
                 sap.CryptoDictionary = pdfSignature;
-                pdfSignature = null;
 
                 int contentEstimated = 4000;
                 exc[PdfName.Contents] = contentEstimated * 2 + 2;
@@ -79,13 +72,12 @@ namespace EvveFen
 
                 int read = 0;
                 byte[] buff = new byte[8192];
-                while ((read = d.Read(buff, 0, 8192)) > 0)
+                while ((read = d.Read(buff, 0, buff.Length)) > 0)
                 {
                     range.Write(buff, 0, read);
 
                 }
                 d.Close();
-                buff = null;
 
                 byte[] pkcs7 = SignMsg(range.ToArray(), card, true);
 
@@ -104,19 +96,11 @@ namespace EvveFen
                 }
                 else
                 {
-                    stp = null;
-                    sap = null;
-
-                    range = null;
-
                     return false;
                 }
             }
-            catch (Exception exc1)
+            catch (Exception)
             {
-                String f = exc1.ToString();
-                stp = null;
-                sap = null;
                 return false;
             }
 
@@ -145,8 +129,6 @@ namespace EvveFen
             }
             catch
             {
-                contentInfo = null;
-                signedCms = null;
                 return null;
             }
         }

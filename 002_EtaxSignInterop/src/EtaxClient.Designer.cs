@@ -1,7 +1,6 @@
 namespace EtaxSignInterop
 {
     using System;
-    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
@@ -20,8 +19,6 @@ namespace EtaxSignInterop
         public const string EventsId = "9ab9263d-3f68-4f28-aff5-119daad15e43";
 
         private string _mst;
-
-        private static List<WeakReference> __ENCList = new List<WeakReference>();
 
         #region COMRegistrationFunctions
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -203,11 +200,6 @@ namespace EtaxSignInterop
             DoubleClick += new EventHandler(InteropUserControl_DoubleClick);
             LostFocus += new EventHandler(UserControl_LostFocus);
 
-            lock(__ENCList)
-            {
-                __ENCList.Add(new WeakReference(this));
-            }
-
             Cursor = Cursors.WaitCursor;
             InitializeComponent();
             OnCreateControl();
@@ -253,13 +245,11 @@ namespace EtaxSignInterop
         {
             ETASIgn.frmDeclaration frm = new ETASIgn.frmDeclaration(MST);
             frm.ShowDialog();
-            frm = null;
         }
         public void CallChangePass()
         {
             ETASIgn.frmDoiMatKhau frm = new ETASIgn.frmDoiMatKhau(MST);
             frm.ShowDialog();
-            frm = null;
         }
 
         public void CallQuanLyVanBan(string MST, string ToCode, string ToName, int isShow)
@@ -269,9 +259,7 @@ namespace EtaxSignInterop
 
         public String SendToKhaiXml(String fromMSG, String toMSG, String msgName, String content, String userName, String pass, ref String msgID)
         {
-            string MSG = "";
-            MSG = ETASIgn.TVANClientXmlDBUtility.SendToKhaiXml(fromMSG, toMSG, msgName, content, userName, pass, ref msgID);
-            return MSG;
+            return ETASIgn.TVANClientXmlDBUtility.SendToKhaiXml(fromMSG, toMSG, msgName, content, userName, pass, ref msgID);
         }
 
         public String SendToKhaiDangKyDLT(String MST, string HtmlFilePath, string XmlFilePath, String msg, Boolean isXacThucCKS, string _hWnd)
@@ -328,13 +316,7 @@ namespace EtaxSignInterop
 
         public object GetTTSoThue(String MST, String MaCQuanThu)
         {
-            try
-            {
-                return ETASIgn.TVANClientXmlDBUtility.GetSoThue(MST, MaCQuanThu);
-            }catch(Exception)
-            {
-                throw;
-            }
+            return ETASIgn.TVANClientXmlDBUtility.GetSoThue(MST, MaCQuanThu);
         }
 
         [Guid("0b8ff876-152f-4f33-9648-e297e3c71f97")]

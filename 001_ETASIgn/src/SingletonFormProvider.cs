@@ -24,8 +24,7 @@ class SingletonFormProvider
             frm.FormClosing += new FormClosingEventHandler(remover);
         }
 
-        T t = (T)mTypeFormLookup[typeof(T)];
-        return t;
+        return (T)mTypeFormLookup[typeof(T)];
     }
     static void remover(object sender, FormClosingEventArgs e)
     {

@@ -22,7 +22,6 @@ namespace ETASIgn
         public static bool isCreatePDFOnServer = false;
 
         public static string TaiKhoan = string.Empty;
-        private static string _MatKhau = "";
         public static string MatKhau = "";
         public static bool GhiNhoMatKhau = false;
 
@@ -86,7 +85,6 @@ namespace ETASIgn
         /// </summary>
         private bool FormIsOpened(string frmName)
         {
-            bool isOpened = false;
             foreach (Form frm in MdiChildren)
             {
                 if (frm.Name == frmName)
@@ -96,7 +94,7 @@ namespace ETASIgn
                     return true;
                 }
             }
-            return isOpened;
+            return false;
         }
 
         private void mnuManage_Click(object sender, EventArgs e)
@@ -142,8 +140,7 @@ namespace ETASIgn
                 X509Certificate2 certificate = null;
 
                 // Stops before the picker when no Windows certificate is installed.
-                bool b = (ESignLibrary.ESign.NumberOfWindowCertificate() == 0);
-                if (b)
+                if (ESignLibrary.ESign.NumberOfWindowCertificate() == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Máy tính chưa có chữ ký số." + Environment.NewLine + "Bạn hãy cắm chữ ký số vào máy để thực hiện chức năng ký điện tử!");
                     Cursor = System.Windows.Forms.Cursors.Default;

@@ -22,9 +22,6 @@ namespace ETASIgn
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                System.Guid g = Guid.NewGuid();
-                string bb = "";
-                bb = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(bb));
                 Application.Run(new frmMain());
                 return;
             }
@@ -56,17 +53,17 @@ namespace ETASIgn
             int header_len = header.Length, barcode_len = barCode.Length;
 
             // Chunks needed, the last one possibly short, so that no trailing characters are left out.
-            trang = (int)(barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
+            trang = (barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
 
             if (trang < soTrang)
             {
                 // One chunk a page: its characters, rounded up, plus the header.
-                maxBarcodeLength = (int)(barcode_len + soTrang - 1) / soTrang + header_len;
+                maxBarcodeLength = (barcode_len + soTrang - 1) / soTrang + header_len;
                 trang = soTrang;
             }
             else
             {
-                int chia = (int)(trang / soTrang), du = trang - chia * soTrang;
+                int chia = trang / soTrang, du = trang - chia * soTrang;
 
                 for (int i = 0; i < soTrang; i++)
                 {
@@ -93,8 +90,6 @@ namespace ETASIgn
                     temp += header[j].ToString();
                 }
 
-                string temp_ = temp;
-
                 for (int i = 0; i < slTuong[from - 1]; i++)
                 {
                     temp = header;
@@ -116,8 +111,7 @@ namespace ETASIgn
         }
         public static bool AddImage(string fileName)
         {
-            PdfReader reader;
-            reader = new PdfReader(fileName);
+            PdfReader reader = new PdfReader(fileName);
             PdfStamper st = new PdfStamper(reader, new FileStream(@"c:\c.pdf", FileMode.Create));
             AcroFields acrofields = st.AcroFields;
 

@@ -44,7 +44,7 @@ namespace ETASIgn
         public static bool CreateBarcode(string barCode, string header, int maxBarcodeLength, int soTrang, ref  List<PDFBarCodeValue> barCodeValue)
         {
 
-            int trang = 0;
+            int soDoan = 0;
             int[] slTuong = new int[soTrang];
 
             for (int i = 0; i < soTrang; i++)
@@ -53,17 +53,17 @@ namespace ETASIgn
             int header_len = header.Length, barcode_len = barCode.Length;
 
             // Chunks needed, the last one possibly short, so that no trailing characters are left out.
-            trang = (barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
+            soDoan = (barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
 
-            if (trang < soTrang)
+            if (soDoan < soTrang)
             {
                 // One chunk a page: its characters, rounded up, plus the header.
                 maxBarcodeLength = (barcode_len + soTrang - 1) / soTrang + header_len;
-                trang = soTrang;
+                soDoan = soTrang;
             }
             else
             {
-                int chia = trang / soTrang, du = trang - chia * soTrang;
+                int chia = soDoan / soTrang, du = soDoan - chia * soTrang;
 
                 for (int i = 0; i < soTrang; i++)
                 {
@@ -79,10 +79,10 @@ namespace ETASIgn
 
             // Chunks already given to the earlier pages.
             int truoc = 0;
-            for (int from = 1; from <= soTrang; from++)
+            for (int page = 1; page <= soTrang; page++)
             {
                 PDFBarCodeValue _value;
-                _value.Page = from;
+                _value.Page = page;
                 _value.Value = new ArrayList();
                 string temp = "";
                 for (int j = 0; j < header_len; j++)
@@ -90,7 +90,7 @@ namespace ETASIgn
                     temp += header[j].ToString();
                 }
 
-                for (int i = 0; i < slTuong[from - 1]; i++)
+                for (int i = 0; i < slTuong[page - 1]; i++)
                 {
                     temp = header;
 
@@ -104,7 +104,7 @@ namespace ETASIgn
 
                     _value.Value.Add(temp);
                 }
-                truoc += slTuong[from - 1];
+                truoc += slTuong[page - 1];
                 barCodeValue.Add(_value);
             }
             return true;

@@ -55,17 +55,17 @@ namespace ETASIgn
         /// Never throws. It returns "1|..." on success and "0|..." on failure, and overwrites any
         /// existing file with the same name.
         /// </summary>
-        private string DownLoadFile(string urlfile, string urlsave, string filename)
+        private string DownLoadFile(string urlfile, string saveFolder, string filename)
         {
             string ketqua = string.Empty;
             try
             {
-                if (!Directory.Exists(urlsave))
+                if (!Directory.Exists(saveFolder))
                     return "0|Đường dẫn lưu phai không đúng";
                 byte[] data;
                 using (WebClient mywebclient = new WebClient())
                     data = mywebclient.DownloadData(urlfile);
-                string fulpatch = urlsave + @"\" + filename;
+                string fullPath = saveFolder + @"\" + filename;
                 if (data == null || data.Length < 1)
                 {
                     ketqua = "0|Lỗi đường truyền khi update";
@@ -73,7 +73,7 @@ namespace ETASIgn
                 else
                 {
 
-                    File.WriteAllBytes(fulpatch, data);
+                    File.WriteAllBytes(fullPath, data);
                     ketqua = "1|Update thành công";
                 }
             }

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using System.Xml.Serialization;
-using System.Security.Cryptography;
-using System.Text;
 
 using System.IO;
 using iTextSharp.text.pdf;

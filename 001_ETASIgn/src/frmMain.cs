@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using System.Resources;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
-using ESignLibrary;
 using System.Security.Cryptography;
 
 namespace ETASIgn

@@ -3,9 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Net;
 
-using System.Diagnostics;
-
-
 namespace ETASIgn
 {
     public partial class frmUpdate : Form

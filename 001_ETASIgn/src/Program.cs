@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using System.Xml.Serialization;
-using System.Security.Cryptography;
-using System.Text;
 
 using System.IO;
 using iTextSharp.text.pdf;
@@ -22,9 +19,6 @@ namespace ETASIgn
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                System.Guid g = Guid.NewGuid();
-                string bb = "";
-                bb = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(bb));
                 Application.Run(new frmMain());
                 return;
             }
@@ -47,7 +41,7 @@ namespace ETASIgn
         public static bool CreateBarcode(string barCode, string header, int maxBarcodeLength, int soTrang, ref  List<PDFBarCodeValue> barCodeValue)
         {
 
-            int trang = 0;
+            int soDoan = 0;
             int[] slTuong = new int[soTrang];
 
             for (int i = 0; i < soTrang; i++)
@@ -56,17 +50,17 @@ namespace ETASIgn
             int header_len = header.Length, barcode_len = barCode.Length;
 
             // Chunks needed, the last one possibly short, so that no trailing characters are left out.
-            trang = (int)(barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
+            soDoan = (barcode_len + maxBarcodeLength - header_len - 1) / (maxBarcodeLength - header_len);
 
-            if (trang < soTrang)
+            if (soDoan < soTrang)
             {
                 // One chunk a page: its characters, rounded up, plus the header.
-                maxBarcodeLength = (int)(barcode_len + soTrang - 1) / soTrang + header_len;
-                trang = soTrang;
+                maxBarcodeLength = (barcode_len + soTrang - 1) / soTrang + header_len;
+                soDoan = soTrang;
             }
             else
             {
-                int chia = (int)(trang / soTrang), du = trang - chia * soTrang;
+                int chia = soDoan / soTrang, du = soDoan - chia * soTrang;
 
                 for (int i = 0; i < soTrang; i++)
                 {
@@ -82,10 +76,10 @@ namespace ETASIgn
 
             // Chunks already given to the earlier pages.
             int truoc = 0;
-            for (int from = 1; from <= soTrang; from++)
+            for (int page = 1; page <= soTrang; page++)
             {
                 PDFBarCodeValue _value;
-                _value.Page = from;
+                _value.Page = page;
                 _value.Value = new ArrayList();
                 string temp = "";
                 for (int j = 0; j < header_len; j++)
@@ -93,9 +87,7 @@ namespace ETASIgn
                     temp += header[j].ToString();
                 }
 
-                string temp_ = temp;
-
-                for (int i = 0; i < slTuong[from - 1]; i++)
+                for (int i = 0; i < slTuong[page - 1]; i++)
                 {
                     temp = header;
 
@@ -109,15 +101,14 @@ namespace ETASIgn
 
                     _value.Value.Add(temp);
                 }
-                truoc += slTuong[from - 1];
+                truoc += slTuong[page - 1];
                 barCodeValue.Add(_value);
             }
             return true;
         }
         public static bool AddImage(string fileName)
         {
-            PdfReader reader;
-            reader = new PdfReader(fileName);
+            PdfReader reader = new PdfReader(fileName);
             PdfStamper st = new PdfStamper(reader, new FileStream(@"c:\c.pdf", FileMode.Create));
             AcroFields acrofields = st.AcroFields;
 

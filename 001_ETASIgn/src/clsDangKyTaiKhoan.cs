@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.IO;
-using iTextSharp.text.pdf;
 using System.Windows.Forms;
 using CreatePDF;
 using System.Net.NetworkInformation;
 using System.Text;
-using ESignLibrary;
 
 namespace ETASIgn
 {

@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Xml.XPath;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 
 namespace ETASIgn
 {

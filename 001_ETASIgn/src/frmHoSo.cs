@@ -423,11 +423,11 @@ namespace ETASIgn
             TVANClientXmlDB_File f = Chon(isHoSo ? dgvHoSo : dgvVanBan);
             if (f == null) return;
             frmMsgBox msg = new frmMsgBox();
-            msg.StyleMessage = 4;
+            msg.StyleMessage = MSGBOX_STYLE.MsgBox_WarningYesNo;
             msg.Message = "Bạn có chắc chắn xóa [" + f.name + "] không?";
             frmDeclaration.myApp.SetTitleFont(msg, true);
             msg.ShowDialog();
-            if (msg.ResultMessage != 6) return;
+            if (msg.ResultMessage != MSGBOX_RESULT.Result_Yes) return;
             if (isHoSo) XoaHoSo(f.id);
             else XoaVanBan(f.id);
             LoadData();

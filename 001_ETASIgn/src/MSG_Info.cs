@@ -210,11 +210,10 @@ namespace ETASIgn
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(msgXML);
-                XmlNode headerNode = null;
                 // The header and body paths are required. If any of these nodes is missing, the
                 // whole parse fails with a NullReferenceException. Callers then get a plain
                 // Exception that carries only its message.
-                headerNode = xmlDoc.SelectSingleNode("Envelope/Header");
+                XmlNode headerNode = xmlDoc.SelectSingleNode("Envelope/Header");
                 XmlNode bodyNode = xmlDoc.SelectSingleNode("Envelope/Body/Content");
                 this.MSG_BODY = bodyNode.InnerXml;
                 this.MSGID = headerNode.SelectSingleNode("Reference/messageId").InnerText;
@@ -557,14 +556,10 @@ namespace ETASIgn
         {
             try
             {
-                int fileType = 0;
-                XmlNode filetypenode = null;
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(msgXML);
-                filetypenode = xmlDoc.SelectSingleNode("Envelope/Body/Content/Declaration/AttachDocuments/AttachDocumentItem/AttachedFiles/AttachedFile/fileType");
-                string t = filetypenode.InnerText;
-                fileType = int.Parse(t);
-                return fileType;
+                XmlNode filetypenode = xmlDoc.SelectSingleNode("Envelope/Body/Content/Declaration/AttachDocuments/AttachDocumentItem/AttachedFiles/AttachedFile/fileType");
+                return int.Parse(filetypenode.InnerText);
             }
             catch
             {

@@ -552,16 +552,13 @@ namespace ETASIgn
                 System.Security.Cryptography.X509Certificates.X509Certificate2 cert = ESignLibrary.ESign.GetCertificate(new IntPtr(hWnd), frmDeclaration.title,frmDeclaration.message);
                 if (cert != null)
                 { //Trong truong hop khach hang chi dua vao token so ( khong dua vao File)
-                    string issuer;
                     if (Key_MST != "0101300842-999")
                     {
                         if (!cert.Subject.Contains(Key_MST))
                         {
                             TVANClientXmlDBUtility.MsgBox("Chữ ký số không phải của doanh nghiệp:" + Key_MST);
-                            cert = null;
                             return false;
                         }
-                        issuer = cert.Issuer;
                     }
                     
                     File.WriteAllBytes("temp.pdf", toDangKy);

@@ -90,13 +90,13 @@ namespace ETASIgn
                 xmldoc.Load(fileName);
                 XmlNodeList nodeList = xmldoc.SelectNodes("Envelope/Cells/Cell");
                 string cellID, value;
-                string[] temp;
+                string[] cellIdParts;
                 foreach (XmlElement node in nodeList)
                 {
                     cellID = node.Attributes["CellID"].Value;
                     value = node.Attributes["Value"].Value;
-                    temp = cellID.Split('_');
-                    switch (int.Parse(temp[1]))
+                    cellIdParts = cellID.Split('_');
+                    switch (int.Parse(cellIdParts[1]))
                     {
                         case 4: //Ten Doanh Nghiep
                             this.Key_TenDN = value;
@@ -132,21 +132,21 @@ namespace ETASIgn
                             this.Key_NguoiKy = value;
                             break;
                         case 26: //Ten, ten cuc:
-                            if (temp[0].Trim() == "D")
+                            if (cellIdParts[0].Trim() == "D")
                             {
                                 this.Key_TenCuc = value;
                             }
-                            else if (temp[0].Trim() == "R")
+                            else if (cellIdParts[0].Trim() == "R")
                             {
                                 this.Key_MaCuc = value;
                             }                            
                             break;
                         case 28: //Ten, ten chi cuc:
-                            if (temp[0].Trim() == "D")
+                            if (cellIdParts[0].Trim() == "D")
                             {
                                 Key_TenChiCuc = value;
                             }
-                            else if (temp[0].Trim() == "R")
+                            else if (cellIdParts[0].Trim() == "R")
                             {
                                 Key_MaChiCuc = value;
                             }                            
@@ -199,13 +199,13 @@ namespace ETASIgn
                 xmldoc.LoadXml(xmlContent);
                 XmlNodeList nodeList = xmldoc.SelectNodes("Envelope/DailyInfo/Cell");
                 string cellID, value;
-                string[] temp;
+                string[] cellIdParts;
                 foreach (XmlElement node in nodeList)
                 {
                     cellID = node.Attributes["CellID"].Value;
                     value = node.Attributes["Value"].Value;
-                    temp = cellID.Split('_');
-                    switch (int.Parse(temp[1]))
+                    cellIdParts = cellID.Split('_');
+                    switch (int.Parse(cellIdParts[1]))
                     {
                         case 4: //Ma số thuế Doanh Nghiep
                             this.Key_MST = value;
@@ -303,15 +303,15 @@ namespace ETASIgn
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(fileName);
                 XmlNode node = xmldoc.SelectSingleNode("GoiDichVu");
-                GoiDichVu temp;
+                GoiDichVu goi;
                 foreach (XmlNode childNode in node.ChildNodes)
                 {
-                    temp = new GoiDichVu();
-                    temp.ten = childNode.InnerText;
-                    temp.ma = childNode.Attributes["ma"].Value;
-                    if (!decimal.TryParse(childNode.Attributes["tien"].Value, out temp.tien))
-                        temp.tien = 0;
-                    lstGoiDichVu.Add(temp);
+                    goi = new GoiDichVu();
+                    goi.ten = childNode.InnerText;
+                    goi.ma = childNode.Attributes["ma"].Value;
+                    if (!decimal.TryParse(childNode.Attributes["tien"].Value, out goi.tien))
+                        goi.tien = 0;
+                    lstGoiDichVu.Add(goi);
                 }
                 return lstGoiDichVu;
             }
@@ -460,11 +460,11 @@ namespace ETASIgn
             iTextSharp.text.Document doc = new iTextSharp.text.Document();
             MemoryStream memoryStream = new MemoryStream();
             iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, memoryStream);
-            StringReader se = new StringReader(htmlDisplayText);
-            iTextSharp.text.html.simpleparser.HtmlWorker obj = new iTextSharp.text.html.simpleparser.HtmlWorker(doc);
+            StringReader htmlReader = new StringReader(htmlDisplayText);
+            iTextSharp.text.html.simpleparser.HtmlWorker htmlWorker = new iTextSharp.text.html.simpleparser.HtmlWorker(doc);
             doc.Open();
 
-            obj.Parse(se);
+            htmlWorker.Parse(htmlReader);
             doc.Close();
 
             byte[] pdfFile = memoryStream.ToArray();

@@ -22,7 +22,7 @@ namespace ETASIgn
             frmDeclaration.myApp.SetTitleFont(this, true);
             LoadData();
             LoadPhuLucBCTC();
-            LoadPhuLucCDTC();
+            LoadPhuLucCDTK();
             // Read after the attachments are loaded, but before any choose, so new ids start after
             // the highest id in the store.
             maxID = TVANClientXmlDBUtility.GetMaxToKhaiID(frmDeclaration.xmlDatabasePath);
@@ -57,7 +57,7 @@ namespace ETASIgn
             }
         }
 
-        private void LoadPhuLucCDTC()
+        private void LoadPhuLucCDTK()
         {
             if (phuLucCDTK != null)
             {
@@ -289,7 +289,7 @@ namespace ETASIgn
                 // prefixes match, and these never do.
                 if (!ChepPhuLuc(f, Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension)))
                 {
-                    LoadPhuLucCDTC();
+                    LoadPhuLucCDTK();
                     return;
                 }
                 f = new FileInfo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension));
@@ -389,7 +389,7 @@ namespace ETASIgn
                 {
                     if (phuLucCDTK != null) TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Xóa tờ khai từ form nộp tờ khai", phuLucCDTK);
                     phuLucCDTK = null;
-                    LoadPhuLucCDTC();
+                    LoadPhuLucCDTK();
                 }
                 else
                 {

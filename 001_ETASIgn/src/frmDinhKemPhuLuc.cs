@@ -188,8 +188,7 @@ namespace ETASIgn
             openFileDialog1.Filter = "Office file|*.docx;*.xlsx;*.doc;*.xls";
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                string filePath = openFileDialog1.FileName;
-                FileInfo chosenFile = new FileInfo(filePath);
+                FileInfo chosenFile = new FileInfo(openFileDialog1.FileName);
                 if (!chosenFile.Exists)
                 {
                     chosenFile = null;

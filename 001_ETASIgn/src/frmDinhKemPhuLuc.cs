@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Xml.XPath;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 
 namespace ETASIgn
 {
@@ -25,7 +22,7 @@ namespace ETASIgn
             frmDeclaration.myApp.SetTitleFont(this, true);
             LoadData();
             LoadPhuLucBCTC();
-            LoadPhuLucCDTC();
+            LoadPhuLucCDTK();
             // Read after the attachments are loaded, but before any choose, so new ids start after
             // the highest id in the store.
             maxID = TVANClientXmlDBUtility.GetMaxToKhaiID(frmDeclaration.xmlDatabasePath);
@@ -60,7 +57,7 @@ namespace ETASIgn
             }
         }
 
-        private void LoadPhuLucCDTC()
+        private void LoadPhuLucCDTK()
         {
             if (phuLucCDTK != null)
             {
@@ -191,8 +188,7 @@ namespace ETASIgn
             openFileDialog1.Filter = "Office file|*.docx;*.xlsx;*.doc;*.xls";
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                string filePath = openFileDialog1.FileName;
-                FileInfo chosenFile = new FileInfo(filePath);
+                FileInfo chosenFile = new FileInfo(openFileDialog1.FileName);
                 if (!chosenFile.Exists)
                 {
                     chosenFile = null;
@@ -292,7 +288,7 @@ namespace ETASIgn
                 // prefixes match, and these never do.
                 if (!ChepPhuLuc(f, Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension)))
                 {
-                    LoadPhuLucCDTC();
+                    LoadPhuLucCDTK();
                     return;
                 }
                 f = new FileInfo(Application.StartupPath + fileToKhai.filePath.Replace(toKhai.Name, "PL_CĐTK_" + fileToKhai.period + fileToKhai.year + f.Extension));
@@ -392,7 +388,7 @@ namespace ETASIgn
                 {
                     if (phuLucCDTK != null) TVANClientXmlDBUtility.WriteLog(frmDeclaration.xmlLogPath, "Xóa tờ khai từ form nộp tờ khai", phuLucCDTK);
                     phuLucCDTK = null;
-                    LoadPhuLucCDTC();
+                    LoadPhuLucCDTK();
                 }
                 else
                 {

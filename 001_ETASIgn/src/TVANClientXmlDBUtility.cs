@@ -37,8 +37,7 @@ namespace ETASIgn
                 {
                     XmlDocument DataFile = new XmlDocument();
                     DataFile.Load(xmlPath);
-                    XmlNode nodeDataToPDF = null;
-                    nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/DataToPDF/Fields/ToKhai");
+                    XmlNode nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/DataToPDF/Fields/ToKhai");
                     if (nodeDataToPDF != null)
                     {
                         string InnerXml = nodeDataToPDF.InnerXml;
@@ -1413,8 +1412,7 @@ namespace ETASIgn
             SortedList arLisData = new SortedList();
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
 
             // Each filter is a comparison tail such as "='10'" that is appended to the element
             // name, so a value of three characters or fewer is treated as "no filter". For
@@ -1458,8 +1456,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1481,8 +1478,7 @@ namespace ETASIgn
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
                 SortedList arFile = new SortedList();
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNodeList itemNodeSource = null;
                 if (rootNodeSource != null)
                 {
@@ -1511,8 +1507,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1531,8 +1526,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1548,8 +1542,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/HoSo/File");
@@ -1566,8 +1559,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/HoSo/File[addition='Báo cáo kiểm toán']");
@@ -1616,8 +1608,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/VanBan/File");
@@ -1634,8 +1625,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             if (rootNodeSource != null)
             {
                 XmlNode arNode = rootNodeSource.SelectSingleNode("/Envelope/Database/Version");
@@ -1785,8 +1775,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1807,8 +1796,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1828,8 +1816,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1848,8 +1835,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1871,8 +1857,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1893,8 +1878,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1958,8 +1942,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idParent + "']");
                 if (itemNodeSource != null)
                 {
@@ -1984,8 +1967,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idNode + "']");
                 if (itemNodeSource != null)
                 {
@@ -2017,8 +1999,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2036,8 +2017,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2057,8 +2037,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2081,8 +2060,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2115,8 +2093,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2144,8 +2121,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2168,8 +2144,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2201,8 +2176,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -2227,8 +2201,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -2291,8 +2264,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id = '" + idToKhai + "']");
                 // Both entries stay null when the id is not found.
                 string[] ret = new string[2];
@@ -2314,8 +2286,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode headerInfo = null;
-                headerInfo = docSource.SelectSingleNode("Envelope/Cells/Cell[@CellID = 'D_16']");
+                XmlNode headerInfo = docSource.SelectSingleNode("Envelope/Cells/Cell[@CellID = 'D_16']");
                 if (headerInfo != null)
                 {
                     // Cell D_16 holds the email and D_4 holds the company name. The values are
@@ -2594,8 +2565,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -2616,8 +2586,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
 
                 string xPath = "[ and ";
                 if (soCV.Length > 0) xPath = xPath + "contains(soCongVan,'" + soCV + "') and ";
@@ -2657,8 +2626,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
 
                 string xPath = "[ and ";
                 if (tenHS.Length > 0) xPath = xPath + "contains(tenHS,'" + tenHS + "') and ";
@@ -2693,8 +2661,7 @@ namespace ETASIgn
             List<TVANClientXmlDB_FileHoSoDinhKem> arLisTVANClientXmlDB_File = new List<TVANClientXmlDB_FileHoSoDinhKem>();
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -2718,8 +2685,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -2739,8 +2705,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -2760,8 +2725,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/VanBan/File[status ='9' and sendFunction = '21']");
                 return arNode.Count;
             }
@@ -3332,8 +3296,7 @@ namespace ETASIgn
                     }
                 }
             }
-            string sRet = "";
-            sRet = KiemTraDaDuocChapNhan(arMapKQuaToKhai, d.sendType);
+            string sRet = KiemTraDaDuocChapNhan(arMapKQuaToKhai, d.sendType);
             if (sRet.Length > 0)
                 return sRet;
 
@@ -3770,8 +3733,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -3791,8 +3753,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -3813,8 +3774,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -4314,8 +4274,7 @@ namespace ETASIgn
                 {
                     XmlDocument DataFile = new XmlDocument();
                     DataFile.Load(xmlPath);
-                    XmlNode nodeDataToPDF = null;
-                    nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/BarCode");
+                    XmlNode nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/BarCode");
                     if (nodeDataToPDF != null)
                     {
                         string InnerXml = nodeDataToPDF.InnerXml;
@@ -4435,15 +4394,13 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(pathFile);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + sId + "']");
             return itemNodeSource;
         }
         private static string PathFolderPDF(string StartupPath, string sMaSoThue, string sNam)
         {
-            string s = "";
-            s = StartupPath
+            string s = StartupPath
                 + (frmDeclaration.isTest ? "\\DataDemo\\" : "\\Data\\")
                 + sMaSoThue + "\\FilePDF\\" + sNam;
             if (!Directory.Exists(s))

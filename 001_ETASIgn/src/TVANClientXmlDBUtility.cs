@@ -40,8 +40,7 @@ namespace ETASIgn
                     XmlNode nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/DataToPDF/Fields/ToKhai");
                     if (nodeDataToPDF != null)
                     {
-                        string InnerXml = nodeDataToPDF.InnerXml;
-                        return InnerXml;
+                        return nodeDataToPDF.InnerXml;
                     }
                     else
                     {
@@ -220,7 +219,6 @@ namespace ETASIgn
                     string nodeAnsiFile = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
                     XmlNode xmlNode = xmlFile.SelectSingleNode(nodeAnsiFile);
                     frmDeclaration.TVANUrl = xmlNode.InnerText;
-                    xmlFile = null;
                 }
                 if (frmDeclaration.TVANUrl == "")
                     frmDeclaration.TVANUrl = "http://tvan.example/service/tvanservice.asmx";
@@ -380,7 +378,6 @@ namespace ETASIgn
             {
                 mySv.Url = xmlNode.InnerText;
             }
-            xmlFile = null;
             try
             {
                 bool isAutoFromIE = false;
@@ -458,9 +455,8 @@ namespace ETASIgn
                 mymsg.MSG_NAME = msgName;
                 NoiDungToKhai_Info noiDung = new NoiDungToKhai_Info();
                 noiDung.MSGID = mymsg.MSGID;
-                string base64Content = msgXml;
                 // The XML is encoded as UTF-16 bytes and then as base64.
-                noiDung.NOI_DUNG = System.Convert.ToBase64String(Encoding.Unicode.GetBytes(base64Content));
+                noiDung.NOI_DUNG = System.Convert.ToBase64String(Encoding.Unicode.GetBytes(msgXml));
                 noiDung.CERT = "";
                 List<NoiDungToKhai_Info> listFile = new List<NoiDungToKhai_Info>();
                 listFile.Add(noiDung);
@@ -540,8 +536,6 @@ namespace ETASIgn
                         xd.Load(Application.StartupPath + "\\temp.xml");
                         msg = xd.InnerXml;
 
-                        xd = null;
-
                         System.IO.File.WriteAllBytes(Application.StartupPath + "\\" + frmDeclaration.DataFolderName + "\\DangKyThongTinDaiLy.pdf", arByte);
                     }
                     else
@@ -557,11 +551,10 @@ namespace ETASIgn
                 _NoiDungToDangKyDLT = arByte;
                 ETASIgn.TVAN.TVANService mySv2 = CreateTVANService(frmDeclaration.TVANUrl);
                 string strReturn = mySv2.RegisteDaiLyThue("YOUR_TVAN_PASSWORD", msg, arByte, 0);
-                int currSendTK = 0;
                 frmTienTrinhGui testSV = new frmTienTrinhGui();
                 testSV.TopMost = true;
                 testSV.type = 3;
-                testSV.SoTKHoanThanh = currSendTK;
+                testSV.SoTKHoanThanh = 0;
                 testSV.soTK = 1;
                 testSV.lbTKDangGui.Text = "Đăng ký thông tin đại lý với TVAN JalviRen";
                 testSV.SoTKHoanThanh += 1;
@@ -783,7 +776,6 @@ namespace ETASIgn
                 createList.sPathDatabase = xmlDatabasePath;
                 createList.StartupPath = startUpPath;
                 createList.sKey_MADN = mstDN;
-                byte[] result = new byte[] { };
                 string fileOut = "";
                 string errResult = CreatePDFOnServer(id, xmlDatabasePath, startUpPath, ref fileOut);
                 if (errResult.Length > 0)
@@ -853,7 +845,7 @@ namespace ETASIgn
                         _mstDN = mstDN;
                         _id = id;
                         _filePath = filePath;
-                        object obj = WaitWindow.Show(new EventHandler<WaitDialog.WaitWindowEventArgs>(ProgressWorkerMethod), "Đang tạo tệp dữ liệu", true);
+                        WaitWindow.Show(new EventHandler<WaitDialog.WaitWindowEventArgs>(ProgressWorkerMethod), "Đang tạo tệp dữ liệu", true);
                         // The result is read back from the statics after the wait dialog closes,
                         // so the worker has finished by then.
                         filePath = _filePath;
@@ -2569,8 +2561,7 @@ namespace ETASIgn
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2689,8 +2680,7 @@ namespace ETASIgn
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2709,8 +2699,7 @@ namespace ETASIgn
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2758,17 +2747,14 @@ namespace ETASIgn
         }
         public static SortedList GetDataTraVeFromXML(string filePath, string REF, string resultCode)
         {
-            SortedList arKetQua = new SortedList();
             TVANClientXmlDB_File f = TVANClientXmlDBUtility.GetDataFromXML(filePath, REF);
-            arKetQua = TVANClientXmlDBUtility.GetDataTraVeFromXML(f, resultCode);
-            return arKetQua;
+            return TVANClientXmlDBUtility.GetDataTraVeFromXML(f, resultCode);
         }
         public static SortedList GetDataTraVeFromXML(TVANClientXmlDB_File toKhai, string resultCode)
         {
             SortedList arKetQua = new SortedList();
             try
             {
-                string REF = toKhai.REF;
                 IFormatProvider culture = new CultureInfo("fr-FR", false);
                 TVANClientXmlDB_File f = toKhai;
                 // Replies for each declaration live in "<ref>.xml" in the result folder. When that
@@ -2784,7 +2770,6 @@ namespace ETASIgn
                 rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + "'" + addpath + "]");
                 if (rootNodeSource != null)
                 {
-                    XmlNode contentNode = docSource.SelectSingleNode("/DeclarationGets/Contents");
                     XmlNodeList nodelist = docSource.SelectNodes("/DeclarationGets/Contents/content");
 
                     for (int i = 0; i < nodelist.Count; i++)
@@ -3232,9 +3217,8 @@ namespace ETASIgn
         public static int KiemTraNghiepVu(SortedList arGui, int a)
         {
 
-            int result = DaDangKySuDungDichVuTVAN();
             // The list argument is ignored and only the registration state is returned.
-            return result;// Khong can cho kiem tra nua
+            return DaDangKySuDungDichVuTVAN();// Khong can cho kiem tra nua
         }
 
         public static string KiemTraNghiepVu(SortedList arGui)
@@ -3355,7 +3339,6 @@ namespace ETASIgn
             }
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(xmlPath, "", "", "='G12' and (type = '210' or type = '214')", "='10'", "");
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -3419,7 +3402,6 @@ namespace ETASIgn
 
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '200' or type = '204')", "='10' or status = '-3'", "");
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -3526,7 +3508,6 @@ namespace ETASIgn
         }
         public static TVANClientXmlDB_File LayTo01ChuaNop()
         {
-            int re = -1;// co dang ky
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '200')", "='0' or status = '1'", "");
             if (arToKhai.Count > 0)
                 return (TVANClientXmlDB_File)arToKhai.GetByIndex(0);
@@ -3546,7 +3527,6 @@ namespace ETASIgn
         }
         public static TVANClientXmlDB_File LayTo05ChuaNop()
         {
-            int re = -1;// co dang ky
             // Statuses 2 and 3 are included, so this also returns records that were sent but not
             // yet confirmed.
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
@@ -3556,9 +3536,7 @@ namespace ETASIgn
         }
         public static SortedList LayTo05ChuaNopAll()
         {
-            int re = -1;// co dang ky
-            SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
-            return arToKhai;
+            return TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
 
         }
 
@@ -3609,7 +3587,6 @@ namespace ETASIgn
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201' or type = '203' or type = '219' or type = '220')", "='10' or status = '-3'", "");
 
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -4036,16 +4013,14 @@ namespace ETASIgn
                 TVANClientXmlDB_File f = GetHoSoFromID(xmlDatabasePath, id);
                 if (f == null) return false;
                 string filePath = appPath + "\\" + f.filePath;
-                bool isSigned = false;
-                isSigned = KyFile(filePath, card);
+                bool isSigned = KyFile(filePath, card);
                 List<TVANClientXmlDB_FileHoSoDinhKem> arFileDinhKem = GetFileDinhKemHoSo(xmlDatabasePath, id);
                 if (isSigned)
                 {
                     foreach (TVANClientXmlDB_FileHoSoDinhKem fdk in arFileDinhKem)
                     {
                         string filePathDinhKem = appPath + "\\" + fdk.DuongDan;
-                        bool isSignedDinhKem = false;
-                        isSignedDinhKem = KyFile(filePathDinhKem, card);
+                        bool isSignedDinhKem = KyFile(filePathDinhKem, card);
                         if (isSignedDinhKem)
                         {
                             /*
@@ -4173,7 +4148,6 @@ namespace ETASIgn
 
         public static TVANClientXmlDB_KetQua GetTraVeFromGridRow(DataGridViewRow r)
         {
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             TVANClientXmlDB_KetQua kq = new TVANClientXmlDB_KetQua();
             kq.name = r.Cells["name"].Value.ToString();
             // This uses the current culture, unlike the French culture used elsewhere for stored
@@ -4304,15 +4278,13 @@ namespace ETASIgn
         {
             try
             {
-                string PathDatabase = xmlDatabasePath;
-                string StartupPath = startUpPath;
                 string username = "Root";
                 string password = "YOUR_TVAN_PASSWORD";
                 ETASIgn.TVANUtilityWS.TVANUtilityService service = CreateTVANUtilityService(frmDeclaration.TVANUrl);
                 string result = "";
 
-                XmlNode nFile = getNodeFileHTML(sId, PathDatabase);
-                FileInfo KhaiThuFolder = new FileInfo(PathDatabase);
+                XmlNode nFile = getNodeFileHTML(sId, xmlDatabasePath);
+                FileInfo KhaiThuFolder = new FileInfo(xmlDatabasePath);
                 // The header, the declaration XML, its listed items and the database are uploaded
                 // first, under paths relative to the data root, so the server can build the PDF.
                 string path_header = KhaiThuFolder.Directory.FullName + "\\Header_01.xml";
@@ -4326,8 +4298,8 @@ namespace ETASIgn
                 if (result.Length > 0)
                     return result;
 
-                string root_path_xml = StartupPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
-                string path_xml = StartupPath + nFile.SelectSingleNode("xmlPath").InnerText;
+                string root_path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
+                string path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText;
                 result =
                     service.UploadFile(username,
                                         password,
@@ -4439,7 +4411,7 @@ namespace ETASIgn
             try
             {
                 ETASIgn.TVAN.TVANService TVNAService = TVANClientXmlDBUtility.CreateTVANService(host);
-                DateTime current = TVNAService.GetCurrentDateTime();
+                TVNAService.GetCurrentDateTime();
                 return true;
             }
             catch (Exception ex)
@@ -4501,7 +4473,6 @@ namespace ETASIgn
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
                 strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
-                IFormatProvider culture = new CultureInfo("fr-FR", false);
                 DateTime d = DateTime.Now;
                 // Both date forms are stored: ISO for sorting and day-first for display.
                 strNewNode.Append("<dateEdit>" + d.ToString("yyyy-MM-dd") + "</dateEdit>");

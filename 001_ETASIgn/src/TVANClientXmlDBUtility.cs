@@ -706,7 +706,7 @@ namespace ETASIgn
 
                             string ToKhaiXml_View = startUpPath + (frmDeclaration.isTest ? "\\DataDemo\\" : "\\Data\\") + mstDN + "\\FilePDF\\" + f.year
                                                     + "\\" + f.xmlName.Replace(".xml", "_View.xml");
-                            string ToKhaiXml_ViewContent = nGD.OuterXml; ;
+                            string ToKhaiXml_ViewContent = nGD.OuterXml;
                             File.WriteAllText(ToKhaiXml_View, ToKhaiXml_ViewContent, Encoding.UTF8);
 
                             // The two address nodes are removed only after the view copy is
@@ -938,7 +938,7 @@ namespace ETASIgn
                     string flagTB = "";
                     try
                     {
-                        maTKThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/TRAN_CODE").InnerText.ToString();
+                        maTKThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/TRAN_CODE").InnerText;
                     }
                     catch (Exception ex) { }
                     #region Xử lý thông báo mới 06001
@@ -964,7 +964,7 @@ namespace ETASIgn
                     string elementID_ThongBao = "";
                     try
                     {
-                        elementID_ThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/MSG_ID").InnerText.ToString();
+                        elementID_ThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/MSG_ID").InnerText;
                     }
                     catch (Exception ex) { }
 
@@ -1044,7 +1044,7 @@ namespace ETASIgn
                         xmlDoc_TEMP.Load(filePath);
                         try
                         {
-                            flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NH").InnerText.ToString();
+                            flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NH").InnerText;
                         }
                         catch (Exception ex)
                         {
@@ -1054,7 +1054,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_NGUNG_NT").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_NGUNG_NT").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1065,7 +1065,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NT").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NT").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1076,7 +1076,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("THONGBAO").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("THONGBAO").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1155,7 +1155,7 @@ namespace ETASIgn
                         {
                             string ToKhaiXml_View = filePath.Replace(".xml", "_View.xml");
                             string ToKhaiXml_ViewContent =
-                                nGD.OuterXml.ToString();
+                                nGD.OuterXml;
 
                             File.WriteAllText(ToKhaiXml_View, ToKhaiXml_ViewContent, Encoding.UTF8);
                         }
@@ -1573,7 +1573,7 @@ namespace ETASIgn
                 XmlDocument DataFile = new XmlDocument();
                 DataFile.Load(filePath);
                 // 0 is returned after showing the error when the counter cannot be read.
-                return Convert.ToInt32(DataFile.SelectSingleNode("Envelope/Database/totalFile").InnerText.ToString());
+                return Convert.ToInt32(DataFile.SelectSingleNode("Envelope/Database/totalFile").InnerText);
             }
             catch (Exception ex)
             {
@@ -1671,7 +1671,7 @@ namespace ETASIgn
                 f.pdfName = "";
                 f.filePath = n.SelectSingleNode("filePath").InnerText;
                 f.isSign = n.SelectSingleNode("isSign").InnerText;
-                f.dateSign = n.SelectSingleNode("dateSign").InnerText; ;
+                f.dateSign = n.SelectSingleNode("dateSign").InnerText;
                 DateTime d = DateTime.MinValue;
                 try
                 {
@@ -1685,8 +1685,8 @@ namespace ETASIgn
                     f.dateCreate = DateTime.Now;
                 }
                 f.userCreate = n.SelectSingleNode("userCreate").InnerText;
-                f.dateEdit = n.SelectSingleNode("dateEdit").InnerText; ;
-                f.userEdit = n.SelectSingleNode("userEdit").InnerText; ;
+                f.dateEdit = n.SelectSingleNode("dateEdit").InnerText;
+                f.userEdit = n.SelectSingleNode("userEdit").InnerText;
                 try
                 {
                     // A missing or unparsable declaration date falls back to the creation date

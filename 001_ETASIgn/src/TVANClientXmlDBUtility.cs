@@ -106,9 +106,6 @@ namespace ETASIgn
                 ErrorBox(ex, "Lỗi convert file");
                 return false;
             }
-            finally
-            {
-            }
         }
         public static void FormVanBan(String mst, String toCode, String toName, int isShow)
         {
@@ -1465,32 +1462,25 @@ namespace ETASIgn
 
         public static SortedList GetFileFromParentID(string filePath, string id)
         {
-            try
+            XmlDocument docSource = new XmlDocument();
+            docSource.Load(filePath);
+            SortedList arFile = new SortedList();
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNodeList itemNodeSource = null;
+            if (rootNodeSource != null)
             {
-                XmlDocument docSource = new XmlDocument();
-                docSource.Load(filePath);
-                SortedList arFile = new SortedList();
-                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
-                XmlNodeList itemNodeSource = null;
-                if (rootNodeSource != null)
+                itemNodeSource = rootNodeSource.SelectNodes("/Envelope/Database/Years/File[idParent='" + id + "']");
+                foreach (XmlNode item in itemNodeSource)
                 {
-                    itemNodeSource = rootNodeSource.SelectNodes("/Envelope/Database/Years/File[idParent='" + id + "']");
-                    foreach (XmlNode item in itemNodeSource)
-                    {
-                        TVANClientXmlDB_File f = GetFileFromNode(item);
-                        // The record id is the key, so two children with the same id make Add
-                        // throw. A record that fails to parse is returned as null, and f.id then
-                        // throws.
-                        arFile.Add(f.id, f);
-                    }
+                    TVANClientXmlDB_File f = GetFileFromNode(item);
+                    // The record id is the key, so two children with the same id make Add
+                    // throw. A record that fails to parse is returned as null, and f.id then
+                    // throws.
+                    arFile.Add(f.id, f);
                 }
+            }
 
-                return arFile;
-            }
-            catch
-            {
-                throw;
-            }
+            return arFile;
         }
         #endregion
 
@@ -4276,91 +4266,84 @@ namespace ETASIgn
         }
         public static string CreatePDFOnServer(string sId, string xmlDatabasePath, string startUpPath, ref string fileOut)
         {
-            try
-            {
-                string username = "Root";
-                string password = "YOUR_TVAN_PASSWORD";
-                ETASIgn.TVANUtilityWS.TVANUtilityService service = CreateTVANUtilityService(frmDeclaration.TVANUrl);
-                string result = "";
+            string username = "Root";
+            string password = "YOUR_TVAN_PASSWORD";
+            ETASIgn.TVANUtilityWS.TVANUtilityService service = CreateTVANUtilityService(frmDeclaration.TVANUrl);
+            string result = "";
 
-                XmlNode nFile = getNodeFileHTML(sId, xmlDatabasePath);
-                FileInfo KhaiThuFolder = new FileInfo(xmlDatabasePath);
-                // The header, the declaration XML, its listed items and the database are uploaded
-                // first, under paths relative to the data root, so the server can build the PDF.
-                string path_header = KhaiThuFolder.Directory.FullName + "\\Header_01.xml";
-                string root_path_1 = KhaiThuFolder.Directory.Parent.FullName;
+            XmlNode nFile = getNodeFileHTML(sId, xmlDatabasePath);
+            FileInfo KhaiThuFolder = new FileInfo(xmlDatabasePath);
+            // The header, the declaration XML, its listed items and the database are uploaded
+            // first, under paths relative to the data root, so the server can build the PDF.
+            string path_header = KhaiThuFolder.Directory.FullName + "\\Header_01.xml";
+            string root_path_1 = KhaiThuFolder.Directory.Parent.FullName;
 
-                result =
-                service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(path_header),
-                                        path_header.Replace(root_path_1, ""));
-                if (result.Length > 0)
-                    return result;
-
-                string root_path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
-                string path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText;
-                result =
-                    service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(path_xml),
-                                        path_xml.Replace(root_path_1, ""));
-                if (result.Length > 0)
-                    return result;
-
-
-
-                string[] listItemXml = new string[] { };
-                if (nFile.SelectSingleNode("listItem").InnerText != "")
-                {
-                    listItemXml = nFile.SelectSingleNode("listItem").InnerText.Split(';');
-                    for (int i = 0; i < listItemXml.Length; i++)
-                    {
-                        listItemXml[i] = root_path_xml + listItemXml[i];
-                        result =
-                            service.UploadFile(username,
-                                                password,
-                                                System.IO.File.ReadAllBytes(listItemXml[i]),
-                                                listItemXml[i].Replace(root_path_1, ""));
-                        if (result.Length > 0)
-                            return result;
-                    }
-                }
-
-                result =
-                    service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(xmlDatabasePath),
-                                        frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
-                if (result.Length > 0)
-                    return result;
-
-                byte[] pdfFileTemp = service.CreatePDF(
-                    username,
-                    password,
-                    sId,
-                    frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml",
-                    frmMain.MSTDoanhNghiep);
-                string onlyFileName = nFile.SelectSingleNode("xmlName").InnerText.Replace(".xml", ".pdf");
-
-                root_path_1 = PathFolderPDF(startUpPath, frmMain.MSTDoanhNghiep, nFile.SelectSingleNode("year").InnerText);
-
-                fileOut = root_path_1 + "\\" + onlyFileName;
-                // An empty PDF is reported as an error. Otherwise fileOut becomes relative to the
-                // startup folder.
-                if (pdfFileTemp.Length == 0)
-                    result = "Lỗi tạo file PDF trên Server (Kiem tra Tai khoan Root)";
-                else
-                {
-                    System.IO.File.WriteAllBytes(fileOut, pdfFileTemp);
-                    fileOut = fileOut.Replace(startUpPath, "");
-                }
+            result =
+            service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(path_header),
+                                    path_header.Replace(root_path_1, ""));
+            if (result.Length > 0)
                 return result;
-            }
-            catch (Exception ex)
+
+            string root_path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
+            string path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText;
+            result =
+                service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(path_xml),
+                                    path_xml.Replace(root_path_1, ""));
+            if (result.Length > 0)
+                return result;
+
+
+
+            string[] listItemXml = new string[] { };
+            if (nFile.SelectSingleNode("listItem").InnerText != "")
             {
-                throw;
+                listItemXml = nFile.SelectSingleNode("listItem").InnerText.Split(';');
+                for (int i = 0; i < listItemXml.Length; i++)
+                {
+                    listItemXml[i] = root_path_xml + listItemXml[i];
+                    result =
+                        service.UploadFile(username,
+                                            password,
+                                            System.IO.File.ReadAllBytes(listItemXml[i]),
+                                            listItemXml[i].Replace(root_path_1, ""));
+                    if (result.Length > 0)
+                        return result;
+                }
             }
+
+            result =
+                service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(xmlDatabasePath),
+                                    frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
+            if (result.Length > 0)
+                return result;
+
+            byte[] pdfFileTemp = service.CreatePDF(
+                username,
+                password,
+                sId,
+                frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml",
+                frmMain.MSTDoanhNghiep);
+            string onlyFileName = nFile.SelectSingleNode("xmlName").InnerText.Replace(".xml", ".pdf");
+
+            root_path_1 = PathFolderPDF(startUpPath, frmMain.MSTDoanhNghiep, nFile.SelectSingleNode("year").InnerText);
+
+            fileOut = root_path_1 + "\\" + onlyFileName;
+            // An empty PDF is reported as an error. Otherwise fileOut becomes relative to the
+            // startup folder.
+            if (pdfFileTemp.Length == 0)
+                result = "Lỗi tạo file PDF trên Server (Kiem tra Tai khoan Root)";
+            else
+            {
+                System.IO.File.WriteAllBytes(fileOut, pdfFileTemp);
+                fileOut = fileOut.Replace(startUpPath, "");
+            }
+            return result;
         }
         public static XmlNode getNodeFileHTML(string sId, string pathFile)
         {

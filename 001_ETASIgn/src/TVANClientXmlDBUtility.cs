@@ -493,11 +493,11 @@ namespace ETASIgn
                 // The shared app object and the TVAN URL are reset here, so this method can run
                 // without the main form having initialised them.
                 frmDeclaration.myApp = new clsMyApp();
-                XmlDocument xmlFile1 = new XmlDocument();
-                xmlFile1.Load(configFile.FilePath);
-                string nodeAnsiFile1 = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
-                XmlNode xmlNode1 = xmlFile1.SelectSingleNode(nodeAnsiFile1);
-                frmDeclaration.TVANUrl = xmlNode1.InnerText;
+                XmlDocument xmlFile = new XmlDocument();
+                xmlFile.Load(configFile.FilePath);
+                string nodeAnsiFile = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
+                XmlNode xmlNode = xmlFile.SelectSingleNode(nodeAnsiFile);
+                frmDeclaration.TVANUrl = xmlNode.InnerText;
 
                 frmDeclaration.myApp.checkFont();
                 Form frm = new Form();
@@ -548,23 +548,23 @@ namespace ETASIgn
                 _NoiDungToDangKyDLT = arByte;
                 ETASIgn.TVAN.TVANService mySv2 = CreateTVANService(frmDeclaration.TVANUrl);
                 string strReturn = mySv2.RegisteDaiLyThue("YOUR_TVAN_PASSWORD", msg, arByte, 0);
-                frmTienTrinhGui testSV = new frmTienTrinhGui();
-                testSV.TopMost = true;
-                testSV.type = 3;
-                testSV.SoTKHoanThanh = 0;
-                testSV.soTK = 1;
-                testSV.lbTKDangGui.Text = "Đăng ký thông tin đại lý với TVAN JalviRen";
-                testSV.SoTKHoanThanh += 1;
-                testSV.lbKetQua.Text = string.Format("Đã gửi thành công: {0} / {1} tờ khai", testSV.SoTKHoanThanh - 1, testSV.soTK);
-                if (testSV.IsDisposed)
+                frmTienTrinhGui tienTrinh = new frmTienTrinhGui();
+                tienTrinh.TopMost = true;
+                tienTrinh.type = 3;
+                tienTrinh.SoTKHoanThanh = 0;
+                tienTrinh.soTK = 1;
+                tienTrinh.lbTKDangGui.Text = "Đăng ký thông tin đại lý với TVAN JalviRen";
+                tienTrinh.SoTKHoanThanh += 1;
+                tienTrinh.lbKetQua.Text = string.Format("Đã gửi thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh - 1, tienTrinh.soTK);
+                if (tienTrinh.IsDisposed)
                 {
-                    testSV = new frmTienTrinhGui();
-                    testSV.type = 3;
-                    testSV.soTK = 1;
+                    tienTrinh = new frmTienTrinhGui();
+                    tienTrinh.type = 3;
+                    tienTrinh.soTK = 1;
                 }
 
-                testSV.ShowDialog();
-                if (testSV.stop) testSV.Close();
+                tienTrinh.ShowDialog();
+                if (tienTrinh.stop) tienTrinh.Close();
                 #endregion
 
                 return strReturn;
@@ -1610,9 +1610,9 @@ namespace ETASIgn
             XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             if (rootNodeSource != null)
             {
-                XmlNode arNode = rootNodeSource.SelectSingleNode("/Envelope/Database/Version");
-                if (arNode != null)
-                    return arNode.InnerText;
+                XmlNode versionNode = rootNodeSource.SelectSingleNode("/Envelope/Database/Version");
+                if (versionNode != null)
+                    return versionNode.InnerText;
                 else
                     return "1.0";
             }
@@ -2049,9 +2049,9 @@ namespace ETASIgn
                     XmlNode fileAttach = itemNodeSource.SelectSingleNode("fileTVANXacNhan");
                     if (fileAttach == null)
                     {
-                        XmlElement elTrangThai = docSource.CreateElement("fileTVANXacNhan");
-                        elTrangThai.InnerText = newPath;
-                        itemNodeSource.AppendChild(elTrangThai);
+                        XmlElement elFileXacNhan = docSource.CreateElement("fileTVANXacNhan");
+                        elFileXacNhan.InnerText = newPath;
+                        itemNodeSource.AppendChild(elFileXacNhan);
                     }
                     else
                         fileAttach.InnerText = newPath;
@@ -2082,9 +2082,9 @@ namespace ETASIgn
                     XmlNode fileAttach = itemNodeSource.SelectSingleNode("fileTVANXacNhan");
                     if (fileAttach == null)
                     {
-                        XmlElement elTrangThai = docSource.CreateElement("fileTVANXacNhan");
-                        elTrangThai.InnerText = newPath;
-                        itemNodeSource.AppendChild(elTrangThai);
+                        XmlElement elFileXacNhan = docSource.CreateElement("fileTVANXacNhan");
+                        elFileXacNhan.InnerText = newPath;
+                        itemNodeSource.AppendChild(elFileXacNhan);
                     }
                     else
                         fileAttach.InnerText = newPath;
@@ -2164,8 +2164,8 @@ namespace ETASIgn
                 {
                     if (itemNodeSource.SelectSingleNode("ngayKeKhai") == null)
                     {
-                        XmlNode att = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
-                        itemNodeSource.AppendChild(att);
+                        XmlNode elNgayKeKhai = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
+                        itemNodeSource.AppendChild(elNgayKeKhai);
                     }
                     itemNodeSource.SelectSingleNode("ngayKeKhai").InnerText = ngayKeKhai;
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2189,8 +2189,8 @@ namespace ETASIgn
                 {
                     if (itemNodeSource.SelectSingleNode("ngayKeKhai") == null)
                     {
-                        XmlNode att = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
-                        itemNodeSource.AppendChild(att);
+                        XmlNode elNgayKeKhai = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
+                        itemNodeSource.AppendChild(elNgayKeKhai);
                     }
                     itemNodeSource.SelectSingleNode("ngayKeKhai").InnerText = ngayKeKhai;
                 }
@@ -2639,7 +2639,7 @@ namespace ETASIgn
         }
         public static List<TVANClientXmlDB_FileHoSoDinhKem> GetFileDinhKemHoSo(string filePath, string idHoSo)
         {
-            List<TVANClientXmlDB_FileHoSoDinhKem> arLisTVANClientXmlDB_File = new List<TVANClientXmlDB_FileHoSoDinhKem>();
+            List<TVANClientXmlDB_FileHoSoDinhKem> arFileDinhKem = new List<TVANClientXmlDB_FileHoSoDinhKem>();
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
             XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
@@ -2653,11 +2653,11 @@ namespace ETASIgn
                     foreach (XmlNode item in nodelistSource)
                     {
                         TVANClientXmlDB_FileHoSoDinhKem f = GetFileDinhKemFromNode(item);
-                        if (f != null) arLisTVANClientXmlDB_File.Add(f);
+                        if (f != null) arFileDinhKem.Add(f);
                     }
                 }
             }
-            return arLisTVANClientXmlDB_File;
+            return arFileDinhKem;
         }
         #endregion
         public static TVANClientXmlDB_File GetDataFromXMLByID(string filePath, string idValue)
@@ -4238,16 +4238,16 @@ namespace ETASIgn
                 {
                     XmlDocument DataFile = new XmlDocument();
                     DataFile.Load(xmlPath);
-                    XmlNode nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/BarCode");
-                    if (nodeDataToPDF != null)
+                    XmlNode nodeBarCode = DataFile.SelectSingleNode("/Envelope/BarCode");
+                    if (nodeBarCode != null)
                     {
-                        string InnerXml = nodeDataToPDF.InnerXml;
-                        if (InnerXml.Length > 0)
+                        string barCode = nodeBarCode.InnerXml;
+                        if (barCode.Length > 0)
                         {
                             // One trailing "#" separator is dropped from the barcode text.
-                            if (InnerXml[InnerXml.Length - 1] == '#') InnerXml = InnerXml.Substring(0, InnerXml.Length - 1);
+                            if (barCode[barCode.Length - 1] == '#') barCode = barCode.Substring(0, barCode.Length - 1);
                         }
-                        return InnerXml;
+                        return barCode;
                     }
                     else
                     {
@@ -4272,11 +4272,11 @@ namespace ETASIgn
             string result = "";
 
             XmlNode nFile = getNodeFileHTML(sId, xmlDatabasePath);
-            FileInfo KhaiThuFolder = new FileInfo(xmlDatabasePath);
+            FileInfo databaseFile = new FileInfo(xmlDatabasePath);
             // The header, the declaration XML, its listed items and the database are uploaded
             // first, under paths relative to the data root, so the server can build the PDF.
-            string path_header = KhaiThuFolder.Directory.FullName + "\\Header_01.xml";
-            string root_path_1 = KhaiThuFolder.Directory.Parent.FullName;
+            string path_header = databaseFile.Directory.FullName + "\\Header_01.xml";
+            string root_path_1 = databaseFile.Directory.Parent.FullName;
 
             result =
             service.UploadFile(username,
@@ -4393,8 +4393,8 @@ namespace ETASIgn
 
             try
             {
-                ETASIgn.TVAN.TVANService TVNAService = TVANClientXmlDBUtility.CreateTVANService(host);
-                TVNAService.GetCurrentDateTime();
+                ETASIgn.TVAN.TVANService tvanService = TVANClientXmlDBUtility.CreateTVANService(host);
+                tvanService.GetCurrentDateTime();
                 return true;
             }
             catch (Exception ex)

@@ -7,21 +7,14 @@ using System.Text.RegularExpressions;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Globalization;
-using System.Security.Cryptography.Xml;
-using System.Security.Cryptography;
 using TSD.Util;
 using System.Configuration;
 using System.Collections;
-using System.Security.Cryptography.Pkcs;
 using System.Net;
-using System.Web.Services;
 using Microsoft.Xml.XMLGen;
-using ImportPDF;
-using CreatePDF;
 using System.Data;
 using System.Data.OleDb;
 using WaitDialog;
-using System.Diagnostics;
 using TVAN.DataAccess.Entity;
 
 namespace ETASIgn

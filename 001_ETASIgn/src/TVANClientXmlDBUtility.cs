@@ -212,8 +212,8 @@ namespace ETASIgn
                 }
                 if (frmDeclaration.TVANUrl == "")
                     frmDeclaration.TVANUrl = "http://tvan.example/service/tvanservice.asmx";
-                ETASIgn.TVAN.TVANService TVANService = TVANClientXmlDBUtility.CreateTVANService(frmDeclaration.TVANUrl);
-                return TVANService.GetTTSoThue(password, mst);
+                ETASIgn.TVAN.TVANService tvanService = TVANClientXmlDBUtility.CreateTVANService(frmDeclaration.TVANUrl);
+                return tvanService.GetTTSoThue(password, mst);
             }
             catch (Exception ex)
             {

@@ -7,21 +7,14 @@ using System.Text.RegularExpressions;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Globalization;
-using System.Security.Cryptography.Xml;
-using System.Security.Cryptography;
 using TSD.Util;
 using System.Configuration;
 using System.Collections;
-using System.Security.Cryptography.Pkcs;
 using System.Net;
-using System.Web.Services;
 using Microsoft.Xml.XMLGen;
-using ImportPDF;
-using CreatePDF;
 using System.Data;
 using System.Data.OleDb;
 using WaitDialog;
-using System.Diagnostics;
 using TVAN.DataAccess.Entity;
 
 namespace ETASIgn
@@ -37,12 +30,10 @@ namespace ETASIgn
                 {
                     XmlDocument DataFile = new XmlDocument();
                     DataFile.Load(xmlPath);
-                    XmlNode nodeDataToPDF = null;
-                    nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/DataToPDF/Fields/ToKhai");
+                    XmlNode nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/DataToPDF/Fields/ToKhai");
                     if (nodeDataToPDF != null)
                     {
-                        string InnerXml = nodeDataToPDF.InnerXml;
-                        return InnerXml;
+                        return nodeDataToPDF.InnerXml;
                     }
                     else
                     {
@@ -107,9 +98,6 @@ namespace ETASIgn
             {
                 ErrorBox(ex, "Lỗi convert file");
                 return false;
-            }
-            finally
-            {
             }
         }
         public static void FormVanBan(String mst, String toCode, String toName, int isShow)
@@ -221,12 +209,11 @@ namespace ETASIgn
                     string nodeAnsiFile = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
                     XmlNode xmlNode = xmlFile.SelectSingleNode(nodeAnsiFile);
                     frmDeclaration.TVANUrl = xmlNode.InnerText;
-                    xmlFile = null;
                 }
                 if (frmDeclaration.TVANUrl == "")
                     frmDeclaration.TVANUrl = "http://tvan.example/service/tvanservice.asmx";
-                ETASIgn.TVAN.TVANService TVANService = TVANClientXmlDBUtility.CreateTVANService(frmDeclaration.TVANUrl);
-                return TVANService.GetTTSoThue(password, mst);
+                ETASIgn.TVAN.TVANService tvanService = TVANClientXmlDBUtility.CreateTVANService(frmDeclaration.TVANUrl);
+                return tvanService.GetTTSoThue(password, mst);
             }
             catch (Exception ex)
             {
@@ -381,7 +368,6 @@ namespace ETASIgn
             {
                 mySv.Url = xmlNode.InnerText;
             }
-            xmlFile = null;
             try
             {
                 bool isAutoFromIE = false;
@@ -459,9 +445,8 @@ namespace ETASIgn
                 mymsg.MSG_NAME = msgName;
                 NoiDungToKhai_Info noiDung = new NoiDungToKhai_Info();
                 noiDung.MSGID = mymsg.MSGID;
-                string base64Content = msgXml;
                 // The XML is encoded as UTF-16 bytes and then as base64.
-                noiDung.NOI_DUNG = System.Convert.ToBase64String(Encoding.Unicode.GetBytes(base64Content));
+                noiDung.NOI_DUNG = System.Convert.ToBase64String(Encoding.Unicode.GetBytes(msgXml));
                 noiDung.CERT = "";
                 List<NoiDungToKhai_Info> listFile = new List<NoiDungToKhai_Info>();
                 listFile.Add(noiDung);
@@ -501,11 +486,11 @@ namespace ETASIgn
                 // The shared app object and the TVAN URL are reset here, so this method can run
                 // without the main form having initialised them.
                 frmDeclaration.myApp = new clsMyApp();
-                XmlDocument xmlFile1 = new XmlDocument();
-                xmlFile1.Load(configFile.FilePath);
-                string nodeAnsiFile1 = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
-                XmlNode xmlNode1 = xmlFile1.SelectSingleNode(nodeAnsiFile1);
-                frmDeclaration.TVANUrl = xmlNode1.InnerText;
+                XmlDocument xmlFile = new XmlDocument();
+                xmlFile.Load(configFile.FilePath);
+                string nodeAnsiFile = "/configuration/applicationSettings/ETASIgn.Properties.Settings/setting[@name = 'ETAXSign_TVAN_TVANService']";
+                XmlNode xmlNode = xmlFile.SelectSingleNode(nodeAnsiFile);
+                frmDeclaration.TVANUrl = xmlNode.InnerText;
 
                 frmDeclaration.myApp.checkFont();
                 Form frm = new Form();
@@ -541,8 +526,6 @@ namespace ETASIgn
                         xd.Load(Application.StartupPath + "\\temp.xml");
                         msg = xd.InnerXml;
 
-                        xd = null;
-
                         System.IO.File.WriteAllBytes(Application.StartupPath + "\\" + frmDeclaration.DataFolderName + "\\DangKyThongTinDaiLy.pdf", arByte);
                     }
                     else
@@ -558,24 +541,23 @@ namespace ETASIgn
                 _NoiDungToDangKyDLT = arByte;
                 ETASIgn.TVAN.TVANService mySv2 = CreateTVANService(frmDeclaration.TVANUrl);
                 string strReturn = mySv2.RegisteDaiLyThue("YOUR_TVAN_PASSWORD", msg, arByte, 0);
-                int currSendTK = 0;
-                frmTienTrinhGui testSV = new frmTienTrinhGui();
-                testSV.TopMost = true;
-                testSV.type = 3;
-                testSV.SoTKHoanThanh = currSendTK;
-                testSV.soTK = 1;
-                testSV.lbTKDangGui.Text = "Đăng ký thông tin đại lý với TVAN JalviRen";
-                testSV.SoTKHoanThanh += 1;
-                testSV.lbKetQua.Text = string.Format("Đã gửi thành công: {0} / {1} tờ khai", testSV.SoTKHoanThanh - 1, testSV.soTK);
-                if (testSV.IsDisposed)
+                frmTienTrinhGui tienTrinh = new frmTienTrinhGui();
+                tienTrinh.TopMost = true;
+                tienTrinh.type = 3;
+                tienTrinh.SoTKHoanThanh = 0;
+                tienTrinh.soTK = 1;
+                tienTrinh.lbTKDangGui.Text = "Đăng ký thông tin đại lý với TVAN JalviRen";
+                tienTrinh.SoTKHoanThanh += 1;
+                tienTrinh.lbKetQua.Text = string.Format("Đã gửi thành công: {0} / {1} tờ khai", tienTrinh.SoTKHoanThanh - 1, tienTrinh.soTK);
+                if (tienTrinh.IsDisposed)
                 {
-                    testSV = new frmTienTrinhGui();
-                    testSV.type = 3;
-                    testSV.soTK = 1;
+                    tienTrinh = new frmTienTrinhGui();
+                    tienTrinh.type = 3;
+                    tienTrinh.soTK = 1;
                 }
 
-                testSV.ShowDialog();
-                if (testSV.stop) testSV.Close();
+                tienTrinh.ShowDialog();
+                if (tienTrinh.stop) tienTrinh.Close();
                 #endregion
 
                 return strReturn;
@@ -714,7 +696,7 @@ namespace ETASIgn
 
                             string ToKhaiXml_View = startUpPath + (frmDeclaration.isTest ? "\\DataDemo\\" : "\\Data\\") + mstDN + "\\FilePDF\\" + f.year
                                                     + "\\" + f.xmlName.Replace(".xml", "_View.xml");
-                            string ToKhaiXml_ViewContent = nGD.OuterXml; ;
+                            string ToKhaiXml_ViewContent = nGD.OuterXml;
                             File.WriteAllText(ToKhaiXml_View, ToKhaiXml_ViewContent, Encoding.UTF8);
 
                             // The two address nodes are removed only after the view copy is
@@ -784,7 +766,6 @@ namespace ETASIgn
                 createList.sPathDatabase = xmlDatabasePath;
                 createList.StartupPath = startUpPath;
                 createList.sKey_MADN = mstDN;
-                byte[] result = new byte[] { };
                 string fileOut = "";
                 string errResult = CreatePDFOnServer(id, xmlDatabasePath, startUpPath, ref fileOut);
                 if (errResult.Length > 0)
@@ -854,7 +835,7 @@ namespace ETASIgn
                         _mstDN = mstDN;
                         _id = id;
                         _filePath = filePath;
-                        object obj = WaitWindow.Show(new EventHandler<WaitDialog.WaitWindowEventArgs>(ProgressWorkerMethod), "Đang tạo tệp dữ liệu", true);
+                        WaitWindow.Show(new EventHandler<WaitDialog.WaitWindowEventArgs>(ProgressWorkerMethod), "Đang tạo tệp dữ liệu", true);
                         // The result is read back from the statics after the wait dialog closes,
                         // so the worker has finished by then.
                         filePath = _filePath;
@@ -947,7 +928,7 @@ namespace ETASIgn
                     string flagTB = "";
                     try
                     {
-                        maTKThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/TRAN_CODE").InnerText.ToString();
+                        maTKThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/TRAN_CODE").InnerText;
                     }
                     catch (Exception ex) { }
                     #region Xử lý thông báo mới 06001
@@ -973,7 +954,7 @@ namespace ETASIgn
                     string elementID_ThongBao = "";
                     try
                     {
-                        elementID_ThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/MSG_ID").InnerText.ToString();
+                        elementID_ThongBao = xmlDoc_TEMP.SelectSingleNode("DATA/HEADER/MSG_ID").InnerText;
                     }
                     catch (Exception ex) { }
 
@@ -1053,7 +1034,7 @@ namespace ETASIgn
                         xmlDoc_TEMP.Load(filePath);
                         try
                         {
-                            flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NH").InnerText.ToString();
+                            flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NH").InnerText;
                         }
                         catch (Exception ex)
                         {
@@ -1063,7 +1044,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_NGUNG_NT").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_NGUNG_NT").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1074,7 +1055,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NT").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("TBAO_TKHOAN_NT").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1085,7 +1066,7 @@ namespace ETASIgn
                         {
                             try
                             {
-                                flagTB = xmlDoc_TEMP.SelectSingleNode("THONGBAO").InnerText.ToString();
+                                flagTB = xmlDoc_TEMP.SelectSingleNode("THONGBAO").InnerText;
                             }
                             catch (Exception ex)
                             {
@@ -1164,7 +1145,7 @@ namespace ETASIgn
                         {
                             string ToKhaiXml_View = filePath.Replace(".xml", "_View.xml");
                             string ToKhaiXml_ViewContent =
-                                nGD.OuterXml.ToString();
+                                nGD.OuterXml;
 
                             File.WriteAllText(ToKhaiXml_View, ToKhaiXml_ViewContent, Encoding.UTF8);
                         }
@@ -1413,8 +1394,7 @@ namespace ETASIgn
             SortedList arLisData = new SortedList();
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
 
             // Each filter is a comparison tail such as "='10'" that is appended to the element
             // name, so a value of three characters or fewer is treated as "no filter". For
@@ -1458,8 +1438,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1476,33 +1455,25 @@ namespace ETASIgn
 
         public static SortedList GetFileFromParentID(string filePath, string id)
         {
-            try
+            XmlDocument docSource = new XmlDocument();
+            docSource.Load(filePath);
+            SortedList arFile = new SortedList();
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNodeList itemNodeSource = null;
+            if (rootNodeSource != null)
             {
-                XmlDocument docSource = new XmlDocument();
-                docSource.Load(filePath);
-                SortedList arFile = new SortedList();
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
-                XmlNodeList itemNodeSource = null;
-                if (rootNodeSource != null)
+                itemNodeSource = rootNodeSource.SelectNodes("/Envelope/Database/Years/File[idParent='" + id + "']");
+                foreach (XmlNode item in itemNodeSource)
                 {
-                    itemNodeSource = rootNodeSource.SelectNodes("/Envelope/Database/Years/File[idParent='" + id + "']");
-                    foreach (XmlNode item in itemNodeSource)
-                    {
-                        TVANClientXmlDB_File f = GetFileFromNode(item);
-                        // The record id is the key, so two children with the same id make Add
-                        // throw. A record that fails to parse is returned as null, and f.id then
-                        // throws.
-                        arFile.Add(f.id, f);
-                    }
+                    TVANClientXmlDB_File f = GetFileFromNode(item);
+                    // The record id is the key, so two children with the same id make Add
+                    // throw. A record that fails to parse is returned as null, and f.id then
+                    // throws.
+                    arFile.Add(f.id, f);
                 }
+            }
 
-                return arFile;
-            }
-            catch
-            {
-                throw;
-            }
+            return arFile;
         }
         #endregion
 
@@ -1511,8 +1482,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1531,8 +1501,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -1548,8 +1517,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/HoSo/File");
@@ -1566,8 +1534,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/HoSo/File[addition='Báo cáo kiểm toán']");
@@ -1589,7 +1556,7 @@ namespace ETASIgn
                 XmlDocument DataFile = new XmlDocument();
                 DataFile.Load(filePath);
                 // 0 is returned after showing the error when the counter cannot be read.
-                return Convert.ToInt32(DataFile.SelectSingleNode("Envelope/Database/totalFile").InnerText.ToString());
+                return Convert.ToInt32(DataFile.SelectSingleNode("Envelope/Database/totalFile").InnerText);
             }
             catch (Exception ex)
             {
@@ -1616,8 +1583,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             if (rootNodeSource != null)
             {
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/VanBan/File");
@@ -1634,13 +1600,12 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             if (rootNodeSource != null)
             {
-                XmlNode arNode = rootNodeSource.SelectSingleNode("/Envelope/Database/Version");
-                if (arNode != null)
-                    return arNode.InnerText;
+                XmlNode versionNode = rootNodeSource.SelectSingleNode("/Envelope/Database/Version");
+                if (versionNode != null)
+                    return versionNode.InnerText;
                 else
                     return "1.0";
             }
@@ -1689,7 +1654,7 @@ namespace ETASIgn
                 f.pdfName = "";
                 f.filePath = n.SelectSingleNode("filePath").InnerText;
                 f.isSign = n.SelectSingleNode("isSign").InnerText;
-                f.dateSign = n.SelectSingleNode("dateSign").InnerText; ;
+                f.dateSign = n.SelectSingleNode("dateSign").InnerText;
                 DateTime d = DateTime.MinValue;
                 try
                 {
@@ -1703,8 +1668,8 @@ namespace ETASIgn
                     f.dateCreate = DateTime.Now;
                 }
                 f.userCreate = n.SelectSingleNode("userCreate").InnerText;
-                f.dateEdit = n.SelectSingleNode("dateEdit").InnerText; ;
-                f.userEdit = n.SelectSingleNode("userEdit").InnerText; ;
+                f.dateEdit = n.SelectSingleNode("dateEdit").InnerText;
+                f.userEdit = n.SelectSingleNode("userEdit").InnerText;
                 try
                 {
                     // A missing or unparsable declaration date falls back to the creation date
@@ -1785,8 +1750,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1807,8 +1771,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1828,8 +1791,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1848,8 +1810,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1871,8 +1832,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1893,8 +1853,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
@@ -1958,8 +1917,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idParent + "']");
                 if (itemNodeSource != null)
                 {
@@ -1984,8 +1942,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idNode + "']");
                 if (itemNodeSource != null)
                 {
@@ -2017,8 +1974,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2036,8 +1992,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2057,8 +2012,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2081,17 +2035,16 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
                     XmlNode fileAttach = itemNodeSource.SelectSingleNode("fileTVANXacNhan");
                     if (fileAttach == null)
                     {
-                        XmlElement elTrangThai = docSource.CreateElement("fileTVANXacNhan");
-                        elTrangThai.InnerText = newPath;
-                        itemNodeSource.AppendChild(elTrangThai);
+                        XmlElement elFileXacNhan = docSource.CreateElement("fileTVANXacNhan");
+                        elFileXacNhan.InnerText = newPath;
+                        itemNodeSource.AppendChild(elFileXacNhan);
                     }
                     else
                         fileAttach.InnerText = newPath;
@@ -2115,17 +2068,16 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
                     XmlNode fileAttach = itemNodeSource.SelectSingleNode("fileTVANXacNhan");
                     if (fileAttach == null)
                     {
-                        XmlElement elTrangThai = docSource.CreateElement("fileTVANXacNhan");
-                        elTrangThai.InnerText = newPath;
-                        itemNodeSource.AppendChild(elTrangThai);
+                        XmlElement elFileXacNhan = docSource.CreateElement("fileTVANXacNhan");
+                        elFileXacNhan.InnerText = newPath;
+                        itemNodeSource.AppendChild(elFileXacNhan);
                     }
                     else
                         fileAttach.InnerText = newPath;
@@ -2144,8 +2096,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2168,8 +2119,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idHoSo + "']");
                 if (itemNodeSource != null)
                 {
@@ -2201,15 +2151,14 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
                     if (itemNodeSource.SelectSingleNode("ngayKeKhai") == null)
                     {
-                        XmlNode att = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
-                        itemNodeSource.AppendChild(att);
+                        XmlNode elNgayKeKhai = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
+                        itemNodeSource.AppendChild(elNgayKeKhai);
                     }
                     itemNodeSource.SelectSingleNode("ngayKeKhai").InnerText = ngayKeKhai;
                     itemNodeSource.SelectSingleNode("status").InnerText = newStatus;
@@ -2227,15 +2176,14 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
                     if (itemNodeSource.SelectSingleNode("ngayKeKhai") == null)
                     {
-                        XmlNode att = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
-                        itemNodeSource.AppendChild(att);
+                        XmlNode elNgayKeKhai = docSource.CreateNode(XmlNodeType.Element, "ngayKeKhai", null);
+                        itemNodeSource.AppendChild(elNgayKeKhai);
                     }
                     itemNodeSource.SelectSingleNode("ngayKeKhai").InnerText = ngayKeKhai;
                 }
@@ -2291,8 +2239,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id = '" + idToKhai + "']");
                 // Both entries stay null when the id is not found.
                 string[] ret = new string[2];
@@ -2314,8 +2261,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode headerInfo = null;
-                headerInfo = docSource.SelectSingleNode("Envelope/Cells/Cell[@CellID = 'D_16']");
+                XmlNode headerInfo = docSource.SelectSingleNode("Envelope/Cells/Cell[@CellID = 'D_16']");
                 if (headerInfo != null)
                 {
                     // Cell D_16 holds the email and D_4 holds the company name. The values are
@@ -2594,13 +2540,11 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[ref ='" + refValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2616,8 +2560,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
 
                 string xPath = "[ and ";
                 if (soCV.Length > 0) xPath = xPath + "contains(soCongVan,'" + soCV + "') and ";
@@ -2657,8 +2600,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
 
                 string xPath = "[ and ";
                 if (tenHS.Length > 0) xPath = xPath + "contains(tenHS,'" + tenHS + "') and ";
@@ -2690,11 +2632,10 @@ namespace ETASIgn
         }
         public static List<TVANClientXmlDB_FileHoSoDinhKem> GetFileDinhKemHoSo(string filePath, string idHoSo)
         {
-            List<TVANClientXmlDB_FileHoSoDinhKem> arLisTVANClientXmlDB_File = new List<TVANClientXmlDB_FileHoSoDinhKem>();
+            List<TVANClientXmlDB_FileHoSoDinhKem> arFileDinhKem = new List<TVANClientXmlDB_FileHoSoDinhKem>();
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = null;
             if (rootNodeSource != null)
             {
@@ -2705,11 +2646,11 @@ namespace ETASIgn
                     foreach (XmlNode item in nodelistSource)
                     {
                         TVANClientXmlDB_FileHoSoDinhKem f = GetFileDinhKemFromNode(item);
-                        if (f != null) arLisTVANClientXmlDB_File.Add(f);
+                        if (f != null) arFileDinhKem.Add(f);
                     }
                 }
             }
-            return arLisTVANClientXmlDB_File;
+            return arFileDinhKem;
         }
         #endregion
         public static TVANClientXmlDB_File GetDataFromXMLByID(string filePath, string idValue)
@@ -2718,13 +2659,11 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2739,13 +2678,11 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + idValue + "']");
                 if (itemNodeSource != null)
                 {
-                    TVANClientXmlDB_File f = GetFileFromNode(itemNodeSource);
-                    return f;
+                    return GetFileFromNode(itemNodeSource);
                 }
                 return null;
             }
@@ -2760,8 +2697,7 @@ namespace ETASIgn
             {
                 XmlDocument docSource = new XmlDocument();
                 docSource.Load(filePath);
-                XmlNode rootNodeSource = null;
-                rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+                XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
                 XmlNodeList arNode = rootNodeSource.SelectNodes("/Envelope/VanBan/File[status ='9' and sendFunction = '21']");
                 return arNode.Count;
             }
@@ -2794,17 +2730,14 @@ namespace ETASIgn
         }
         public static SortedList GetDataTraVeFromXML(string filePath, string REF, string resultCode)
         {
-            SortedList arKetQua = new SortedList();
             TVANClientXmlDB_File f = TVANClientXmlDBUtility.GetDataFromXML(filePath, REF);
-            arKetQua = TVANClientXmlDBUtility.GetDataTraVeFromXML(f, resultCode);
-            return arKetQua;
+            return TVANClientXmlDBUtility.GetDataTraVeFromXML(f, resultCode);
         }
         public static SortedList GetDataTraVeFromXML(TVANClientXmlDB_File toKhai, string resultCode)
         {
             SortedList arKetQua = new SortedList();
             try
             {
-                string REF = toKhai.REF;
                 IFormatProvider culture = new CultureInfo("fr-FR", false);
                 TVANClientXmlDB_File f = toKhai;
                 // Replies for each declaration live in "<ref>.xml" in the result folder. When that
@@ -2820,7 +2753,6 @@ namespace ETASIgn
                 rootNodeSource = docSource.SelectSingleNode("/DeclarationGets[ref ='" + f.REF + "'" + addpath + "]");
                 if (rootNodeSource != null)
                 {
-                    XmlNode contentNode = docSource.SelectSingleNode("/DeclarationGets/Contents");
                     XmlNodeList nodelist = docSource.SelectNodes("/DeclarationGets/Contents/content");
 
                     for (int i = 0; i < nodelist.Count; i++)
@@ -3268,9 +3200,8 @@ namespace ETASIgn
         public static int KiemTraNghiepVu(SortedList arGui, int a)
         {
 
-            int result = DaDangKySuDungDichVuTVAN();
             // The list argument is ignored and only the registration state is returned.
-            return result;// Khong can cho kiem tra nua
+            return DaDangKySuDungDichVuTVAN();// Khong can cho kiem tra nua
         }
 
         public static string KiemTraNghiepVu(SortedList arGui)
@@ -3332,8 +3263,7 @@ namespace ETASIgn
                     }
                 }
             }
-            string sRet = "";
-            sRet = KiemTraDaDuocChapNhan(arMapKQuaToKhai, d.sendType);
+            string sRet = KiemTraDaDuocChapNhan(arMapKQuaToKhai, d.sendType);
             if (sRet.Length > 0)
                 return sRet;
 
@@ -3392,7 +3322,6 @@ namespace ETASIgn
             }
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(xmlPath, "", "", "='G12' and (type = '210' or type = '214')", "='10'", "");
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -3456,7 +3385,6 @@ namespace ETASIgn
 
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '200' or type = '204')", "='10' or status = '-3'", "");
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -3563,7 +3491,6 @@ namespace ETASIgn
         }
         public static TVANClientXmlDB_File LayTo01ChuaNop()
         {
-            int re = -1;// co dang ky
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '200')", "='0' or status = '1'", "");
             if (arToKhai.Count > 0)
                 return (TVANClientXmlDB_File)arToKhai.GetByIndex(0);
@@ -3583,7 +3510,6 @@ namespace ETASIgn
         }
         public static TVANClientXmlDB_File LayTo05ChuaNop()
         {
-            int re = -1;// co dang ky
             // Statuses 2 and 3 are included, so this also returns records that were sent but not
             // yet confirmed.
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
@@ -3593,9 +3519,7 @@ namespace ETASIgn
         }
         public static SortedList LayTo05ChuaNopAll()
         {
-            int re = -1;// co dang ky
-            SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
-            return arToKhai;
+            return TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201')", "='0' or status = '1' or status = '2' or status = '3'", "");
 
         }
 
@@ -3646,7 +3570,6 @@ namespace ETASIgn
             SortedList arToKhai = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, "", "", "='G12' and (type = '201' or type = '203' or type = '219' or type = '220')", "='10' or status = '-3'", "");
 
             SortedList mapToKhai = new SortedList();
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             for (int i = 0; i < arToKhai.Count; i++)
             {
                 TVANClientXmlDB_File f = arToKhai[i] as TVANClientXmlDB_File;
@@ -3770,8 +3693,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -3791,8 +3713,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/VanBan");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/VanBan/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -3813,8 +3734,7 @@ namespace ETASIgn
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(filePath);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/HoSo");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/HoSo/File[id ='" + id + "']");
             if (itemNodeSource != null)
             {
@@ -4076,16 +3996,14 @@ namespace ETASIgn
                 TVANClientXmlDB_File f = GetHoSoFromID(xmlDatabasePath, id);
                 if (f == null) return false;
                 string filePath = appPath + "\\" + f.filePath;
-                bool isSigned = false;
-                isSigned = KyFile(filePath, card);
+                bool isSigned = KyFile(filePath, card);
                 List<TVANClientXmlDB_FileHoSoDinhKem> arFileDinhKem = GetFileDinhKemHoSo(xmlDatabasePath, id);
                 if (isSigned)
                 {
                     foreach (TVANClientXmlDB_FileHoSoDinhKem fdk in arFileDinhKem)
                     {
                         string filePathDinhKem = appPath + "\\" + fdk.DuongDan;
-                        bool isSignedDinhKem = false;
-                        isSignedDinhKem = KyFile(filePathDinhKem, card);
+                        bool isSignedDinhKem = KyFile(filePathDinhKem, card);
                         if (isSignedDinhKem)
                         {
                             /*
@@ -4213,7 +4131,6 @@ namespace ETASIgn
 
         public static TVANClientXmlDB_KetQua GetTraVeFromGridRow(DataGridViewRow r)
         {
-            IFormatProvider culture = new CultureInfo("fr-FR", false);
             TVANClientXmlDB_KetQua kq = new TVANClientXmlDB_KetQua();
             kq.name = r.Cells["name"].Value.ToString();
             // This uses the current culture, unlike the French culture used elsewhere for stored
@@ -4314,17 +4231,16 @@ namespace ETASIgn
                 {
                     XmlDocument DataFile = new XmlDocument();
                     DataFile.Load(xmlPath);
-                    XmlNode nodeDataToPDF = null;
-                    nodeDataToPDF = DataFile.SelectSingleNode("/Envelope/BarCode");
-                    if (nodeDataToPDF != null)
+                    XmlNode nodeBarCode = DataFile.SelectSingleNode("/Envelope/BarCode");
+                    if (nodeBarCode != null)
                     {
-                        string InnerXml = nodeDataToPDF.InnerXml;
-                        if (InnerXml.Length > 0)
+                        string barCode = nodeBarCode.InnerXml;
+                        if (barCode.Length > 0)
                         {
                             // One trailing "#" separator is dropped from the barcode text.
-                            if (InnerXml[InnerXml.Length - 1] == '#') InnerXml = InnerXml.Substring(0, InnerXml.Length - 1);
+                            if (barCode[barCode.Length - 1] == '#') barCode = barCode.Substring(0, barCode.Length - 1);
                         }
-                        return InnerXml;
+                        return barCode;
                     }
                     else
                     {
@@ -4343,107 +4259,96 @@ namespace ETASIgn
         }
         public static string CreatePDFOnServer(string sId, string xmlDatabasePath, string startUpPath, ref string fileOut)
         {
-            try
-            {
-                string PathDatabase = xmlDatabasePath;
-                string StartupPath = startUpPath;
-                string username = "Root";
-                string password = "YOUR_TVAN_PASSWORD";
-                ETASIgn.TVANUtilityWS.TVANUtilityService service = CreateTVANUtilityService(frmDeclaration.TVANUrl);
-                string result = "";
+            string username = "Root";
+            string password = "YOUR_TVAN_PASSWORD";
+            ETASIgn.TVANUtilityWS.TVANUtilityService service = CreateTVANUtilityService(frmDeclaration.TVANUrl);
+            string result = "";
 
-                XmlNode nFile = getNodeFileHTML(sId, PathDatabase);
-                FileInfo KhaiThuFolder = new FileInfo(PathDatabase);
-                // The header, the declaration XML, its listed items and the database are uploaded
-                // first, under paths relative to the data root, so the server can build the PDF.
-                string path_header = KhaiThuFolder.Directory.FullName + "\\Header_01.xml";
-                string root_path_1 = KhaiThuFolder.Directory.Parent.FullName;
+            XmlNode nFile = getNodeFileHTML(sId, xmlDatabasePath);
+            FileInfo databaseFile = new FileInfo(xmlDatabasePath);
+            // The header, the declaration XML, its listed items and the database are uploaded
+            // first, under paths relative to the data root, so the server can build the PDF.
+            string path_header = databaseFile.Directory.FullName + "\\Header_01.xml";
+            string root_path_1 = databaseFile.Directory.Parent.FullName;
 
-                result =
-                service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(path_header),
-                                        path_header.Replace(root_path_1, ""));
-                if (result.Length > 0)
-                    return result;
-
-                string root_path_xml = StartupPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
-                string path_xml = StartupPath + nFile.SelectSingleNode("xmlPath").InnerText;
-                result =
-                    service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(path_xml),
-                                        path_xml.Replace(root_path_1, ""));
-                if (result.Length > 0)
-                    return result;
-
-
-
-                string[] listItemXml = new string[] { };
-                if (nFile.SelectSingleNode("listItem").InnerText != "")
-                {
-                    listItemXml = nFile.SelectSingleNode("listItem").InnerText.Split(';');
-                    for (int i = 0; i < listItemXml.Length; i++)
-                    {
-                        listItemXml[i] = root_path_xml + listItemXml[i];
-                        result =
-                            service.UploadFile(username,
-                                                password,
-                                                System.IO.File.ReadAllBytes(listItemXml[i]),
-                                                listItemXml[i].Replace(root_path_1, ""));
-                        if (result.Length > 0)
-                            return result;
-                    }
-                }
-
-                result =
-                    service.UploadFile(username,
-                                        password,
-                                        System.IO.File.ReadAllBytes(xmlDatabasePath),
-                                        frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
-                if (result.Length > 0)
-                    return result;
-
-                byte[] pdfFileTemp = service.CreatePDF(
-                    username,
-                    password,
-                    sId,
-                    frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml",
-                    frmMain.MSTDoanhNghiep);
-                string onlyFileName = nFile.SelectSingleNode("xmlName").InnerText.Replace(".xml", ".pdf");
-
-                root_path_1 = PathFolderPDF(startUpPath, frmMain.MSTDoanhNghiep, nFile.SelectSingleNode("year").InnerText);
-
-                fileOut = root_path_1 + "\\" + onlyFileName;
-                // An empty PDF is reported as an error. Otherwise fileOut becomes relative to the
-                // startup folder.
-                if (pdfFileTemp.Length == 0)
-                    result = "Lỗi tạo file PDF trên Server (Kiem tra Tai khoan Root)";
-                else
-                {
-                    System.IO.File.WriteAllBytes(fileOut, pdfFileTemp);
-                    fileOut = fileOut.Replace(startUpPath, "");
-                }
+            result =
+            service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(path_header),
+                                    path_header.Replace(root_path_1, ""));
+            if (result.Length > 0)
                 return result;
-            }
-            catch (Exception ex)
+
+            string root_path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText.Replace(nFile.SelectSingleNode("xmlName").InnerText.Trim(), "");
+            string path_xml = startUpPath + nFile.SelectSingleNode("xmlPath").InnerText;
+            result =
+                service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(path_xml),
+                                    path_xml.Replace(root_path_1, ""));
+            if (result.Length > 0)
+                return result;
+
+
+
+            string[] listItemXml = new string[] { };
+            if (nFile.SelectSingleNode("listItem").InnerText != "")
             {
-                throw;
+                listItemXml = nFile.SelectSingleNode("listItem").InnerText.Split(';');
+                for (int i = 0; i < listItemXml.Length; i++)
+                {
+                    listItemXml[i] = root_path_xml + listItemXml[i];
+                    result =
+                        service.UploadFile(username,
+                                            password,
+                                            System.IO.File.ReadAllBytes(listItemXml[i]),
+                                            listItemXml[i].Replace(root_path_1, ""));
+                    if (result.Length > 0)
+                        return result;
+                }
             }
+
+            result =
+                service.UploadFile(username,
+                                    password,
+                                    System.IO.File.ReadAllBytes(xmlDatabasePath),
+                                    frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml");
+            if (result.Length > 0)
+                return result;
+
+            byte[] pdfFileTemp = service.CreatePDF(
+                username,
+                password,
+                sId,
+                frmMain.MSTDoanhNghiep + "\\ManageDatabase.xml",
+                frmMain.MSTDoanhNghiep);
+            string onlyFileName = nFile.SelectSingleNode("xmlName").InnerText.Replace(".xml", ".pdf");
+
+            root_path_1 = PathFolderPDF(startUpPath, frmMain.MSTDoanhNghiep, nFile.SelectSingleNode("year").InnerText);
+
+            fileOut = root_path_1 + "\\" + onlyFileName;
+            // An empty PDF is reported as an error. Otherwise fileOut becomes relative to the
+            // startup folder.
+            if (pdfFileTemp.Length == 0)
+                result = "Lỗi tạo file PDF trên Server (Kiem tra Tai khoan Root)";
+            else
+            {
+                System.IO.File.WriteAllBytes(fileOut, pdfFileTemp);
+                fileOut = fileOut.Replace(startUpPath, "");
+            }
+            return result;
         }
         public static XmlNode getNodeFileHTML(string sId, string pathFile)
         {
             XmlDocument docSource = new XmlDocument();
             docSource.Load(pathFile);
-            XmlNode rootNodeSource = null;
-            rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
+            XmlNode rootNodeSource = docSource.SelectSingleNode("/Envelope/Database");
             XmlNode itemNodeSource = rootNodeSource.SelectSingleNode("/Envelope/Database/Years/File[id ='" + sId + "']");
             return itemNodeSource;
         }
         private static string PathFolderPDF(string StartupPath, string sMaSoThue, string sNam)
         {
-            string s = "";
-            s = StartupPath
+            string s = StartupPath
                 + (frmDeclaration.isTest ? "\\DataDemo\\" : "\\Data\\")
                 + sMaSoThue + "\\FilePDF\\" + sNam;
             if (!Directory.Exists(s))
@@ -4481,8 +4386,8 @@ namespace ETASIgn
 
             try
             {
-                ETASIgn.TVAN.TVANService TVNAService = TVANClientXmlDBUtility.CreateTVANService(host);
-                DateTime current = TVNAService.GetCurrentDateTime();
+                ETASIgn.TVAN.TVANService tvanService = TVANClientXmlDBUtility.CreateTVANService(host);
+                tvanService.GetCurrentDateTime();
                 return true;
             }
             catch (Exception ex)
@@ -4544,7 +4449,6 @@ namespace ETASIgn
                 strNewNode.Append("<dateSign>" + f.dateSign + "</dateSign>");
                 strNewNode.Append("<dateCreate>" + f.dateCreate + "</dateCreate>");
                 strNewNode.Append("<userCreate>" + f.userCreate + "</userCreate>");
-                IFormatProvider culture = new CultureInfo("fr-FR", false);
                 DateTime d = DateTime.Now;
                 // Both date forms are stored: ISO for sorting and day-first for display.
                 strNewNode.Append("<dateEdit>" + d.ToString("yyyy-MM-dd") + "</dateEdit>");

@@ -48,7 +48,7 @@ namespace ETASIgn
                 bool isBlank = true;
                 bool checkTime = false;
                 bool isBlankPass = false;
-                bool flag16_2012_TT126 = false;
+                bool isUseInterop = false;
 
                 // soTKDaChon counts every selected declaration, and arrayListFileSigned holds only
                 // those already signed. A positive difference means some still need signing.
@@ -70,13 +70,13 @@ namespace ETASIgn
                         {
                             string xmlPath = "";
                             TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, oList.GetKey(i).ToString());
-                            string _extension = _file.fileType;
+                            string fileType = _file.fileType;
                             // fileType "0", "1" and "3" each resolve xmlPath as a path relative to
                             // Application.StartupPath. When isCanTaoLaiFile allows it, the content
                             // file is regenerated from the database first.
-                            if (_extension == "0")
+                            if (fileType == "0")
                             {
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
                                     if (!TVANClientXmlDBUtility.CreateFile(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
                                     {
@@ -90,10 +90,10 @@ namespace ETASIgn
                                 }
                                 // end if
                             }
-                            else if (_extension == "1" )//excel
+                            else if (fileType == "1" )//excel
                             {
                                 xmlPath = _file.filePath;
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
                                     if (!TVANClientXmlDBUtility.CreateFileXlsx(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
                                     {
@@ -132,10 +132,10 @@ namespace ETASIgn
 
                                 // end if
                             }
-                            else if (_extension == "3") // tờ khai xml
+                            else if (fileType == "3") // tờ khai xml
                             {
                                 xmlPath = _file.filePath;
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
                                     if (!TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _file.id, ref xmlPath))
                                     {
@@ -188,10 +188,10 @@ namespace ETASIgn
                             // InteropList, read from this oList entry's own record.
                             if (System.Configuration.ConfigurationManager.AppSettings["UseInterop"] == "1")
                                 if (System.Configuration.ConfigurationManager.AppSettings["InteropList"].Contains(_file.type) == true && _file.fileType == "1")
-                                    flag16_2012_TT126 = true;
-                                else flag16_2012_TT126 = false;
+                                    isUseInterop = true;
+                                else isUseInterop = false;
                             bool kq = false;
-                            if (!flag16_2012_TT126)
+                            if (!isUseInterop)
                             {
                                 if (card != null)
                                 {
@@ -290,20 +290,20 @@ namespace ETASIgn
                             }// end if
                             // On the interop path the certificate checks above are skipped
                             // entirely, and Excel adds the signature itself.
-                            if (flag16_2012_TT126)
+                            if (isUseInterop)
                             {
                                 kq = TSDUtilC.clsExcelInterop.AddDigitalSignature(xmlPath);
                             }
                             else
                             {
                                 // xls signxls
-                                if (_extension == "0" && card != null)
+                                if (fileType == "0" && card != null)
                                     kq = ESignLibrary.ESign.ETAXSign(card, xmlPath, xmlPath);
-                                else if (_extension == "1" && card != null) // sign office document
+                                else if (fileType == "1" && card != null) // sign office document
                                     kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                else if (_extension == "2" && card != null) // sign office document
+                                else if (fileType == "2" && card != null) // sign office document
                                     kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                else if (_extension == "3" && card != null) // to khai xml sign
+                                else if (fileType == "3" && card != null) // to khai xml sign
                                 {
                                     // sendFunction "30" declarations are signed in memory. The
                                     // type code chooses the row and title node names, and an
@@ -366,9 +366,9 @@ namespace ETASIgn
                                 // a stale copy would overwrite their changes when saved.
                                 // SelectSingleNode returns null for an unknown id, and the next
                                 // line would then throw.
-                                string ngayKy = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                string fileXPath = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
-                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "1";
                                 node.SelectSingleNode("status").InnerText = "1";
                                 node.SelectSingleNode("filePath").InnerText = xmlPath.Replace(Application.StartupPath, "");
@@ -391,9 +391,9 @@ namespace ETASIgn
                                 // added to the send list, and the loop carries on with the next
                                 // declaration.
                                 TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai " + (oList.GetByIndex(i) as ArrayList)[2].ToString());
-                                string ngayKy = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                string fileXPath = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
-                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "0";
                                 xml.Save(xmlDatabasePath);
                             }//end if
@@ -655,7 +655,7 @@ namespace ETASIgn
                                         else _idCreate = _file.id;
                                         if (!kq)
                                         {
-                                            bool k1 = false;
+                                            bool isCreated = false;
 
                                             if (IsDaiLy)
                                             {
@@ -663,13 +663,13 @@ namespace ETASIgn
                                                 // ManageDatabase.xml in the data folder, not from
                                                 // xmlDatabasePath. Status updates below still write
                                                 // to xmlDatabasePath.
-                                                k1 = TVANClientXmlDBUtility.CreateToKhaiXML(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", Application.StartupPath, frmMain.MaDaiLy, _idCreate, ref xmlPath);
+                                                isCreated = TVANClientXmlDBUtility.CreateToKhaiXML(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", Application.StartupPath, frmMain.MaDaiLy, _idCreate, ref xmlPath);
                                             }
                                             else
                                             {
-                                                k1 = TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _idCreate, ref xmlPath);
+                                                isCreated = TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _idCreate, ref xmlPath);
                                             }
-                                            if (!k1)
+                                            if (!isCreated)
                                             {
                                                 TVANClientXmlDBUtility.MsgBox("File nội dung" + Environment.NewLine + "[Tờ khai đăng khai thuế qua dịch vụ TVAN]" + Environment.NewLine + "không tồn tại.");
                                                 return;
@@ -678,7 +678,7 @@ namespace ETASIgn
                                                 _file = TVANClientXmlDBUtility.GetFileFromID(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", _idCreate);
                                             else _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, _idCreate);
                                         }
-                                        string _extension = _file.fileType;
+                                        string fileType = _file.fileType;
                                         xmlPath = Application.StartupPath + _file.filePath;
                                         if (!kq)
                                         {
@@ -712,11 +712,11 @@ namespace ETASIgn
 
 
                                             // xls signxls
-                                            if (_extension == "0" && card != null)
+                                            if (fileType == "0" && card != null)
                                                 kq = ESignLibrary.ESign.ETAXSign(card, xmlPath, xmlPath);
-                                            else if (_extension == "1" && card != null) // sign office document
+                                            else if (fileType == "1" && card != null) // sign office document
                                                 kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                            else if (_extension == "3" && card != null) // to khai xml sign
+                                            else if (fileType == "3" && card != null) // to khai xml sign
                                             {
 
                                                 // The registration form is always signed as G12,
@@ -729,9 +729,9 @@ namespace ETASIgn
                                             xml.Load(xmlDatabasePath);
                                             if (kq)
                                             {
-                                                string ngayKy = "Envelope/Database/Years/File[id='" + _idCreate + "']";
+                                                string fileXPath = "Envelope/Database/Years/File[id='" + _idCreate + "']";
                                                 xml.Load(xmlDatabasePath);
-                                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                                 node.SelectSingleNode("isSign").InnerText = "1";
                                                 node.SelectSingleNode("status").InnerText = "1";
                                                 node.SelectSingleNode("filePath").InnerText = xmlPath.Replace(Application.StartupPath, "");
@@ -746,9 +746,9 @@ namespace ETASIgn
                                             else
                                             {
                                                 TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai 01");
-                                                string ngayKy = "Envelope/Database/Years/File[id='" + _idCreate + "']";
+                                                string fileXPath = "Envelope/Database/Years/File[id='" + _idCreate + "']";
                                                 xml.Load(xmlDatabasePath);
-                                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                                 node.SelectSingleNode("isSign").InnerText = "0";
                                                 xml.Save(xmlDatabasePath);
                                             }//end if

@@ -6,17 +6,7 @@ using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using TSD.Util;
-using System.Web.Security;
 using System.IO;
-using System.Web;
-using System.Security.Cryptography;
-using System.Security.Cryptography.Pkcs;
-using System.Security.Cryptography.Xml;
-using System.Security.Principal;
-using System.Net.Security;
-using System.Xml.Serialization;
-using System.Drawing.Imaging;
-using System.Configuration;
 namespace ETASIgn
 {
     public partial class frmDeclaration : Form
@@ -450,7 +440,6 @@ namespace ETASIgn
                         if (!checkBank)
                         {
                             string __stringError = "";
-                            string _s = (arrayListFileSigned.GetByIndex(0) as ArrayList)[3] as String;
                             _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(0).ToString());
                             int ret = 0;
                             if (IsDaiLy)
@@ -491,7 +480,6 @@ namespace ETASIgn
                             {
                                 for (int i = 0; i < arrayListFileSigned.Count; i++)
                                 {
-                                    _s = (arrayListFileSigned.GetByIndex(i) as ArrayList)[3] as String;
                                     _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(i).ToString());
                                     // G12, G14 and G15 files are themselves registration or bank
                                     // forms, so they are not checked for per-declaration TVAN

@@ -655,12 +655,12 @@ namespace ETASIgn
                             catch
                             {
                                 frmMsgBox msc = new frmMsgBox();
-                                msc.StyleMessage = 4;
+                                msc.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                 msc.Message = "Không kết nối được với TVAN để lấy giờ ký." + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với giờ hiện tại của máy không?";
 
                                 myApp.SetTitleFont(msc, false);
                                 msc.ShowDialog();
-                                if (msc.ResultMessage == 6)
+                                if (msc.ResultMessage == frmMsgBox.MessageResult.res_Yes)
                                 {
                                     ESign.currentDateTime = DateTime.Now;
                                 }
@@ -737,13 +737,13 @@ namespace ETASIgn
                                     if (!card.Subject.Contains(masothue) && !card.Subject.Contains(masothue.Replace("-", "")))
                                     {
                                         frmMsgBox msg = new frmMsgBox();
-                                        msg.StyleMessage = 4;
+                                        msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                         if (!IsDaiLy) msg.Message = "Chữ ký số không phải của doanh nghiệp: " + frmMain.MSTDoanhNghiep + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
                                         else msg.Message = "Chữ ký số không phải của đại lý: " + frmMain.MaDaiLy + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
 
                                         myApp.SetTitleFont(msg, false);
                                         msg.ShowDialog();
-                                        if (msg.ResultMessage == 6)
+                                        if (msg.ResultMessage == frmMsgBox.MessageResult.res_Yes)
                                         {
                                         }
                                         else
@@ -771,11 +771,11 @@ namespace ETASIgn
                                                                 + "Bạn có đăng ký với Công ty Thái Sơn để gia hạn chữ ký số không ?";
                                         }
                                         frmMsgBox msg = new frmMsgBox();
-                                        msg.StyleMessage = 4;
+                                        msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                         msg.Message = hethantext;
                                         myApp.SetTitleFont(msg, false);
                                         msg.ShowDialog();
-                                        if (msg.ResultMessage == 6)
+                                        if (msg.ResultMessage == frmMsgBox.MessageResult.res_Yes)
                                         {
                                             linkDangKyCKS_LinkClicked(null, null);
                                         }

@@ -46,13 +46,13 @@ namespace ETASIgn
                 if (soTKDaChon - arrayListFileSigned.Count > 0)
                 {
                     frmMsgBox msg = new frmMsgBox();
-                    msg.StyleMessage = 4;
+                    msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                     msg.Message = (soTKDaChon - arrayListFileSigned.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
                     myApp.SetTitleFont(msg, true);
                     msg.ShowDialog();
-                    // ResultMessage 6 is Yes and 7 is No, as the comments here note. Any answer
+                    // ResultMessage 7 is No, as the comments here note. Any answer
                     // other than Yes aborts the send.
-                    if (msg.ResultMessage == 6) // user select Yes 
+                    if (msg.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                     {
                         XmlDocument xml = new XmlDocument();
                         xml.Load(xmlDatabasePath);
@@ -157,11 +157,11 @@ namespace ETASIgn
                                 catch
                                 {
                                     frmMsgBox msgGettime = new frmMsgBox();
-                                    msgGettime.StyleMessage = 4;
+                                    msgGettime.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                     msgGettime.Message = "Không kết nối được với TVAN để lấy giờ ký." + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với giờ hiện tại của máy không?";
                                     myApp.SetTitleFont(msgGettime);
                                     msgGettime.ShowDialog();
-                                    if (msgGettime.ResultMessage == 6) // user select Yes 
+                                    if (msgGettime.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                     {
                                         ESignLibrary.ESign.currentDateTime = DateTime.Now;
                                         checkTime = true;
@@ -242,13 +242,13 @@ namespace ETASIgn
                                         if (card.Subject.Contains(_MA) == false && card.Subject.Contains(_MA.Replace("-", "")) == false)
                                         {
                                             frmMsgBox msgCard = new frmMsgBox();
-                                            msgCard.StyleMessage = 4;
+                                            msgCard.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                             if (!IsDaiLy)
                                                 msgCard.Message = "Chữ ký số không phải của doanh nghiệp: " + frmMain.MSTDoanhNghiep + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
                                             else
                                                 msgCard.Message = "Chữ ký số không phải của đại lý: " + frmMain.MaDaiLy + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?"; myApp.SetTitleFont(msgCard);
                                             msgCard.ShowDialog();
-                                            if (msgCard.ResultMessage == 6) // user select Yes 
+                                            if (msgCard.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                             {
 
                                             }
@@ -513,7 +513,7 @@ namespace ETASIgn
                             {
                                 frmMsgBox msg = new frmMsgBox();
                                 msg.Message = __stringError;
-                                msg.StyleMessage = 4;
+                                msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                 msg.StartPosition = FormStartPosition.CenterParent;
                                 myApp.SetTitleFont(msg);
                                 msg.ShowDialog();
@@ -597,13 +597,13 @@ namespace ETASIgn
                                                     if (card.Subject.Contains(_MA) == false && card.Subject.Contains(_MA.Replace("-", "")) == false)
                                                     {
                                                         frmMsgBox msgCard = new frmMsgBox();
-                                                        msgCard.StyleMessage = 4;
+                                                        msgCard.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                                         if (!IsDaiLy)
                                                             msgCard.Message = "Chữ ký số không phải của doanh nghiệp: " + frmMain.MSTDoanhNghiep + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
                                                         else
                                                             msgCard.Message = "Chữ ký số không phải của đại lý: " + frmMain.MaDaiLy + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?"; myApp.SetTitleFont(msgCard);
                                                         msgCard.ShowDialog();
-                                                        if (msgCard.ResultMessage == 6) // user select Yes 
+                                                        if (msgCard.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                                         {
 
                                                         }
@@ -681,11 +681,11 @@ namespace ETASIgn
                                                 catch
                                                 {
                                                     frmMsgBox msgGettime = new frmMsgBox();
-                                                    msgGettime.StyleMessage = 4;
+                                                    msgGettime.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                                     msgGettime.Message = "Không kết nối được với TVAN để lấy giờ ký." + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với giờ hiện tại của máy không?";
                                                     myApp.SetTitleFont(msgGettime);
                                                     msgGettime.ShowDialog();
-                                                    if (msgGettime.ResultMessage == 6) // user select Yes 
+                                                    if (msgGettime.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                                     {
                                                         ESignLibrary.ESign.currentDateTime = DateTime.Now;
                                                         checkTime = true;
@@ -766,7 +766,7 @@ namespace ETASIgn
                         msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới ngân hàng thương mại: " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
                     else
                         msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới " + ChiCucThueName + ": " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
-                    msg.StyleMessage = 4;
+                    msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                     msg.StartPosition = FormStartPosition.CenterParent;
                     myApp.SetTitleFont(msg);
                     msg.ShowDialog();

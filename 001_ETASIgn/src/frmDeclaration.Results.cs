@@ -86,8 +86,8 @@ namespace ETASIgn
 
             for (int i = 0; i < mangTK.Count; i++)
             {
-                string refence = (thuTuLayKQ[i]).ToString();
-                TVANClientXmlDB_File objFile = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, refence);
+                string id = (thuTuLayKQ[i]).ToString();
+                TVANClientXmlDB_File objFile = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, id);
                 // The progress form may have been closed by the user between passes, so a fresh
                 // one is created before it is used again.
                 if (frm.IsDisposed)
@@ -349,39 +349,39 @@ namespace ETASIgn
                         // <path> written to the result file below.
                         save = DuongDanKetQua(msgInfo.MSGID + (fileTypes == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(save, contentsk2);
-                        XmlDocument doc22 = new XmlDocument();
-                        doc22.XmlResolver = null;
+                        XmlDocument docDinhKem = new XmlDocument();
+                        docDinhKem.XmlResolver = null;
                         // Only an XML attachment is parsed; a PDF is kept as it came.
                         if (fileTypes == "3")
-                            doc22.Load(save);
+                            docDinhKem.Load(save);
 
                         // Notice documents with these root tags are saved again with whitespace
                         // preserved. Each check saves the same document, so a file matching
                         // several tags is rewritten more than once with the same result.
-                        XmlNodeList list = doc22.GetElementsByTagName("THONGBAO");
-                        if (list.Count > 0)
+                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                        if (listThongBao.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list55 = doc22.GetElementsByTagName("TBAO_TKHOAN_NH");
-                        if (list55.Count > 0)
+                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                        if (listTBaoTKhoanNH.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
-                        XmlNodeList list553 = doc22.GetElementsByTagName("TBAO_NGUNG_NT");
-                        if (list553.Count > 0)
+                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                        if (listTBaoNgungNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list5533 = doc22.GetElementsByTagName("TBAO_TKHOAN_NT");
-                        if (list5533.Count > 0)
+                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                        if (listTBaoTKhoanNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
                         // Status "10" is set first and is overwritten with "-3" when the reply
@@ -492,35 +492,35 @@ namespace ETASIgn
                         // recorded below, and only an XML attachment is parsed.
                         save = DuongDanKetQua(msgInfo.MSGID + (fileTypes == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(save, content);
-                        XmlDocument doc22 = new XmlDocument();
-                        doc22.XmlResolver = null;
+                        XmlDocument docDinhKem = new XmlDocument();
+                        docDinhKem.XmlResolver = null;
                         if (fileTypes == "3")
-                            doc22.Load(save);
+                            docDinhKem.Load(save);
 
-                        XmlNodeList list = doc22.GetElementsByTagName("THONGBAO");
-                        if (list.Count > 0)
+                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                        if (listThongBao.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list55 = doc22.GetElementsByTagName("TBAO_TKHOAN_NH");
-                        if (list55.Count > 0)
+                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                        if (listTBaoTKhoanNH.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
-                        XmlNodeList list553 = doc22.GetElementsByTagName("TBAO_NGUNG_NT");
-                        if (list553.Count > 0)
+                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                        if (listTBaoNgungNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list5533 = doc22.GetElementsByTagName("TBAO_TKHOAN_NT");
-                        if (list5533.Count > 0)
+                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                        if (listTBaoTKhoanNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
                         thongbao = "Trả lời từ TCT: " + msgInfo.MSG_RESULTTEXT;

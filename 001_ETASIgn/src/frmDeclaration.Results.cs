@@ -81,7 +81,6 @@ namespace ETASIgn
             frmLayKetQua frm = new frmLayKetQua();
             frm.soTK = mangTK.Count;
             int count = 0;
-            int count_cttn = 0;
             bool daThem = false;
 
             for (int i = 0; i < mangTK.Count; i++)
@@ -108,7 +107,6 @@ namespace ETASIgn
                 frm.ShowDialog();
 
                 string nguon = "";
-                int check = 1;
                 try
                 {
                     // Declarations in status HashTable["4"] use the typed request and confirm
@@ -188,10 +186,8 @@ namespace ETASIgn
                 MSG_Info msgInfo = new MSG_Info();
                 msgInfo = msgInfo.ParseData(nguon);
 
-                string filePath = xmlDatabasePath;
-
                 XmlDocument docDB = new XmlDocument();
-                docDB.Load(filePath);
+                docDB.Load(xmlDatabasePath);
 
                 // The result folder is created before the per-declaration file is read or written.
                 if (!Directory.Exists(xmlKetQuaDatabasePath))
@@ -210,7 +206,6 @@ namespace ETASIgn
                 else
                 {
 
-                    str = new StringBuilder();
                     str = TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, msgInfo);
                     docKQ.LoadXml(str.ToString());
                     docKQ.Save(refKQ);
@@ -327,10 +322,6 @@ namespace ETASIgn
                 else
                 {
 
-                    // count_cttn counts replies that reach the final-result path and are
-                    // confirmed.
-                    count_cttn++;
-
                     if (fileType == ";101")
                     {
                         tiepnhantoikhai = true;
@@ -394,9 +385,7 @@ namespace ETASIgn
                             if ((msgInfo.MSG_ERRORCODE).Length > 0)
                             {
                                 co_Loi = true;
-                                // Error codes are "|"-separated. The split result is not used, and
-                                // every non-empty code leads to status "-3".
-                                string[] loi = (msgInfo.MSG_ERRORCODE).Split(new char[] { '|' });
+                                // Every non-empty error code leads to status "-3".
                                 bool doutin = false;
 
                                 if (!doutin)
@@ -578,18 +567,18 @@ namespace ETASIgn
 
                     if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                     {
-                        check = service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
+                        service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
                     }
                     else
                     {
-                        check = service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
+                        service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
                     }
 
                 }
 
                 // Row i in the progress form matches declaration i. This runs after the restart
                 // check, so i is never -1 here.
-                frm.UpdateBanGhi(i, thongbao, save, co_Loi, docKQ.SelectSingleNode("DeclarationGets/type").InnerText.ToString(), fileTypes);
+                frm.UpdateBanGhi(i, thongbao, save, co_Loi, docKQ.SelectSingleNode("DeclarationGets/type").InnerText, fileTypes);
                 if (objFile != null)
                     TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Lấy phản hồi tờ khai", objFile);
 

@@ -22,7 +22,7 @@ namespace ETASIgn
             docGet.Load(pathContentXML);
             try
             {
-                string tranCode = docGet.SelectSingleNode(@"DATA/HEADER/TRAN_CODE").InnerText.ToString();
+                string tranCode = docGet.SelectSingleNode(@"DATA/HEADER/TRAN_CODE").InnerText;
                 if (tranCode == "06008")
                 {
                     XmlDocument xmlDoc = new XmlDocument();
@@ -57,7 +57,7 @@ namespace ETASIgn
                             // Values are escaped before being spliced into InnerXml, so characters
                             // such as & or < in an account number stay text instead of breaking
                             // the parse.
-                            ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText.ToString()) + "</STK>";
+                            ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText) + "</STK>";
                         }
 
                         XmlNode newNode = xmlDoc.CreateNode(XmlNodeType.Element, "Item", null);
@@ -91,7 +91,7 @@ namespace ETASIgn
                                 string ttin_tkhoan = "";
                                 for (int j = 0; j < xmlNodeTKNH.Count; j++)
                                 {
-                                    ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText.ToString()) + "</STK>";
+                                    ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText) + "</STK>";
                                 }
 
                                 XmlElement xmlElTTIN_TKHOAN = (XmlElement) xmlNode[i].SelectSingleNode("TTIN_TKHOAN");
@@ -118,7 +118,7 @@ namespace ETASIgn
                             string ttin_tkhoan = "";
                             for (int j = 0; j < xmlNodeTKNH.Count; j++)
                             {
-                                ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText.ToString()) + "</STK>";
+                                ttin_tkhoan = ttin_tkhoan + "<STK>" + SecurityElement.Escape(xmlNodeTKNH[j].InnerText) + "</STK>";
                             }
 
                             XmlNode newNode = xmlDoc.CreateNode(XmlNodeType.Element, "Item", null);
@@ -148,7 +148,7 @@ namespace ETASIgn
                 // Reloaded so the second pass reads a fresh copy of the notice, whatever the first
                 // pass did.
                 docGet.Load(pathContentXML);
-                string tranCode = docGet.SelectSingleNode(@"DATA/HEADER/TRAN_CODE").InnerText.ToString();
+                string tranCode = docGet.SelectSingleNode(@"DATA/HEADER/TRAN_CODE").InnerText;
                 if (tranCode == "06001")
                 {
                     XmlDocument xmlDocGets = new XmlDocument();

@@ -584,7 +584,7 @@ namespace ETASIgn
 
                 #region ghì kq lên frm
                 if (renew != null)
-                    frmLayKetQua.UpdateBanGhi(frmLayKetQua.SoTKHoanThanh - 1, kqTKThongBaoFolder, _infom, path_infom, loi, xdoctonkhoan.SelectSingleNode("DeclarationGets/type").InnerText.ToString(), filetype);
+                    frmLayKetQua.UpdateBanGhi(frmLayKetQua.SoTKHoanThanh - 1, kqTKThongBaoFolder, _infom, path_infom, loi, xdoctonkhoan.SelectSingleNode("DeclarationGets/type").InnerText, filetype);
                 #endregion
 
                 frmLayKetQua.SoTKHoanThanh++;

@@ -44,7 +44,7 @@ namespace ETASIgn
             frmLayKetQua.SoTKHoanThanh = 1;
             frmLayKetQua.StartPosition = FormStartPosition.CenterScreen;
             frmLayKetQua.ShowDialog();
-            bool chay = false;
+            bool daThem = false;
             int i = 1;
             #endregion
 
@@ -58,10 +58,10 @@ namespace ETASIgn
                     frmLayKetQua = new frmLayKetQua();
                     frmLayKetQua.soTK = i;
                 }
-                if (!chay)
+                if (!daThem)
                 {
                     frmLayKetQua.ThemBanGhi("Đang lấy thông báo", "Lấy thông báo", "", "", "");
-                    chay = true;
+                    daThem = true;
                 }
                 frmLayKetQua.soTK = i;
                 frmLayKetQua.ShowDialog();
@@ -100,8 +100,8 @@ namespace ETASIgn
                 xdoc.XmlResolver = null;
                 xdoc.Load(new StringReader(str_XML));
 
-                string phancung = xdoc.SelectSingleNode(@"Envelope/Body/Content").InnerText;
-                if (phancung.Contains("Tài khoản đăng nhập không hợp lệ"))
+                string noiDung = xdoc.SelectSingleNode(@"Envelope/Body/Content").InnerText;
+                if (noiDung.Contains("Tài khoản đăng nhập không hợp lệ"))
                 {
                     isFirstRun = true;
                     MsgBox(thongBaoTaiKhoanKoHopLe);
@@ -112,40 +112,40 @@ namespace ETASIgn
                     }
                     continue;
                 }
-                if (phancung.Contains("Có lỗi khi thực hiện"))
+                if (noiDung.Contains("Có lỗi khi thực hiện"))
                 {
-                    TVANClientXmlDBUtility.ErrorBox(new Exception(phancung), "Lỗi kết nối TVAN");
+                    TVANClientXmlDBUtility.ErrorBox(new Exception(noiDung), "Lỗi kết nối TVAN");
                     return;
                 }
 
                 string tvanref = xdoc.SelectSingleNode(@"Envelope/Header/Subject/reference").InnerText;
 
                 bool isThongBao = false;
-                TVANClientXmlDB_File renew = new TVANClientXmlDB_File();
+                TVANClientXmlDB_File objFile = new TVANClientXmlDB_File();
                 if (tvanref != "")
-                    renew = TVANClientXmlDBUtility.GetDataFromXML(xmlDatabasePath, tvanref);
+                    objFile = TVANClientXmlDBUtility.GetDataFromXML(xmlDatabasePath, tvanref);
                 else
                 {
-                    renew.REF = "";
-                    renew.name = "Lấy thông báo";
+                    objFile.REF = "";
+                    objFile.name = "Lấy thông báo";
                 }
-                if (renew == null)
+                if (objFile == null)
                 {
                     isThongBao = true;
-                    renew = new TVANClientXmlDB_File();
-                    renew.REF = tvanref;
-                    renew.name = "Thông báo từ ngân hàng";
-                    renew.status = "10";//hoàn thành
+                    objFile = new TVANClientXmlDB_File();
+                    objFile.REF = tvanref;
+                    objFile.name = "Thông báo từ ngân hàng";
+                    objFile.status = "10";//hoàn thành
                 }
 
                 MSG_Info info = new MSG_Info();
                 info = info.ParseData(str_XML);
 
-                XmlDocument xdoctonkhoan = new XmlDocument();
+                XmlDocument docKQ = new XmlDocument();
                 string kqDatabase = "";
-                if (renew != null)
+                if (objFile != null)
                 {
-                    if (renew.REF != "")
+                    if (objFile.REF != "")
                     {
                         string file = xmlDatabasePath;
 
@@ -154,23 +154,23 @@ namespace ETASIgn
 
                         if (!Directory.Exists(xmlKetQuaDatabasePath))
                             Directory.CreateDirectory(xmlKetQuaDatabasePath);
-                        kqDatabase = DuongDanKetQua(renew.REF + ".xml");
+                        kqDatabase = DuongDanKetQua(objFile.REF + ".xml");
                         if (File.Exists(kqDatabase))
                         {
-                            xdoctonkhoan.Load(kqDatabase);
+                            docKQ.Load(kqDatabase);
                         }
                         else
                         {
                             StringBuilder newXml = new StringBuilder();
 
-                            newXml = TVANClientXmlDBUtility.CreateKetQuaDatabase(renew, info);
+                            newXml = TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, info);
                             
-                            xdoctonkhoan.LoadXml(newXml.ToString());
-                            xdoctonkhoan.Save(kqDatabase);
+                            docKQ.LoadXml(newXml.ToString());
+                            docKQ.Save(kqDatabase);
                         }
                     }
                     else
-                        xdoctonkhoan.LoadXml(TVANClientXmlDBUtility.CreateKetQuaDatabase(renew, info).ToString());
+                        docKQ.LoadXml(TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, info).ToString());
                 }
                 #endregion
 
@@ -184,7 +184,7 @@ namespace ETASIgn
                 string _resultCode = info.MSG_RESULTCODE;
                 string _resultText = info.MSG_RESULTTEXT;
                 string kqTKThongBaoFolder = string.Empty;
-                bool ko_mo_thu_muc_sau_cung = false;
+                bool dungLayThongBao = false;
                 string type = xdoc.SelectSingleNode(@"Envelope/Header/Subject/type").InnerText;
                 string filetype = "0";
 
@@ -203,20 +203,20 @@ namespace ETASIgn
                             MsgBox(_infom);
                         }
                         else MsgBox(_infom);
-                        ko_mo_thu_muc_sau_cung = true;
+                        dungLayThongBao = true;
                     }
                     else
                     {
                         /*************************** cks ***************/
                         //Nếu là cks
-                        if (renew.status == TrangThaiToKhai.HashTable["4"].ToString())
+                        if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                         {
                             string infom = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerXml;
                             if (infom == "-1")
                             {
                                 _infom = "Lãnh đạo chưa tiếp nhận tờ khai trình ký";
                                 path_infom = "";
-                                ko_mo_thu_muc_sau_cung = true;
+                                dungLayThongBao = true;
 
                             }
                             else if (infom == "2")
@@ -224,19 +224,19 @@ namespace ETASIgn
                                 loi = true;
                                 _infom = "Lãnh đạo từ chối ký";
                                 path_infom = "";
-                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "1");
-                                ko_mo_thu_muc_sau_cung = true;
+                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "1");
+                                dungLayThongBao = true;
                             }
                             else if (infom == "0")
                             {
                                 _infom = "Lãnh đạo chưa ký";
                                 path_infom = "";
-                                ko_mo_thu_muc_sau_cung = true;
+                                dungLayThongBao = true;
                             }
                             else
                             {
                                 _infom = infom;
-                                ko_mo_thu_muc_sau_cung = true;
+                                dungLayThongBao = true;
                             }
                         }
                         else
@@ -249,15 +249,15 @@ namespace ETASIgn
                             else if (type == ";888")
                             {
                                 _infom = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerXml;
-                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "1");
+                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "1");
                             }
                             else
                                 if (type == ";777")
                                 {
                                     _infom = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerXml;
                                     loi = true;
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
-                                    XmlNode xnconten = xdoctonkhoan.CreateNode(XmlNodeType.Element, "content", null);
+                                    docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
+                                    XmlNode xnconten = docKQ.CreateNode(XmlNodeType.Element, "content", null);
                                     xnconten.InnerXml = xnconten.InnerXml + "<Root>" + TVANClientXmlDBUtility.XMLValueData(kqTKThongBaoFolder) + "</Root>";
                                     xnconten.InnerXml = xnconten.InnerXml + "<path>" + info.MSGID + ".pdf" + "</path>";
                                     xnconten.InnerXml = xnconten.InnerXml + "<resultCode>" + TVANClientXmlDBUtility.XMLValueData(_resultCode) + "</resultCode>";
@@ -266,26 +266,26 @@ namespace ETASIgn
                                     xnconten.InnerXml = xnconten.InnerXml + "<errorText>" + TVANClientXmlDBUtility.XMLValueData(_errorText) + "</errorText>";
                                     xnconten.InnerXml = xnconten.InnerXml + "<ngaynhan>" + TVANClientXmlDBUtility.XMLValueData(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")) + "</ngaynhan>";
                                     xnconten.InnerXml = xnconten.InnerXml + "<loai>" + TVANClientXmlDBUtility.XMLValueData(type) + "</loai>";
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/Contents").AppendChild(xnconten);
+                                    docKQ.SelectSingleNode("DeclarationGets/Contents").AppendChild(xnconten);
 
 
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/resultCode").InnerText = info.MSG_RESULTCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTCODE);
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/resultText").InnerText = info.MSG_RESULTTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTTEXT);
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/errorCode").InnerText = info.MSG_ERRORCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORCODE);
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/errorText").InnerText = info.MSG_ERRORTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORTEXT);
+                                    docKQ.SelectSingleNode("DeclarationGets/resultCode").InnerText = info.MSG_RESULTCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTCODE);
+                                    docKQ.SelectSingleNode("DeclarationGets/resultText").InnerText = info.MSG_RESULTTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTTEXT);
+                                    docKQ.SelectSingleNode("DeclarationGets/errorCode").InnerText = info.MSG_ERRORCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORCODE);
+                                    docKQ.SelectSingleNode("DeclarationGets/errorText").InnerText = info.MSG_ERRORTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORTEXT);
 
-                                    TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, renew.REF, _infom);
+                                    TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, objFile.REF, _infom);
 
                                     if (kqDatabase != "")
-                                        xdoctonkhoan.Save(kqDatabase);
+                                        docKQ.Save(kqDatabase);
                                     //Cập nhật sau cùng vì nếu cập nhật lúc đầu, thì khi lấy lên,
                                     //nó sẽ tìm trong file kq nếu không thấy thì tạo file mới sẽ lưu đè lên các dữ liệu cũ
-                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "-3");
+                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "-3");
 
-                                    TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, renew.REF);
+                                    TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, objFile.REF);
                                 }
                                 else//Nếu là unknown
-                                    if (renew.status == "5" || renew.status == "TCT xử lý xong, chờ phản hồi từ Ngân hàng")
+                                    if (objFile.status == "5" || objFile.status == "TCT xử lý xong, chờ phản hồi từ Ngân hàng")
                                     {
                                         _infom = "TVAN-Thái Sơn thông báo:  TCT xử lí xong, chờ phản hồi từ Ngân hàng";
                                     }
@@ -294,7 +294,7 @@ namespace ETASIgn
                                         _infom = "TVAN-Thái Sơn thông báo:  Đang xử lý, chờ gửi TCT";
                                     }
                             path_infom = "";
-                            ko_mo_thu_muc_sau_cung = true;
+                            dungLayThongBao = true;
                         }
                     }
                 }
@@ -352,10 +352,10 @@ namespace ETASIgn
                         }
 
 
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "10";
+                        docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "10";
 
                         if (!isThongBao)
-                            TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "10");
+                            TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "10");
 
 
                         _infom = info.MSG_RESULTTEXT;
@@ -370,30 +370,30 @@ namespace ETASIgn
                                 //vẫn ghi thông báo lỗi ra file xml
                                 if (!banthongbao)
                                 {
-                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
+                                    docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
 
-                                    if (renew != null)
+                                    if (objFile != null)
                                     {
-                                        TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "-3");
+                                        TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "-3");
 
-                                        TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, renew.REF);
+                                        TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, objFile.REF);
                                     }
                                 }
                             }
                         }
                         else if (filetype == "3")
-                            createDataNTDTAndUpdateXML(path_infom, xdoctonkhoan);
+                            createDataNTDTAndUpdateXML(path_infom, docKQ);
                     }
                     else
                         //thông báo ở tình trạng treo  
                         if (type == ";100")
                     {
-                        if (renew != null)
+                        if (objFile != null)
                         {
-                            if (renew.status == TrangThaiToKhai.HashTable["4"].ToString())
+                            if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                             {
                                 // ky cks nhung khong tiep nhan
-                                ko_mo_thu_muc_sau_cung = true;
+                                dungLayThongBao = true;
                                 _infom = kqTKThongBaoFolder = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerText;
 
                                 #region lui lại kquả s
@@ -402,12 +402,12 @@ namespace ETASIgn
                                 {
                                     Byte[] resultbyte = Convert.FromBase64String(infom_filebase64);
                                     if (resultbyte.Length > 0)
-                                        File.WriteAllBytes(Application.StartupPath + renew.filePath, resultbyte);
+                                        File.WriteAllBytes(Application.StartupPath + objFile.filePath, resultbyte);
                                 }
                                 #endregion
-                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "1");
+                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "1");
 
-                                TVANClientXmlDBUtility.UpdateNodeFromXMLByRef(xmlDatabasePath, renew.REF, "isSign", "1");
+                                TVANClientXmlDBUtility.UpdateNodeFromXMLByRef(xmlDatabasePath, objFile.REF, "isSign", "1");
                             }
                             else
                             {
@@ -426,7 +426,7 @@ namespace ETASIgn
                                         }
                                     }
                                 }
-                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "3");
+                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "3");
                             }
 
                         }
@@ -437,22 +437,22 @@ namespace ETASIgn
                             {
                                 loi = true;
                                 _infom = kqTKThongBaoFolder = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerText;
-                                if (renew != null)
-                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "3");
-                                ko_mo_thu_muc_sau_cung = true;
+                                if (objFile != null)
+                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "3");
+                                dungLayThongBao = true;
                             }
                             else
                                 //Nếu là xuất trình ký
                                 if (type == ";103")
                                 {
                                     loi = true;
-                                    ko_mo_thu_muc_sau_cung = true;
+                                    dungLayThongBao = true;
 
                                     _infom = kqTKThongBaoFolder = xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AdditionalInformation/content").InnerText;
                                     _infom = "Trả lời từ TVAN-Thái Sơn: " + _infom;
 
-                                    if (renew != null)
-                                        TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "1");
+                                    if (objFile != null)
+                                        TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "1");
                                 }
                                 else
                                     //Nếu là hoàn thành chuyển đổi
@@ -511,34 +511,34 @@ namespace ETASIgn
                                             if (info.MSG_ERRORCODE.Length > 0)
                                             {
                                                 loi = true;
-                                                ko_mo_thu_muc_sau_cung = true;
+                                                dungLayThongBao = true;
 
                                                 bool banthongbao = false;
 
                                                 //vẫn ghi thông báo lỗi ra file xml
                                                 if (!banthongbao)
                                                 {
-                                                    xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
-                                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "-3");
+                                                    docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "-3";
+                                                    TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "-3");
 
-                                                    TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, renew.REF);
+                                                    TVANClientXmlDBUtility.SaoLuuToKhai(xmlDatabasePath, objFile.REF);
                                                 }
                                             }
                                             else
                                             {
-                                                xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "5";
-                                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "5");
+                                                docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "5";
+                                                TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "5");
                                             }
                                         }
                                         else
                                         {
-                                            xdoctonkhoan.SelectSingleNode("DeclarationGets/status").InnerText = "5";
-                                            TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, renew.REF, "5");
+                                            docKQ.SelectSingleNode("DeclarationGets/status").InnerText = "5";
+                                            TVANClientXmlDBUtility.UpdateStatusDataFromXMLByRef(xmlDatabasePath, objFile.REF, "5");
                                         }
                                     }
 
                         #region gán giá trị lưu xml
-                        XmlNode xnconten = xdoctonkhoan.CreateNode(XmlNodeType.Element, "content", null);
+                        XmlNode xnconten = docKQ.CreateNode(XmlNodeType.Element, "content", null);
                         xnconten.InnerXml = xnconten.InnerXml + "<Root>" + TVANClientXmlDBUtility.XMLValueData(kqTKThongBaoFolder) + "</Root>";
                         xnconten.InnerXml = xnconten.InnerXml + "<path>" + info.MSGID + (filetype == "3" ? ".xml" : ".pdf") + "</path>";
                         xnconten.InnerXml = xnconten.InnerXml + "<resultCode>" + TVANClientXmlDBUtility.XMLValueData(_resultCode) + "</resultCode>";
@@ -547,34 +547,34 @@ namespace ETASIgn
                         xnconten.InnerXml = xnconten.InnerXml + "<errorText>" + TVANClientXmlDBUtility.XMLValueData(_errorText) + "</errorText>";
                         xnconten.InnerXml = xnconten.InnerXml + "<ngaynhan>" + TVANClientXmlDBUtility.XMLValueData(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")) + "</ngaynhan>";
                         xnconten.InnerXml = xnconten.InnerXml + "<loai>" + TVANClientXmlDBUtility.XMLValueData(type) + "</loai>";
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/Contents").AppendChild(xnconten);
+                        docKQ.SelectSingleNode("DeclarationGets/Contents").AppendChild(xnconten);
 
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/resultCode").InnerText = info.MSG_RESULTCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTCODE);
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/resultText").InnerText = info.MSG_RESULTTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTTEXT);
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/errorCode").InnerText = info.MSG_ERRORCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORCODE);
-                        xdoctonkhoan.SelectSingleNode("DeclarationGets/errorText").InnerText = info.MSG_ERRORTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORTEXT);
+                        docKQ.SelectSingleNode("DeclarationGets/resultCode").InnerText = info.MSG_RESULTCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTCODE);
+                        docKQ.SelectSingleNode("DeclarationGets/resultText").InnerText = info.MSG_RESULTTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_RESULTTEXT);
+                        docKQ.SelectSingleNode("DeclarationGets/errorCode").InnerText = info.MSG_ERRORCODE == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORCODE);
+                        docKQ.SelectSingleNode("DeclarationGets/errorText").InnerText = info.MSG_ERRORTEXT == null ? "" : TVANClientXmlDBUtility.XMLValueData(info.MSG_ERRORTEXT);
 
-                        if (renew != null)
-                            TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, renew.REF, _infom);
+                        if (objFile != null)
+                            TVANClientXmlDBUtility.UpdateStatusTextDataFromXMLByRef(xmlDatabasePath, objFile.REF, _infom);
 
                         if (kqDatabase != "")
-                            xdoctonkhoan.Save(kqDatabase);
+                            docKQ.Save(kqDatabase);
 
                         #endregion
 
                         #region confirm message
-                        if (renew != null)
+                        if (objFile != null)
                         {
-                            if (renew.status == TrangThaiToKhai.HashTable["4"].ToString())
+                            if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                             {
                                 // ky cks nhung khong tiep nhan
-                                check_code = service.ConfirmGotMsgByRefWithType(renew.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
+                                check_code = service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
 
                             }
                             else
                             {
                                 // tu ky
-                                check_code = service.ConfirmGotMsgByRef(renew.REF, frmMain.TaiKhoan, frmMain.MatKhau);
+                                check_code = service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
                             }
                         }
 
@@ -583,23 +583,23 @@ namespace ETASIgn
                 #endregion
 
                 #region ghì kq lên frm
-                if (renew != null)
-                    frmLayKetQua.UpdateBanGhi(frmLayKetQua.SoTKHoanThanh - 1, kqTKThongBaoFolder, _infom, path_infom, loi, xdoctonkhoan.SelectSingleNode("DeclarationGets/type").InnerText, filetype);
+                if (objFile != null)
+                    frmLayKetQua.UpdateBanGhi(frmLayKetQua.SoTKHoanThanh - 1, kqTKThongBaoFolder, _infom, path_infom, loi, docKQ.SelectSingleNode("DeclarationGets/type").InnerText, filetype);
                 #endregion
 
                 frmLayKetQua.SoTKHoanThanh++;
                 i++;
 
-                if (renew != null)
-                    TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Lấy phản hồi tờ khai", renew);
+                if (objFile != null)
+                    TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Lấy phản hồi tờ khai", objFile);
                 #endregion
-                if (ko_mo_thu_muc_sau_cung)
+                if (dungLayThongBao)
                 {
                     break;
                 }
                 else
                 {
-                    chay = false;
+                    daThem = false;
                 }
             }
 
@@ -701,11 +701,11 @@ namespace ETASIgn
                             {
                                 if (card != null)
                                 {
-                                    X509Certificate2 KQ = ESign.FindCertificate(StoreLocation.CurrentUser, StoreName.My,
+                                    X509Certificate2 card2 = ESign.FindCertificate(StoreLocation.CurrentUser, StoreName.My,
                                                             X509FindType.FindBySerialNumber, card.SerialNumber);
-                                    if (KQ != null)
+                                    if (card2 != null)
                                     {
-                                        card = KQ;
+                                        card = card2;
                                     }
                                 }
 
@@ -795,28 +795,28 @@ namespace ETASIgn
                             {
                                 kycount++;
 
-                                TVANClientXmlDB_File renew = TVANClientXmlDBUtility.GetFileFromGridRow(dtgDeclaration.Rows[i]);
-                                if (renew != null)
-                                    TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Ký điện tử", renew);
+                                TVANClientXmlDB_File objFile = TVANClientXmlDBUtility.GetFileFromGridRow(dtgDeclaration.Rows[i]);
+                                if (objFile != null)
+                                    TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Ký điện tử", objFile);
                             }
                     }
                 }
 
-                string sbReturn = "";
+                string ketQuaKy = "";
                 if (ckcount == 0)
-                    sbReturn = "Bạn phải chọn tờ khai để thực hiện ký";
+                    ketQuaKy = "Bạn phải chọn tờ khai để thực hiện ký";
                 else
                 {
-                    sbReturn = "Đã ký thành công " + kycount + " tờ khai." + Environment.NewLine;
+                    ketQuaKy = "Đã ký thành công " + kycount + " tờ khai." + Environment.NewLine;
                     if (ckcount - kycount > 0)
-                        sbReturn +=
+                        ketQuaKy +=
                                (ckcount - kycount).ToString() + " tờ khai gặp lỗi khi ký.";
 
                 }
 
-                if (sbReturn.Length > 0)
+                if (ketQuaKy.Length > 0)
                 {
-                    TVANClientXmlDBUtility.MsgBox(sbReturn);
+                    TVANClientXmlDBUtility.MsgBox(ketQuaKy);
                 }
 
                 Declarationdata();

@@ -67,7 +67,6 @@ namespace ETASIgn
                 frmLayKetQua.ShowDialog();
                                
                 string str_XML = "";
-                int check_code = 1;
                 #endregion
 
                 #region LayThongBao
@@ -147,10 +146,8 @@ namespace ETASIgn
                 {
                     if (objFile.REF != "")
                     {
-                        string file = xmlDatabasePath;
-
                         XmlDocument doc = new XmlDocument();
-                        doc.Load(file);
+                        doc.Load(xmlDatabasePath);
 
                         if (!Directory.Exists(xmlKetQuaDatabasePath))
                             Directory.CreateDirectory(xmlKetQuaDatabasePath);
@@ -161,9 +158,7 @@ namespace ETASIgn
                         }
                         else
                         {
-                            StringBuilder newXml = new StringBuilder();
-
-                            newXml = TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, info);
+                            StringBuilder newXml = TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, info);
                             
                             docKQ.LoadXml(newXml.ToString());
                             docKQ.Save(kqDatabase);
@@ -364,7 +359,6 @@ namespace ETASIgn
                             if (info.MSG_ERRORCODE.Length > 0)
                             {
                                 loi = true;
-                                string[] arrcode = info.MSG_ERRORCODE.Split('|');
                                 bool banthongbao = false;
 
                                 //vẫn ghi thông báo lỗi ra file xml
@@ -568,13 +562,13 @@ namespace ETASIgn
                             if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                             {
                                 // ky cks nhung khong tiep nhan
-                                check_code = service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
+                                service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
 
                             }
                             else
                             {
                                 // tu ky
-                                check_code = service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
+                                service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
                             }
                         }
 
@@ -621,7 +615,6 @@ namespace ETASIgn
                 int ckcount = 0;
                 int kycount = 0;                
                 card = null;
-                X509Certificate2 SelectedCard = null;
                 //Một số lưu giá trị để dò lại sau khi mua chữ ký, dù chưa thay hết chữ ký
                 SortedList docheck = new SortedList();
 
@@ -713,7 +706,6 @@ namespace ETASIgn
                                 {
                                     //chọn chữ ký
                                     card = ESign.GetCertificate(this.Handle, title, message);
-                                    SelectedCard = card;
 
                                 }
                                 if (card == null && timchuky)

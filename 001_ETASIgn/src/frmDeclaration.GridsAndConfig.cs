@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Configuration;
-using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml;
-using System.Diagnostics;
 using TSD.Util;
 using Utility.ModifyRegistry;
 

@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ETASIgn.TVAN;
-using ESignLibrary;
 
 using TVAN;
 using TVAN.Data;
@@ -14,9 +12,7 @@ using System.Xml;
 using System.Configuration;
 using System.Collections;
 using System.Web;
-using System.Net.Mail;
 using System.Security;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Diagnostics;
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -7,9 +6,7 @@ using System.IO;
 using ESignLibrary;
 using System.Collections;
 using System.Configuration;
-using Microsoft.Win32;
 using System.Security.Cryptography.X509Certificates;
-using ETASIgn.Properties;
 using TSD.Util;
 
 namespace ETASIgn

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
 using System.Text;
@@ -8,9 +7,7 @@ using System.Xml;
 using System.IO;
 using System.Threading;
 using System.Security;
-using System.Security.Cryptography;
 using System.Globalization;
-using System.Drawing.Drawing2D;
 
 namespace ETASIgn
 {

@@ -1,14 +1,12 @@
 using System;
 using System.Windows.Forms;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using TSD.Util;
 using ETASIgn.TVAN;
 using ESignLibrary;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
-using System.Xml.Xsl;
 using System.Text;
 namespace ETASIgn
 {

@@ -1,6 +1,4 @@
-using System;
 using System.Diagnostics;
-using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 namespace ETASIgn

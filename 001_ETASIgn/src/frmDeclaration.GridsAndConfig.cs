@@ -455,10 +455,10 @@ namespace ETASIgn
                             // The viewer's executable comes from the DefaultIcon value, in the
                             // form "path,index". A missing key, a missing value or a failed start
                             // all lead to the install prompt.
-                            Microsoft.Win32.RegistryKey sk1 = key.OpenSubKey(@"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon\");
-                            if (sk1 != null)
+                            Microsoft.Win32.RegistryKey iconKey = key.OpenSubKey(@"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon\");
+                            if (iconKey != null)
                             {
-                                string str_FilePath = sk1.GetValue("").ToString().Split(',')[0];
+                                string str_FilePath = iconKey.GetValue("").ToString().Split(',')[0];
                                 System.Diagnostics.Process.Start(str_FilePath, xmlGNT.Replace(".xml", "_GNT.xml"));
                             }
                             else

@@ -580,7 +580,7 @@ namespace ETASIgn
         {
             isNopTringKy = true;
             SortedList tks = new SortedList();
-            SortedList listNopNhieuNgon = MangToKhaiGui(ref tks);
+            SortedList tkDaKy = MangToKhaiGui(ref tks);
             int i = 0;
             XmlDocument xmlDatabaseDoc = new XmlDocument();
             xmlDatabaseDoc.Load(frmDeclaration.xmlDatabasePath);
@@ -703,31 +703,31 @@ namespace ETASIgn
             
             
 
-            if (listNopNhieuNgon.Count > 0)
+            if (tkDaKy.Count > 0)
             {
                 frmMsgBox frm = new frmMsgBox();
                 frm.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
-                frm.Message = listNopNhieuNgon.Count + " tờ khai đã ký. Bạn có tiếp tục tiến hành trình ký các tờ khai này không?";
+                frm.Message = tkDaKy.Count + " tờ khai đã ký. Bạn có tiếp tục tiến hành trình ký các tờ khai này không?";
                 myApp.SetTitleFont(frm, false);
                 frm.ShowDialog();
                 if (frm.ResultMessage == frmMsgBox.MessageResult.res_Yes)
                 {
-                    for (int j = 0; j < listNopNhieuNgon.Count; j++)
+                    for (int j = 0; j < tkDaKy.Count; j++)
                     {
-                        tks.Add(listNopNhieuNgon.GetKey(j), listNopNhieuNgon.GetByIndex(j));
+                        tks.Add(tkDaKy.GetKey(j), tkDaKy.GetByIndex(j));
                     }
                 }
             }
             int lengtk = tks.Count;
             if (lengtk > 0)
             {
-                string temstt = "";
+                string tenCacToKhai = "";
                 for (int j = 0; j < tks.Count; j++)
                 {
-                    temstt = temstt + Environment.NewLine + "   " + ((ArrayList)tks.GetByIndex(j))[2];
+                    tenCacToKhai = tenCacToKhai + Environment.NewLine + "   " + ((ArrayList)tks.GetByIndex(j))[2];
                 }
                 frmMsgBox frm = new frmMsgBox();
-                frm.Message = "Hệ thống tiến hành gửi trình ký " + lengtk + " tờ khai." + Environment.NewLine + temstt + Environment.NewLine + "Tiến hành gửi ?";
+                frm.Message = "Hệ thống tiến hành gửi trình ký " + lengtk + " tờ khai." + Environment.NewLine + tenCacToKhai + Environment.NewLine + "Tiến hành gửi ?";
                 frm.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                 frm.StartPosition = FormStartPosition.CenterParent;
                 myApp.SetTitleFont(frm, false);

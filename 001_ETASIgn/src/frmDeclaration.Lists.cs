@@ -223,8 +223,8 @@ namespace ETASIgn
 
         public string MST
         {
-            get { return bf; }
-            set { bf = value; }
+            get { return maSoThue; }
+            set { maSoThue = value; }
         }
 
         #region Tờ khai gửi
@@ -604,10 +604,10 @@ namespace ETASIgn
                             "hiện hành của cơ quan thuế.");
                     this.lbThongBaoToKhaiCu.Visible = true;
                 }
-                // has is true when Windows holds no certificates. The non-short-circuit & still
-                // calls isHasFileSigned either way.
-                bool has = ESign.NumberOfWindowCertificate() == 0;
-                if (has & !TVANClientXmlDBUtility.isHasFileSigned(xmlDatabasePath))
+                // chuaCoChuKySo is true when Windows holds no certificates. The non-short-circuit &
+                // still calls isHasFileSigned either way.
+                bool chuaCoChuKySo = ESign.NumberOfWindowCertificate() == 0;
+                if (chuaCoChuKySo & !TVANClientXmlDBUtility.isHasFileSigned(xmlDatabasePath))
                     this.linkDangKyCKS.Visible = true;
             }
             catch(Exception ex)

@@ -336,9 +336,7 @@ namespace ETASIgn
             if (cmbNamTkRefuse.SelectedIndex == 0) year = "";
             if (code.Equals("G0")) code = "";
             if (cmbKyTkRefuse.SelectedIndex == 0) period = "";
-            string status = "";
-
-            status = "='-3'";
+            string status = "='-3'";
             DeclarationSendDataRefuse("='" + year + "'", "='" + period + "'", "='" + code + "'", status, "");
         }
 

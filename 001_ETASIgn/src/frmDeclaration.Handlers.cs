@@ -698,7 +698,6 @@ namespace ETASIgn
                         }
                     }
                 }
-                filePath = Application.StartupPath + filePath;
             }
             
             

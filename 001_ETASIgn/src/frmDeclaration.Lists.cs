@@ -344,7 +344,6 @@ namespace ETASIgn
             for (int i = 0; i < soRc; i++)
                 this.dtgDeclarationSend.Rows.RemoveAt(0);
             SortedList listToKhaiHoanThanh = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, year, period, type, status, function);
-            IList tlist = listToKhaiHoanThanh.GetValueList();
             MySortableBindingList<TVANClientXmlDB_File> valueToAdd = new MySortableBindingList<TVANClientXmlDB_File>();
             for (int i = 0; i < listToKhaiHoanThanh.Count; i++)
             {
@@ -371,7 +370,6 @@ namespace ETASIgn
             for (int i = 0; i < soRc; i++)
                 this.dtgDsTkTuChoi.Rows.RemoveAt(0);
             SortedList listToKhaiTuChoi = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, year, period, type, status, function);
-            IList tlist = listToKhaiTuChoi.GetValueList();
             MySortableBindingList<TVANClientXmlDB_File> valueToAdd = new MySortableBindingList<TVANClientXmlDB_File>();
             for (int i = 0; i < listToKhaiTuChoi.Count; i++)
             {

@@ -20,11 +20,9 @@ namespace ETASIgn
         /// </summary>
         private void GuiToKhai(SortedList mangTKGui, ref int soTKHoanThanh, int type)
         {
-            string fileTempPath = xmlDatabasePath;
-
             //Doc file database
             XmlDocument doc = new XmlDocument();
-            doc.Load(fileTempPath);
+            doc.Load(xmlDatabasePath);
 
             SortedList toKhaiLoi = new SortedList();
             TVAN.TVANService wsTVan = CreateTVANService();
@@ -400,10 +398,8 @@ namespace ETASIgn
         {
             soTKDaChon = 0;
             SortedList mangTKGui = new SortedList();
-            string fileTempPath = xmlDatabasePath;
-
             XmlDocument docAll = new XmlDocument();
-            docAll.Load(fileTempPath);
+            docAll.Load(xmlDatabasePath);
             if (docAll == null)
             {
                 return mangTKGui;
@@ -414,7 +410,7 @@ namespace ETASIgn
                 if (Convert.ToBoolean(dtgDeclaration.Rows[i].Cells[0].Value))
                 {
                     soTKDaChon++;
-                    ArrayList msg = new ArrayList();
+                    ArrayList msg;
                     // & evaluates File.Exists even when the row is not signed.
                     if (dtgDeclaration.Rows[i].Cells["isSign"].Value.ToString() == "Đã ký" & File.Exists(Application.StartupPath + dtgDeclaration.Rows[i].Cells["filePath"].Value.ToString()))
                     {
@@ -454,10 +450,8 @@ namespace ETASIgn
             TVANClientXmlDB_File item;
             byte[] filesArray = new byte[0];
 
-            string fileTempPath = xmlDatabasePath;
-
             //Lay tu database
-            item = TVANClientXmlDBUtility.GetDataFromXMLByID(fileTempPath, id);
+            item = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, id);
 
             #region HEADER
             // Sending renews REF so every reference field matches messageId. A reply request keeps
@@ -624,15 +618,12 @@ namespace ETASIgn
             string msg = msgBuilder.ToString();
             // Overwritten on every call, so only the last envelope stays on disk.
             File.WriteAllText(Application.StartupPath + "\\msg.xml", msg);
-            string fileUrl = filePath;
-
-            filesArray = new byte[0];
             // A missing or unreadable file leaves an empty array, which GuiToKhai reports as a
             // declaration with no content.
             try
             {
-                if (fileUrl.Length > 0)
-                    filesArray = File.ReadAllBytes(fileUrl);
+                if (filePath.Length > 0)
+                    filesArray = File.ReadAllBytes(filePath);
             }
             catch { }
 

@@ -53,10 +53,9 @@ namespace ETASIgn
         /// </summary>
         public bool Issigned(string filename)
         {
-            System.Security.Cryptography.X509Certificates.X509Certificate Cer = null;
             try
             {
-                Cer = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromCertFile(filename);
+                System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromCertFile(filename);
             }
             catch (System.Security.Cryptography.CryptographicException)
             {

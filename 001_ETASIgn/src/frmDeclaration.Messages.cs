@@ -213,24 +213,24 @@ namespace ETASIgn
             // count is the size of the leading block built below. G12;203 and G12;204 items are
             // not counted, so an Insert at count or indexStatus never goes past the list length.
             // indexStatus starts well above any count.
-            int count = 0, timeKySo = 0, indexStatus = 100;
+            int count = 0, viTriBoSung = 0, indexStatus = 100;
 
             for (int i = 0; i < mangTKGui.Count; i++)
             {
                 TVANClientXmlDB_File item = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKGui.GetKey(i).ToString());
                 if (item.sendType == "G12;200") //To khai dang ky nguyen tac
                 {
-                    // A G12;200 always goes to the front. timeKySo = 1 then puts later G12;201
+                    // A G12;200 always goes to the front. viTriBoSung = 1 then puts later G12;201
                     // items just behind it rather than at position 0.
                     thuTuGui.Insert(0, i);
                     count++;
                     indexStatus++;
-                    timeKySo = 1;
+                    viTriBoSung = 1;
                     continue;
                 }
                 if (item.sendType == "G12;201") //To khai dang ky bo sung          
                 {
-                    thuTuGui.Insert(timeKySo, i);
+                    thuTuGui.Insert(viTriBoSung, i);
                     count++;
                     indexStatus++;
                     continue;

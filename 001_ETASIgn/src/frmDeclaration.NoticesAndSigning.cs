@@ -310,38 +310,38 @@ namespace ETASIgn
                         path_infom = DuongDanKetQua(info.MSGID + (filetype == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(path_infom, resultbyte);
 
-                        XmlDocument xdocd = new XmlDocument();
-                        xdocd.XmlResolver = null;
+                        XmlDocument docDinhKem = new XmlDocument();
+                        docDinhKem.XmlResolver = null;
                         if (filetype == "3")
-                            xdocd.Load(path_infom);
+                            docDinhKem.Load(path_infom);
 
 
-                        XmlNodeList elemListTBNH2d = xdocd.GetElementsByTagName("THONGBAO");
-                        if (elemListTBNH2d.Count > 0)
+                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                        if (listThongBao.Count > 0)
                         {
-                            xdocd.PreserveWhitespace = true;
-                            xdocd.Save(path_infom);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(path_infom);
                         }
 
 
-                        XmlNodeList elemListTBNH = xdocd.GetElementsByTagName("TBAO_TKHOAN_NH");
-                        if (elemListTBNH.Count > 0)
+                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                        if (listTBaoTKhoanNH.Count > 0)
                         {
-                            xdocd.PreserveWhitespace = true;
-                            xdocd.Save(path_infom);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(path_infom);
                         }
 
-                        XmlNodeList elemListTBNTD = xdocd.GetElementsByTagName("TBAO_NGUNG_NT");
-                        if (elemListTBNTD.Count > 0)
+                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                        if (listTBaoNgungNT.Count > 0)
                         {
-                            xdocd.PreserveWhitespace = true;
-                            xdocd.Save(path_infom);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(path_infom);
                         }
-                        XmlNodeList elemListTBNTD2 = xdocd.GetElementsByTagName("TBAO_TKHOAN_NT");
-                        if (elemListTBNTD2.Count > 0)
+                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                        if (listTBaoTKhoanNT.Count > 0)
                         {
-                            xdocd.PreserveWhitespace = true;
-                            xdocd.Save(path_infom);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(path_infom);
                         }
 
 
@@ -462,38 +462,38 @@ namespace ETASIgn
                                         Byte[] resultbyte = Convert.FromBase64String(xdoc.SelectSingleNode(@"Envelope/Body/Content/Declaration/AttachDocuments/AttachDocumentItem/AttachedFiles/AttachedFile/content").InnerText);
                                         path_infom = DuongDanKetQua(info.MSGID + (filetype == "3" ? ".xml" : ".pdf"));
                                         File.WriteAllBytes(path_infom, resultbyte);
-                                        XmlDocument xdocc = new XmlDocument();
-                                        xdocc.XmlResolver = null;
+                                        XmlDocument docDinhKem = new XmlDocument();
+                                        docDinhKem.XmlResolver = null;
                                         if (filetype == "3")
-                                            xdocc.Load(path_infom);
+                                            docDinhKem.Load(path_infom);
 
-                                        XmlNodeList elemListTBNH2c = xdocc.GetElementsByTagName("THONGBAO");
-                                        if (elemListTBNH2c.Count > 0)
+                                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                                        if (listThongBao.Count > 0)
                                         {
-                                            xdocc.PreserveWhitespace = true;
-                                            xdocc.Save(path_infom);
+                                            docDinhKem.PreserveWhitespace = true;
+                                            docDinhKem.Save(path_infom);
                                         }
 
 
-                                        XmlNodeList elemListTBNHc = xdocc.GetElementsByTagName("TBAO_TKHOAN_NH");
-                                        if (elemListTBNHc.Count > 0)
+                                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                                        if (listTBaoTKhoanNH.Count > 0)
                                         {
-                                            xdocc.PreserveWhitespace = true;
-                                            xdocc.Save(path_infom);
+                                            docDinhKem.PreserveWhitespace = true;
+                                            docDinhKem.Save(path_infom);
                                         }
 
-                                        XmlNodeList elemListTBNTDc = xdocc.GetElementsByTagName("TBAO_NGUNG_NT");
-                                        if (elemListTBNTDc.Count > 0)
+                                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                                        if (listTBaoNgungNT.Count > 0)
                                         {
-                                            xdocc.PreserveWhitespace = true;
-                                            xdocc.Save(path_infom);
+                                            docDinhKem.PreserveWhitespace = true;
+                                            docDinhKem.Save(path_infom);
                                         }
 
-                                        XmlNodeList elemListTBNTD2c = xdocc.GetElementsByTagName("TBAO_TKHOAN_NT");
-                                        if (elemListTBNTD2c.Count > 0)
+                                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                                        if (listTBaoTKhoanNT.Count > 0)
                                         {
-                                            xdocc.PreserveWhitespace = true;
-                                            xdocc.Save(path_infom);
+                                            docDinhKem.PreserveWhitespace = true;
+                                            docDinhKem.Save(path_infom);
                                         }
 
                                         _infom = "Trả lời từ TCT: " + info.MSG_RESULTTEXT;

@@ -14,7 +14,7 @@ namespace ETASIgn
         /// <summary>
         /// Click handler for sending. It signs any selected declarations that are still unsigned,
         /// makes sure the registration forms exist (creating and signing them if the user agrees),
-        /// asks for confirmation and then submits everything in arrayListFileSigned. Every early
+        /// asks for confirmation and then submits everything in mangTKDaKy. Every early
         /// exit resets the cursor, and the finally block resets it again as well.
         /// </summary>
         private void btnSend_Click(object sender, EventArgs e)
@@ -26,8 +26,8 @@ namespace ETASIgn
                 this.Cursor = Cursors.WaitCursor;
                 if (!Directory.Exists(Application.StartupPath + "\\data")) Directory.CreateDirectory(Application.StartupPath + "\\data");
 
-                SortedList oList = new SortedList();
-                SortedList arrayListFileSigned = MangToKhaiGui(ref oList);
+                SortedList mangTKChuaKy = new SortedList();
+                SortedList mangTKDaKy = MangToKhaiGui(ref mangTKChuaKy);
                 if (soTKDaChon == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Bạn phải chọn các tờ khai cần nộp.");
@@ -40,14 +40,14 @@ namespace ETASIgn
                 bool isBlankPass = false;
                 bool isUseInterop = false;
 
-                // soTKDaChon counts every selected declaration, and arrayListFileSigned holds only
+                // soTKDaChon counts every selected declaration, and mangTKDaKy holds only
                 // those already signed. A positive difference means some still need signing.
                 // Example: 5 selected and 3 signed gives a prompt about 2.
-                if (soTKDaChon - arrayListFileSigned.Count > 0)
+                if (soTKDaChon - mangTKDaKy.Count > 0)
                 {
                     frmMsgBox msg = new frmMsgBox();
                     msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
-                    msg.Message = (soTKDaChon - arrayListFileSigned.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
+                    msg.Message = (soTKDaChon - mangTKDaKy.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
                     myApp.SetTitleFont(msg, true);
                     msg.ShowDialog();
                     // ResultMessage 7 is No, as the comments here note. Any answer
@@ -56,10 +56,10 @@ namespace ETASIgn
                     {
                         XmlDocument xml = new XmlDocument();
                         xml.Load(xmlDatabasePath);
-                        for (int i = 0; i < oList.Count; i++)
+                        for (int i = 0; i < mangTKChuaKy.Count; i++)
                         {
                             string xmlPath = "";
-                            TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, oList.GetKey(i).ToString());
+                            TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString());
                             string fileType = _file.fileType;
                             // fileType "0", "1" and "3" each resolve xmlPath as a path relative to
                             // Application.StartupPath. When isCanTaoLaiFile allows it, the content
@@ -68,9 +68,9 @@ namespace ETASIgn
                             {
                                 if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
-                                    if (!TVANClientXmlDBUtility.CreateFile(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
+                                    if (!TVANClientXmlDBUtility.CreateFile(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, mangTKChuaKy.GetKey(i).ToString(), ref xmlPath))
                                     {
-                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                         continue;
                                     }// enf if
                                 }
@@ -85,9 +85,9 @@ namespace ETASIgn
                                 xmlPath = _file.filePath;
                                 if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
-                                    if (!TVANClientXmlDBUtility.CreateFileXlsx(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
+                                    if (!TVANClientXmlDBUtility.CreateFileXlsx(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, mangTKChuaKy.GetKey(i).ToString(), ref xmlPath))
                                     {
-                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                         continue;
                                     }// enf if
                                 }
@@ -101,7 +101,7 @@ namespace ETASIgn
                                     if (_fileInfo.Extension.ToUpper().Equals(".XLS") | _fileInfo.Extension.ToUpper().Equals(".DOC"))
                                     {
                                         xmlPath = Application.StartupPath + "\\" + xmlPath;
-                                        string mess = "File nội dung " + Environment.NewLine + "[" + (oList.GetByIndex(i) as ArrayList)[2].ToString() + "]" + Environment.NewLine +
+                                        string mess = "File nội dung " + Environment.NewLine + "[" + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + "]" + Environment.NewLine +
                                             "đang ở định dạng Office 2003. Hệ thống sẽ tự động chuyển đổi file nội dung sang định dạng Office 2007" + Environment.NewLine +
                                                "để phù hợp với quy định của cơ quan thuế." + Environment.NewLine + "Lưu ý: Bạn cần có kết nối internet để thực hiện chức năng này.";
                                         TVANClientXmlDBUtility.MsgBox(mess);
@@ -110,11 +110,11 @@ namespace ETASIgn
                                             xmlPath = xmlPath + "x";
                                             xmlPath = xmlPath.Replace(Application.StartupPath, "");
                                             //update lại filePath
-                                            TVANClientXmlDBUtility.UpdateNodeFromXMLByID(xmlDatabasePath, oList.GetKey(i).ToString(), "filePath", xmlPath);
+                                            TVANClientXmlDBUtility.UpdateNodeFromXMLByID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString(), "filePath", xmlPath);
                                         }
                                         else
                                         {
-                                            TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không chuyển đổi sang định dạng Excel 2007.");
+                                            TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không chuyển đổi sang định dạng Excel 2007.");
                                             continue;
                                         }// enf if
                                     }
@@ -140,7 +140,7 @@ namespace ETASIgn
                             xmlPath = Application.StartupPath + xmlPath;
                             if (!File.Exists(xmlPath))
                             {
-                                TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                 continue;
                             }// end if
                             // The signing time is taken from the TVAN service only once per click,
@@ -175,7 +175,7 @@ namespace ETASIgn
                             }
 
                             // The interop path takes an Excel file (fileType "1") whose type is in
-                            // InteropList, read from this oList entry's own record.
+                            // InteropList, read from this mangTKChuaKy entry's own record.
                             if (System.Configuration.ConfigurationManager.AppSettings["UseInterop"] == "1")
                                 if (System.Configuration.ConfigurationManager.AppSettings["InteropList"].Contains(_file.type) == true && _file.fileType == "1")
                                     isUseInterop = true;
@@ -356,7 +356,7 @@ namespace ETASIgn
                                 // a stale copy would overwrite their changes when saved.
                                 // SelectSingleNode returns null for an unknown id, and the next
                                 // line would then throw.
-                                string fileXPath = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                string fileXPath = "Envelope/Database/Years/File[id='" + mangTKChuaKy.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
                                 XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "1";
@@ -368,11 +368,11 @@ namespace ETASIgn
                                 // depend on that fixed layout.
                                 node.SelectSingleNode("dateSign").InnerText = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                                 xml.Save(xmlDatabasePath);
-                                ArrayList list = TaoMsg(oList.GetKey(i).ToString(), xmlPath, false);
+                                ArrayList list = TaoMsg(mangTKChuaKy.GetKey(i).ToString(), xmlPath, false);
                                 // SortedList.Add throws on a duplicate key. This relies on ids in
-                                // oList never already being in the signed list.
-                                arrayListFileSigned.Add(oList.GetKey(i).ToString(), list);
-                                TVANClientXmlDB_File __file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, oList.GetKey(i).ToString());
+                                // mangTKChuaKy never already being in the signed list.
+                                mangTKDaKy.Add(mangTKChuaKy.GetKey(i).ToString(), list);
+                                TVANClientXmlDB_File __file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString());
                                 if (__file != null) TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Ký điện tử", __file);
                             }
                             else
@@ -380,8 +380,8 @@ namespace ETASIgn
                                 // A failed signature is recorded as isSign "0". The file is not
                                 // added to the send list, and the loop carries on with the next
                                 // declaration.
-                                TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai " + (oList.GetByIndex(i) as ArrayList)[2].ToString());
-                                string fileXPath = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString());
+                                string fileXPath = "Envelope/Database/Years/File[id='" + mangTKChuaKy.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
                                 XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "0";
@@ -401,14 +401,14 @@ namespace ETASIgn
 
                 for (int i = 0; i < dtgDeclaration.Rows.Count; i++)
                 {
-                    if (arrayListFileSigned.ContainsKey(dtgDeclaration.Rows[i].Cells["ID"].Value.ToString()))
+                    if (mangTKDaKy.ContainsKey(dtgDeclaration.Rows[i].Cells["ID"].Value.ToString()))
                     {
                         dtgDeclaration.Rows[i].Cells[0].Value = true;
                     }// end if
                 }// end for
                 // Nothing signed means nothing to send. The return is silent and the finally block
                 // restores the cursor.
-                if (arrayListFileSigned.Count == 0) return;
+                if (mangTKDaKy.Count == 0) return;
                 if (IsDaiLy)
                 {
                     //tiếp tục thực hiện
@@ -424,10 +424,10 @@ namespace ETASIgn
                     }
                     else
                     {
-                        TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(0).ToString());
-                        for (int i = 0; i < arrayListFileSigned.Count; i++)
+                        TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(0).ToString());
+                        for (int i = 0; i < mangTKDaKy.Count; i++)
                         {
-                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(i).ToString());
+                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(i).ToString());
                             // Any G14 or G15 file sends the whole batch to a commercial bank. The
                             // registration check below is skipped, and the confirmation names the
                             // bank instead of the tax office.
@@ -440,7 +440,7 @@ namespace ETASIgn
                         if (!checkBank)
                         {
                             string __stringError = "";
-                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(0).ToString());
+                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(0).ToString());
                             int ret = 0;
                             if (IsDaiLy)
                                 ret = TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN_DLT();
@@ -448,9 +448,9 @@ namespace ETASIgn
                                 ret = TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN();
                             int ret2 = 0;
                             if (IsDaiLy)
-                                ret2 = isGuiToDangKy_DLT(arrayListFileSigned);
+                                ret2 = isGuiToDangKy_DLT(mangTKDaKy);
                             else
-                                ret2 = isGuiToDangKy(arrayListFileSigned);
+                                ret2 = isGuiToDangKy(mangTKDaKy);
                             bool hasTK01 = false;
                             bool hasGuiToKhai = false;
                             if (IsDaiLy)
@@ -478,9 +478,9 @@ namespace ETASIgn
                             List<TVANClientXmlDB_File> _listFile_ChuaDangKyTKTVAN = new List<TVANClientXmlDB_File>();
                             if (!IsDaiLy)
                             {
-                                for (int i = 0; i < arrayListFileSigned.Count; i++)
+                                for (int i = 0; i < mangTKDaKy.Count; i++)
                                 {
-                                    _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(i).ToString());
+                                    _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(i).ToString());
                                     // G12, G14 and G15 files are themselves registration or bank
                                     // forms, so they are not checked for per-declaration TVAN
                                     // permission. Return codes 0 and 3 both add the file to the
@@ -729,7 +729,7 @@ namespace ETASIgn
                                                 ArrayList __list = TaoMsg(_idCreate, xmlPath, false);
                                                 // Adding the form to the signed list sends it in the
                                                 // same batch as the declarations that depend on it.
-                                                arrayListFileSigned.Add(_idCreate, __list);
+                                                mangTKDaKy.Add(_idCreate, __list);
                                             }
                                             else
                                             {
@@ -744,7 +744,7 @@ namespace ETASIgn
                                         else
                                         {
                                             ArrayList __list = TaoMsg(_idCreate, xmlPath, false);
-                                            arrayListFileSigned.Add(_idCreate, __list);
+                                            mangTKDaKy.Add(_idCreate, __list);
                                         }
                                     }
                                 }
@@ -752,20 +752,20 @@ namespace ETASIgn
                         }
                     }// end if
                 }
-                if (arrayListFileSigned.Count > 0)
+                if (mangTKDaKy.Count > 0)
                 {
                     string _nameToKhai = "";
-                    for (int i = 0; i < arrayListFileSigned.Count; i++)
+                    for (int i = 0; i < mangTKDaKy.Count; i++)
                     {
                         // Column 2 of each message entry holds the declaration's display name. The
                         // same column is used throughout for user messages.
-                        _nameToKhai += Environment.NewLine + "   [" + (arrayListFileSigned.GetByIndex(i) as ArrayList)[2] + "]" + "";
+                        _nameToKhai += Environment.NewLine + "   [" + (mangTKDaKy.GetByIndex(i) as ArrayList)[2] + "]" + "";
                     }//end for
                     frmMsgBox msg = new frmMsgBox();
                     if (checkBank)
-                        msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới ngân hàng thương mại: " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
+                        msg.Message = "Hệ thống tiến hành nộp " + mangTKDaKy.Count + " tờ khai sau tới ngân hàng thương mại: " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
                     else
-                        msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới " + ChiCucThueName + ": " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
+                        msg.Message = "Hệ thống tiến hành nộp " + mangTKDaKy.Count + " tờ khai sau tới " + ChiCucThueName + ": " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
                     msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                     msg.StartPosition = FormStartPosition.CenterParent;
                     myApp.SetTitleFont(msg);
@@ -793,10 +793,10 @@ namespace ETASIgn
                 // mangToKhaiGui keeps the batch for other handlers on the form. GuiToKhai reports
                 // through soTK how many declarations it sent, and only a positive count triggers
                 // fetching replies right away.
-                mangToKhaiGui = arrayListFileSigned;
+                mangToKhaiGui = mangTKDaKy;
                 int soTK = 0;
 
-                GuiToKhai(arrayListFileSigned, ref soTK);
+                GuiToKhai(mangTKDaKy, ref soTK);
                 Declarationdata();
                 DeclarationWaitData();
                 if (soTK > 0)

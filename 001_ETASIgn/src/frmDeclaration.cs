@@ -1,6 +1,4 @@
-using System;
 using System.Diagnostics;
-using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 namespace ETASIgn
@@ -15,7 +13,7 @@ namespace ETASIgn
         public static string xmlLogPath;
         public static string title;
         public static string message;
-        private string bf;
+        private string maSoThue;
 
         /// <summary>
         /// Routes messages through TVANClientXmlDBUtility.MsgBox so callers share one display path.
@@ -55,10 +53,9 @@ namespace ETASIgn
         /// </summary>
         public bool Issigned(string filename)
         {
-            System.Security.Cryptography.X509Certificates.X509Certificate Cer = null;
             try
             {
-                Cer = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromCertFile(filename);
+                System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromCertFile(filename);
             }
             catch (System.Security.Cryptography.CryptographicException)
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -7,9 +6,7 @@ using System.IO;
 using ESignLibrary;
 using System.Collections;
 using System.Configuration;
-using Microsoft.Win32;
 using System.Security.Cryptography.X509Certificates;
-using ETASIgn.Properties;
 using TSD.Util;
 
 namespace ETASIgn
@@ -226,8 +223,8 @@ namespace ETASIgn
 
         public string MST
         {
-            get { return bf; }
-            set { bf = value; }
+            get { return maSoThue; }
+            set { maSoThue = value; }
         }
 
         #region Tờ khai gửi
@@ -347,7 +344,6 @@ namespace ETASIgn
             for (int i = 0; i < soRc; i++)
                 this.dtgDeclarationSend.Rows.RemoveAt(0);
             SortedList listToKhaiHoanThanh = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, year, period, type, status, function);
-            IList tlist = listToKhaiHoanThanh.GetValueList();
             MySortableBindingList<TVANClientXmlDB_File> valueToAdd = new MySortableBindingList<TVANClientXmlDB_File>();
             for (int i = 0; i < listToKhaiHoanThanh.Count; i++)
             {
@@ -374,7 +370,6 @@ namespace ETASIgn
             for (int i = 0; i < soRc; i++)
                 this.dtgDsTkTuChoi.Rows.RemoveAt(0);
             SortedList listToKhaiTuChoi = TVANClientXmlDBUtility.GetDataFromXML(frmDeclaration.xmlDatabasePath, year, period, type, status, function);
-            IList tlist = listToKhaiTuChoi.GetValueList();
             MySortableBindingList<TVANClientXmlDB_File> valueToAdd = new MySortableBindingList<TVANClientXmlDB_File>();
             for (int i = 0; i < listToKhaiTuChoi.Count; i++)
             {
@@ -607,10 +602,10 @@ namespace ETASIgn
                             "hiện hành của cơ quan thuế.");
                     this.lbThongBaoToKhaiCu.Visible = true;
                 }
-                // has is true when Windows holds no certificates. The non-short-circuit & still
-                // calls isHasFileSigned either way.
-                bool has = ESign.NumberOfWindowCertificate() == 0;
-                if (has & !TVANClientXmlDBUtility.isHasFileSigned(xmlDatabasePath))
+                // chuaCoChuKySo is true when Windows holds no certificates. The non-short-circuit &
+                // still calls isHasFileSigned either way.
+                bool chuaCoChuKySo = ESign.NumberOfWindowCertificate() == 0;
+                if (chuaCoChuKySo & !TVANClientXmlDBUtility.isHasFileSigned(xmlDatabasePath))
                     this.linkDangKyCKS.Visible = true;
             }
             catch(Exception ex)

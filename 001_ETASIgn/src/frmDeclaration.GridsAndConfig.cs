@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Configuration;
-using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml;
-using System.Diagnostics;
 using TSD.Util;
 using Utility.ModifyRegistry;
 
@@ -338,9 +336,7 @@ namespace ETASIgn
             if (cmbNamTkRefuse.SelectedIndex == 0) year = "";
             if (code.Equals("G0")) code = "";
             if (cmbKyTkRefuse.SelectedIndex == 0) period = "";
-            string status = "";
-
-            status = "='-3'";
+            string status = "='-3'";
             DeclarationSendDataRefuse("='" + year + "'", "='" + period + "'", "='" + code + "'", status, "");
         }
 
@@ -457,10 +453,10 @@ namespace ETASIgn
                             // The viewer's executable comes from the DefaultIcon value, in the
                             // form "path,index". A missing key, a missing value or a failed start
                             // all lead to the install prompt.
-                            Microsoft.Win32.RegistryKey sk1 = key.OpenSubKey(@"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon\");
-                            if (sk1 != null)
+                            Microsoft.Win32.RegistryKey iconKey = key.OpenSubKey(@"SOFTWARE\Classes\iTaxViewerFile\DefaultIcon\");
+                            if (iconKey != null)
                             {
-                                string str_FilePath = sk1.GetValue("").ToString().Split(',')[0];
+                                string str_FilePath = iconKey.GetValue("").ToString().Split(',')[0];
                                 System.Diagnostics.Process.Start(str_FilePath, xmlGNT.Replace(".xml", "_GNT.xml"));
                             }
                             else

@@ -6,17 +6,7 @@ using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using TSD.Util;
-using System.Web.Security;
 using System.IO;
-using System.Web;
-using System.Security.Cryptography;
-using System.Security.Cryptography.Pkcs;
-using System.Security.Cryptography.Xml;
-using System.Security.Principal;
-using System.Net.Security;
-using System.Xml.Serialization;
-using System.Drawing.Imaging;
-using System.Configuration;
 namespace ETASIgn
 {
     public partial class frmDeclaration : Form
@@ -24,7 +14,7 @@ namespace ETASIgn
         /// <summary>
         /// Click handler for sending. It signs any selected declarations that are still unsigned,
         /// makes sure the registration forms exist (creating and signing them if the user agrees),
-        /// asks for confirmation and then submits everything in arrayListFileSigned. Every early
+        /// asks for confirmation and then submits everything in mangTKDaKy. Every early
         /// exit resets the cursor, and the finally block resets it again as well.
         /// </summary>
         private void btnSend_Click(object sender, EventArgs e)
@@ -36,8 +26,8 @@ namespace ETASIgn
                 this.Cursor = Cursors.WaitCursor;
                 if (!Directory.Exists(Application.StartupPath + "\\data")) Directory.CreateDirectory(Application.StartupPath + "\\data");
 
-                SortedList oList = new SortedList();
-                SortedList arrayListFileSigned = MangToKhaiGui(ref oList);
+                SortedList mangTKChuaKy = new SortedList();
+                SortedList mangTKDaKy = MangToKhaiGui(ref mangTKChuaKy);
                 if (soTKDaChon == 0)
                 {
                     TVANClientXmlDBUtility.MsgBox("Bạn phải chọn các tờ khai cần nộp.");
@@ -48,39 +38,39 @@ namespace ETASIgn
                 bool isBlank = true;
                 bool checkTime = false;
                 bool isBlankPass = false;
-                bool flag16_2012_TT126 = false;
+                bool isUseInterop = false;
 
-                // soTKDaChon counts every selected declaration, and arrayListFileSigned holds only
+                // soTKDaChon counts every selected declaration, and mangTKDaKy holds only
                 // those already signed. A positive difference means some still need signing.
                 // Example: 5 selected and 3 signed gives a prompt about 2.
-                if (soTKDaChon - arrayListFileSigned.Count > 0)
+                if (soTKDaChon - mangTKDaKy.Count > 0)
                 {
                     frmMsgBox msg = new frmMsgBox();
-                    msg.StyleMessage = 4;
-                    msg.Message = (soTKDaChon - arrayListFileSigned.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
+                    msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
+                    msg.Message = (soTKDaChon - mangTKDaKy.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
                     myApp.SetTitleFont(msg, true);
                     msg.ShowDialog();
-                    // ResultMessage 6 is Yes and 7 is No, as the comments here note. Any answer
+                    // ResultMessage 7 is No, as the comments here note. Any answer
                     // other than Yes aborts the send.
-                    if (msg.ResultMessage == 6) // user select Yes 
+                    if (msg.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                     {
                         XmlDocument xml = new XmlDocument();
                         xml.Load(xmlDatabasePath);
-                        for (int i = 0; i < oList.Count; i++)
+                        for (int i = 0; i < mangTKChuaKy.Count; i++)
                         {
                             string xmlPath = "";
-                            TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, oList.GetKey(i).ToString());
-                            string _extension = _file.fileType;
+                            TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString());
+                            string fileType = _file.fileType;
                             // fileType "0", "1" and "3" each resolve xmlPath as a path relative to
                             // Application.StartupPath. When isCanTaoLaiFile allows it, the content
                             // file is regenerated from the database first.
-                            if (_extension == "0")
+                            if (fileType == "0")
                             {
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
-                                    if (!TVANClientXmlDBUtility.CreateFile(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
+                                    if (!TVANClientXmlDBUtility.CreateFile(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, mangTKChuaKy.GetKey(i).ToString(), ref xmlPath))
                                     {
-                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                         continue;
                                     }// enf if
                                 }
@@ -90,14 +80,14 @@ namespace ETASIgn
                                 }
                                 // end if
                             }
-                            else if (_extension == "1" )//excel
+                            else if (fileType == "1" )//excel
                             {
                                 xmlPath = _file.filePath;
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
-                                    if (!TVANClientXmlDBUtility.CreateFileXlsx(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, oList.GetKey(i).ToString(), ref xmlPath))
+                                    if (!TVANClientXmlDBUtility.CreateFileXlsx(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, mangTKChuaKy.GetKey(i).ToString(), ref xmlPath))
                                     {
-                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                        TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                         continue;
                                     }// enf if
                                 }
@@ -111,7 +101,7 @@ namespace ETASIgn
                                     if (_fileInfo.Extension.ToUpper().Equals(".XLS") | _fileInfo.Extension.ToUpper().Equals(".DOC"))
                                     {
                                         xmlPath = Application.StartupPath + "\\" + xmlPath;
-                                        string mess = "File nội dung " + Environment.NewLine + "[" + (oList.GetByIndex(i) as ArrayList)[2].ToString() + "]" + Environment.NewLine +
+                                        string mess = "File nội dung " + Environment.NewLine + "[" + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + "]" + Environment.NewLine +
                                             "đang ở định dạng Office 2003. Hệ thống sẽ tự động chuyển đổi file nội dung sang định dạng Office 2007" + Environment.NewLine +
                                                "để phù hợp với quy định của cơ quan thuế." + Environment.NewLine + "Lưu ý: Bạn cần có kết nối internet để thực hiện chức năng này.";
                                         TVANClientXmlDBUtility.MsgBox(mess);
@@ -120,11 +110,11 @@ namespace ETASIgn
                                             xmlPath = xmlPath + "x";
                                             xmlPath = xmlPath.Replace(Application.StartupPath, "");
                                             //update lại filePath
-                                            TVANClientXmlDBUtility.UpdateNodeFromXMLByID(xmlDatabasePath, oList.GetKey(i).ToString(), "filePath", xmlPath);
+                                            TVANClientXmlDBUtility.UpdateNodeFromXMLByID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString(), "filePath", xmlPath);
                                         }
                                         else
                                         {
-                                            TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không chuyển đổi sang định dạng Excel 2007.");
+                                            TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không chuyển đổi sang định dạng Excel 2007.");
                                             continue;
                                         }// enf if
                                     }
@@ -132,10 +122,10 @@ namespace ETASIgn
 
                                 // end if
                             }
-                            else if (_extension == "3") // tờ khai xml
+                            else if (fileType == "3") // tờ khai xml
                             {
                                 xmlPath = _file.filePath;
-                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, _extension, _file.type, _file.isImport, _file.xmlPath))
+                                if (TVANClientXmlDBUtility.isCanTaoLaiFile(_file.sendFunction, fileType, _file.type, _file.isImport, _file.xmlPath))
                                 {
                                     if (!TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _file.id, ref xmlPath))
                                     {
@@ -150,7 +140,7 @@ namespace ETASIgn
                             xmlPath = Application.StartupPath + xmlPath;
                             if (!File.Exists(xmlPath))
                             {
-                                TVANClientXmlDBUtility.MsgBox("File nội dung " + (oList.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
+                                TVANClientXmlDBUtility.MsgBox("File nội dung " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString() + " không tồn tại.");
                                 continue;
                             }// end if
                             // The signing time is taken from the TVAN service only once per click,
@@ -167,11 +157,11 @@ namespace ETASIgn
                                 catch
                                 {
                                     frmMsgBox msgGettime = new frmMsgBox();
-                                    msgGettime.StyleMessage = 4;
+                                    msgGettime.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                     msgGettime.Message = "Không kết nối được với TVAN để lấy giờ ký." + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với giờ hiện tại của máy không?";
                                     myApp.SetTitleFont(msgGettime);
                                     msgGettime.ShowDialog();
-                                    if (msgGettime.ResultMessage == 6) // user select Yes 
+                                    if (msgGettime.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                     {
                                         ESignLibrary.ESign.currentDateTime = DateTime.Now;
                                         checkTime = true;
@@ -185,13 +175,13 @@ namespace ETASIgn
                             }
 
                             // The interop path takes an Excel file (fileType "1") whose type is in
-                            // InteropList, read from this oList entry's own record.
+                            // InteropList, read from this mangTKChuaKy entry's own record.
                             if (System.Configuration.ConfigurationManager.AppSettings["UseInterop"] == "1")
                                 if (System.Configuration.ConfigurationManager.AppSettings["InteropList"].Contains(_file.type) == true && _file.fileType == "1")
-                                    flag16_2012_TT126 = true;
-                                else flag16_2012_TT126 = false;
+                                    isUseInterop = true;
+                                else isUseInterop = false;
                             bool kq = false;
-                            if (!flag16_2012_TT126)
+                            if (!isUseInterop)
                             {
                                 if (card != null)
                                 {
@@ -252,13 +242,13 @@ namespace ETASIgn
                                         if (card.Subject.Contains(_MA) == false && card.Subject.Contains(_MA.Replace("-", "")) == false)
                                         {
                                             frmMsgBox msgCard = new frmMsgBox();
-                                            msgCard.StyleMessage = 4;
+                                            msgCard.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                             if (!IsDaiLy)
                                                 msgCard.Message = "Chữ ký số không phải của doanh nghiệp: " + frmMain.MSTDoanhNghiep + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
                                             else
                                                 msgCard.Message = "Chữ ký số không phải của đại lý: " + frmMain.MaDaiLy + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?"; myApp.SetTitleFont(msgCard);
                                             msgCard.ShowDialog();
-                                            if (msgCard.ResultMessage == 6) // user select Yes 
+                                            if (msgCard.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                             {
 
                                             }
@@ -290,20 +280,20 @@ namespace ETASIgn
                             }// end if
                             // On the interop path the certificate checks above are skipped
                             // entirely, and Excel adds the signature itself.
-                            if (flag16_2012_TT126)
+                            if (isUseInterop)
                             {
                                 kq = TSDUtilC.clsExcelInterop.AddDigitalSignature(xmlPath);
                             }
                             else
                             {
                                 // xls signxls
-                                if (_extension == "0" && card != null)
+                                if (fileType == "0" && card != null)
                                     kq = ESignLibrary.ESign.ETAXSign(card, xmlPath, xmlPath);
-                                else if (_extension == "1" && card != null) // sign office document
+                                else if (fileType == "1" && card != null) // sign office document
                                     kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                else if (_extension == "2" && card != null) // sign office document
+                                else if (fileType == "2" && card != null) // sign office document
                                     kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                else if (_extension == "3" && card != null) // to khai xml sign
+                                else if (fileType == "3" && card != null) // to khai xml sign
                                 {
                                     // sendFunction "30" declarations are signed in memory. The
                                     // type code chooses the row and title node names, and an
@@ -366,9 +356,9 @@ namespace ETASIgn
                                 // a stale copy would overwrite their changes when saved.
                                 // SelectSingleNode returns null for an unknown id, and the next
                                 // line would then throw.
-                                string ngayKy = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                string fileXPath = "Envelope/Database/Years/File[id='" + mangTKChuaKy.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
-                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "1";
                                 node.SelectSingleNode("status").InnerText = "1";
                                 node.SelectSingleNode("filePath").InnerText = xmlPath.Replace(Application.StartupPath, "");
@@ -378,11 +368,11 @@ namespace ETASIgn
                                 // depend on that fixed layout.
                                 node.SelectSingleNode("dateSign").InnerText = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                                 xml.Save(xmlDatabasePath);
-                                ArrayList list = TaoMsg(oList.GetKey(i).ToString(), xmlPath, false);
+                                ArrayList list = TaoMsg(mangTKChuaKy.GetKey(i).ToString(), xmlPath, false);
                                 // SortedList.Add throws on a duplicate key. This relies on ids in
-                                // oList never already being in the signed list.
-                                arrayListFileSigned.Add(oList.GetKey(i).ToString(), list);
-                                TVANClientXmlDB_File __file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, oList.GetKey(i).ToString());
+                                // mangTKChuaKy never already being in the signed list.
+                                mangTKDaKy.Add(mangTKChuaKy.GetKey(i).ToString(), list);
+                                TVANClientXmlDB_File __file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKChuaKy.GetKey(i).ToString());
                                 if (__file != null) TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Ký điện tử", __file);
                             }
                             else
@@ -390,10 +380,10 @@ namespace ETASIgn
                                 // A failed signature is recorded as isSign "0". The file is not
                                 // added to the send list, and the loop carries on with the next
                                 // declaration.
-                                TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai " + (oList.GetByIndex(i) as ArrayList)[2].ToString());
-                                string ngayKy = "Envelope/Database/Years/File[id='" + oList.GetKey(i).ToString() + "']";
+                                TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai " + (mangTKChuaKy.GetByIndex(i) as ArrayList)[2].ToString());
+                                string fileXPath = "Envelope/Database/Years/File[id='" + mangTKChuaKy.GetKey(i).ToString() + "']";
                                 xml.Load(xmlDatabasePath);
-                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                 node.SelectSingleNode("isSign").InnerText = "0";
                                 xml.Save(xmlDatabasePath);
                             }//end if
@@ -411,14 +401,14 @@ namespace ETASIgn
 
                 for (int i = 0; i < dtgDeclaration.Rows.Count; i++)
                 {
-                    if (arrayListFileSigned.ContainsKey(dtgDeclaration.Rows[i].Cells["ID"].Value.ToString()))
+                    if (mangTKDaKy.ContainsKey(dtgDeclaration.Rows[i].Cells["ID"].Value.ToString()))
                     {
                         dtgDeclaration.Rows[i].Cells[0].Value = true;
                     }// end if
                 }// end for
                 // Nothing signed means nothing to send. The return is silent and the finally block
                 // restores the cursor.
-                if (arrayListFileSigned.Count == 0) return;
+                if (mangTKDaKy.Count == 0) return;
                 if (IsDaiLy)
                 {
                     //tiếp tục thực hiện
@@ -434,10 +424,10 @@ namespace ETASIgn
                     }
                     else
                     {
-                        TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(0).ToString());
-                        for (int i = 0; i < arrayListFileSigned.Count; i++)
+                        TVANClientXmlDB_File _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(0).ToString());
+                        for (int i = 0; i < mangTKDaKy.Count; i++)
                         {
-                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(i).ToString());
+                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(i).ToString());
                             // Any G14 or G15 file sends the whole batch to a commercial bank. The
                             // registration check below is skipped, and the confirmation names the
                             // bank instead of the tax office.
@@ -450,8 +440,7 @@ namespace ETASIgn
                         if (!checkBank)
                         {
                             string __stringError = "";
-                            string _s = (arrayListFileSigned.GetByIndex(0) as ArrayList)[3] as String;
-                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(0).ToString());
+                            _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(0).ToString());
                             int ret = 0;
                             if (IsDaiLy)
                                 ret = TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN_DLT();
@@ -459,9 +448,9 @@ namespace ETASIgn
                                 ret = TVANClientXmlDBUtility.DaDangKySuDungDichVuTVAN();
                             int ret2 = 0;
                             if (IsDaiLy)
-                                ret2 = isGuiToDangKy_DLT(arrayListFileSigned);
+                                ret2 = isGuiToDangKy_DLT(mangTKDaKy);
                             else
-                                ret2 = isGuiToDangKy(arrayListFileSigned);
+                                ret2 = isGuiToDangKy(mangTKDaKy);
                             bool hasTK01 = false;
                             bool hasGuiToKhai = false;
                             if (IsDaiLy)
@@ -489,10 +478,9 @@ namespace ETASIgn
                             List<TVANClientXmlDB_File> _listFile_ChuaDangKyTKTVAN = new List<TVANClientXmlDB_File>();
                             if (!IsDaiLy)
                             {
-                                for (int i = 0; i < arrayListFileSigned.Count; i++)
+                                for (int i = 0; i < mangTKDaKy.Count; i++)
                                 {
-                                    _s = (arrayListFileSigned.GetByIndex(i) as ArrayList)[3] as String;
-                                    _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, arrayListFileSigned.GetKey(i).ToString());
+                                    _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKDaKy.GetKey(i).ToString());
                                     // G12, G14 and G15 files are themselves registration or bank
                                     // forms, so they are not checked for per-declaration TVAN
                                     // permission. Return codes 0 and 3 both add the file to the
@@ -525,7 +513,7 @@ namespace ETASIgn
                             {
                                 frmMsgBox msg = new frmMsgBox();
                                 msg.Message = __stringError;
-                                msg.StyleMessage = 4;
+                                msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                 msg.StartPosition = FormStartPosition.CenterParent;
                                 myApp.SetTitleFont(msg);
                                 msg.ShowDialog();
@@ -609,13 +597,13 @@ namespace ETASIgn
                                                     if (card.Subject.Contains(_MA) == false && card.Subject.Contains(_MA.Replace("-", "")) == false)
                                                     {
                                                         frmMsgBox msgCard = new frmMsgBox();
-                                                        msgCard.StyleMessage = 4;
+                                                        msgCard.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                                         if (!IsDaiLy)
                                                             msgCard.Message = "Chữ ký số không phải của doanh nghiệp: " + frmMain.MSTDoanhNghiep + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?";
                                                         else
                                                             msgCard.Message = "Chữ ký số không phải của đại lý: " + frmMain.MaDaiLy + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với chữ ký số này không?"; myApp.SetTitleFont(msgCard);
                                                         msgCard.ShowDialog();
-                                                        if (msgCard.ResultMessage == 6) // user select Yes 
+                                                        if (msgCard.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                                         {
 
                                                         }
@@ -655,7 +643,7 @@ namespace ETASIgn
                                         else _idCreate = _file.id;
                                         if (!kq)
                                         {
-                                            bool k1 = false;
+                                            bool isCreated = false;
 
                                             if (IsDaiLy)
                                             {
@@ -663,13 +651,13 @@ namespace ETASIgn
                                                 // ManageDatabase.xml in the data folder, not from
                                                 // xmlDatabasePath. Status updates below still write
                                                 // to xmlDatabasePath.
-                                                k1 = TVANClientXmlDBUtility.CreateToKhaiXML(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", Application.StartupPath, frmMain.MaDaiLy, _idCreate, ref xmlPath);
+                                                isCreated = TVANClientXmlDBUtility.CreateToKhaiXML(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", Application.StartupPath, frmMain.MaDaiLy, _idCreate, ref xmlPath);
                                             }
                                             else
                                             {
-                                                k1 = TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _idCreate, ref xmlPath);
+                                                isCreated = TVANClientXmlDBUtility.CreateToKhaiXML(xmlDatabasePath, Application.StartupPath, frmMain.MSTDoanhNghiep, _idCreate, ref xmlPath);
                                             }
-                                            if (!k1)
+                                            if (!isCreated)
                                             {
                                                 TVANClientXmlDBUtility.MsgBox("File nội dung" + Environment.NewLine + "[Tờ khai đăng khai thuế qua dịch vụ TVAN]" + Environment.NewLine + "không tồn tại.");
                                                 return;
@@ -678,7 +666,7 @@ namespace ETASIgn
                                                 _file = TVANClientXmlDBUtility.GetFileFromID(Application.StartupPath + "\\" + DataFolderName + "\\ManageDatabase.xml", _idCreate);
                                             else _file = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, _idCreate);
                                         }
-                                        string _extension = _file.fileType;
+                                        string fileType = _file.fileType;
                                         xmlPath = Application.StartupPath + _file.filePath;
                                         if (!kq)
                                         {
@@ -693,11 +681,11 @@ namespace ETASIgn
                                                 catch
                                                 {
                                                     frmMsgBox msgGettime = new frmMsgBox();
-                                                    msgGettime.StyleMessage = 4;
+                                                    msgGettime.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                                                     msgGettime.Message = "Không kết nối được với TVAN để lấy giờ ký." + Environment.NewLine + "Bạn có tiếp tục ký các tờ khai đã chọn với giờ hiện tại của máy không?";
                                                     myApp.SetTitleFont(msgGettime);
                                                     msgGettime.ShowDialog();
-                                                    if (msgGettime.ResultMessage == 6) // user select Yes 
+                                                    if (msgGettime.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                                                     {
                                                         ESignLibrary.ESign.currentDateTime = DateTime.Now;
                                                         checkTime = true;
@@ -712,11 +700,11 @@ namespace ETASIgn
 
 
                                             // xls signxls
-                                            if (_extension == "0" && card != null)
+                                            if (fileType == "0" && card != null)
                                                 kq = ESignLibrary.ESign.ETAXSign(card, xmlPath, xmlPath);
-                                            else if (_extension == "1" && card != null) // sign office document
+                                            else if (fileType == "1" && card != null) // sign office document
                                                 kq = ESignLibrary.ESign.SignOfficeDocument(xmlPath, card);
-                                            else if (_extension == "3" && card != null) // to khai xml sign
+                                            else if (fileType == "3" && card != null) // to khai xml sign
                                             {
 
                                                 // The registration form is always signed as G12,
@@ -729,9 +717,9 @@ namespace ETASIgn
                                             xml.Load(xmlDatabasePath);
                                             if (kq)
                                             {
-                                                string ngayKy = "Envelope/Database/Years/File[id='" + _idCreate + "']";
+                                                string fileXPath = "Envelope/Database/Years/File[id='" + _idCreate + "']";
                                                 xml.Load(xmlDatabasePath);
-                                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                                 node.SelectSingleNode("isSign").InnerText = "1";
                                                 node.SelectSingleNode("status").InnerText = "1";
                                                 node.SelectSingleNode("filePath").InnerText = xmlPath.Replace(Application.StartupPath, "");
@@ -741,14 +729,14 @@ namespace ETASIgn
                                                 ArrayList __list = TaoMsg(_idCreate, xmlPath, false);
                                                 // Adding the form to the signed list sends it in the
                                                 // same batch as the declarations that depend on it.
-                                                arrayListFileSigned.Add(_idCreate, __list);
+                                                mangTKDaKy.Add(_idCreate, __list);
                                             }
                                             else
                                             {
                                                 TVANClientXmlDBUtility.MsgBox("Không ký được tờ khai 01");
-                                                string ngayKy = "Envelope/Database/Years/File[id='" + _idCreate + "']";
+                                                string fileXPath = "Envelope/Database/Years/File[id='" + _idCreate + "']";
                                                 xml.Load(xmlDatabasePath);
-                                                XmlNode node = xml.SelectSingleNode(ngayKy);
+                                                XmlNode node = xml.SelectSingleNode(fileXPath);
                                                 node.SelectSingleNode("isSign").InnerText = "0";
                                                 xml.Save(xmlDatabasePath);
                                             }//end if
@@ -756,7 +744,7 @@ namespace ETASIgn
                                         else
                                         {
                                             ArrayList __list = TaoMsg(_idCreate, xmlPath, false);
-                                            arrayListFileSigned.Add(_idCreate, __list);
+                                            mangTKDaKy.Add(_idCreate, __list);
                                         }
                                     }
                                 }
@@ -764,21 +752,21 @@ namespace ETASIgn
                         }
                     }// end if
                 }
-                if (arrayListFileSigned.Count > 0)
+                if (mangTKDaKy.Count > 0)
                 {
                     string _nameToKhai = "";
-                    for (int i = 0; i < arrayListFileSigned.Count; i++)
+                    for (int i = 0; i < mangTKDaKy.Count; i++)
                     {
                         // Column 2 of each message entry holds the declaration's display name. The
                         // same column is used throughout for user messages.
-                        _nameToKhai += Environment.NewLine + "   [" + (arrayListFileSigned.GetByIndex(i) as ArrayList)[2] + "]" + "";
+                        _nameToKhai += Environment.NewLine + "   [" + (mangTKDaKy.GetByIndex(i) as ArrayList)[2] + "]" + "";
                     }//end for
                     frmMsgBox msg = new frmMsgBox();
                     if (checkBank)
-                        msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới ngân hàng thương mại: " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
+                        msg.Message = "Hệ thống tiến hành nộp " + mangTKDaKy.Count + " tờ khai sau tới ngân hàng thương mại: " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
                     else
-                        msg.Message = "Hệ thống tiến hành nộp " + arrayListFileSigned.Count + " tờ khai sau tới " + ChiCucThueName + ": " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
-                    msg.StyleMessage = 4;
+                        msg.Message = "Hệ thống tiến hành nộp " + mangTKDaKy.Count + " tờ khai sau tới " + ChiCucThueName + ": " + _nameToKhai + Environment.NewLine + "Bạn có chắc chắn thực hiện không ?";
+                    msg.StyleMessage = frmMsgBox.MessageStyle.Yes_No_Info;
                     msg.StartPosition = FormStartPosition.CenterParent;
                     myApp.SetTitleFont(msg);
                     msg.ShowDialog();
@@ -805,10 +793,10 @@ namespace ETASIgn
                 // mangToKhaiGui keeps the batch for other handlers on the form. GuiToKhai reports
                 // through soTK how many declarations it sent, and only a positive count triggers
                 // fetching replies right away.
-                mangToKhaiGui = arrayListFileSigned;
+                mangToKhaiGui = mangTKDaKy;
                 int soTK = 0;
 
-                GuiToKhai(arrayListFileSigned, ref soTK);
+                GuiToKhai(mangTKDaKy, ref soTK);
                 Declarationdata();
                 DeclarationWaitData();
                 if (soTK > 0)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
 using System.Text;
@@ -8,9 +7,7 @@ using System.Xml;
 using System.IO;
 using System.Threading;
 using System.Security;
-using System.Security.Cryptography;
 using System.Globalization;
-using System.Drawing.Drawing2D;
 
 namespace ETASIgn
 {
@@ -23,11 +20,9 @@ namespace ETASIgn
         /// </summary>
         private void GuiToKhai(SortedList mangTKGui, ref int soTKHoanThanh, int type)
         {
-            string fileTempPath = xmlDatabasePath;
-
             //Doc file database
             XmlDocument doc = new XmlDocument();
-            doc.Load(fileTempPath);
+            doc.Load(xmlDatabasePath);
 
             SortedList toKhaiLoi = new SortedList();
             TVAN.TVANService wsTVan = CreateTVANService();
@@ -218,24 +213,24 @@ namespace ETASIgn
             // count is the size of the leading block built below. G12;203 and G12;204 items are
             // not counted, so an Insert at count or indexStatus never goes past the list length.
             // indexStatus starts well above any count.
-            int count = 0, timeKySo = 0, indexStatus = 100;
+            int count = 0, viTriBoSung = 0, indexStatus = 100;
 
             for (int i = 0; i < mangTKGui.Count; i++)
             {
                 TVANClientXmlDB_File item = TVANClientXmlDBUtility.GetFileFromID(xmlDatabasePath, mangTKGui.GetKey(i).ToString());
                 if (item.sendType == "G12;200") //To khai dang ky nguyen tac
                 {
-                    // A G12;200 always goes to the front. timeKySo = 1 then puts later G12;201
+                    // A G12;200 always goes to the front. viTriBoSung = 1 then puts later G12;201
                     // items just behind it rather than at position 0.
                     thuTuGui.Insert(0, i);
                     count++;
                     indexStatus++;
-                    timeKySo = 1;
+                    viTriBoSung = 1;
                     continue;
                 }
                 if (item.sendType == "G12;201") //To khai dang ky bo sung          
                 {
-                    thuTuGui.Insert(timeKySo, i);
+                    thuTuGui.Insert(viTriBoSung, i);
                     count++;
                     indexStatus++;
                     continue;
@@ -403,10 +398,8 @@ namespace ETASIgn
         {
             soTKDaChon = 0;
             SortedList mangTKGui = new SortedList();
-            string fileTempPath = xmlDatabasePath;
-
             XmlDocument docAll = new XmlDocument();
-            docAll.Load(fileTempPath);
+            docAll.Load(xmlDatabasePath);
             if (docAll == null)
             {
                 return mangTKGui;
@@ -417,7 +410,7 @@ namespace ETASIgn
                 if (Convert.ToBoolean(dtgDeclaration.Rows[i].Cells[0].Value))
                 {
                     soTKDaChon++;
-                    ArrayList msg = new ArrayList();
+                    ArrayList msg;
                     // & evaluates File.Exists even when the row is not signed.
                     if (dtgDeclaration.Rows[i].Cells["isSign"].Value.ToString() == "Đã ký" & File.Exists(Application.StartupPath + dtgDeclaration.Rows[i].Cells["filePath"].Value.ToString()))
                     {
@@ -457,10 +450,8 @@ namespace ETASIgn
             TVANClientXmlDB_File item;
             byte[] filesArray = new byte[0];
 
-            string fileTempPath = xmlDatabasePath;
-
             //Lay tu database
-            item = TVANClientXmlDBUtility.GetDataFromXMLByID(fileTempPath, id);
+            item = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, id);
 
             #region HEADER
             // Sending renews REF so every reference field matches messageId. A reply request keeps
@@ -627,15 +618,12 @@ namespace ETASIgn
             string msg = msgBuilder.ToString();
             // Overwritten on every call, so only the last envelope stays on disk.
             File.WriteAllText(Application.StartupPath + "\\msg.xml", msg);
-            string fileUrl = filePath;
-
-            filesArray = new byte[0];
             // A missing or unreadable file leaves an empty array, which GuiToKhai reports as a
             // declaration with no content.
             try
             {
-                if (fileUrl.Length > 0)
-                    filesArray = File.ReadAllBytes(fileUrl);
+                if (filePath.Length > 0)
+                    filesArray = File.ReadAllBytes(filePath);
             }
             catch { }
 

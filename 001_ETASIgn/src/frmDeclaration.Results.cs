@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -81,13 +80,12 @@ namespace ETASIgn
             frmLayKetQua frm = new frmLayKetQua();
             frm.soTK = mangTK.Count;
             int count = 0;
-            int count_cttn = 0;
             bool daThem = false;
 
             for (int i = 0; i < mangTK.Count; i++)
             {
-                string refence = (thuTuLayKQ[i]).ToString();
-                TVANClientXmlDB_File objFile = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, refence);
+                string id = (thuTuLayKQ[i]).ToString();
+                TVANClientXmlDB_File objFile = TVANClientXmlDBUtility.GetDataFromXMLByID(xmlDatabasePath, id);
                 // The progress form may have been closed by the user between passes, so a fresh
                 // one is created before it is used again.
                 if (frm.IsDisposed)
@@ -108,7 +106,6 @@ namespace ETASIgn
                 frm.ShowDialog();
 
                 string nguon = "";
-                int check = 1;
                 try
                 {
                     // Declarations in status HashTable["4"] use the typed request and confirm
@@ -188,10 +185,8 @@ namespace ETASIgn
                 MSG_Info msgInfo = new MSG_Info();
                 msgInfo = msgInfo.ParseData(nguon);
 
-                string filePath = xmlDatabasePath;
-
                 XmlDocument docDB = new XmlDocument();
-                docDB.Load(filePath);
+                docDB.Load(xmlDatabasePath);
 
                 // The result folder is created before the per-declaration file is read or written.
                 if (!Directory.Exists(xmlKetQuaDatabasePath))
@@ -210,7 +205,6 @@ namespace ETASIgn
                 else
                 {
 
-                    str = new StringBuilder();
                     str = TVANClientXmlDBUtility.CreateKetQuaDatabase(objFile, msgInfo);
                     docKQ.LoadXml(str.ToString());
                     docKQ.Save(refKQ);
@@ -327,10 +321,6 @@ namespace ETASIgn
                 else
                 {
 
-                    // count_cttn counts replies that reach the final-result path and are
-                    // confirmed.
-                    count_cttn++;
-
                     if (fileType == ";101")
                     {
                         tiepnhantoikhai = true;
@@ -349,39 +339,39 @@ namespace ETASIgn
                         // <path> written to the result file below.
                         save = DuongDanKetQua(msgInfo.MSGID + (fileTypes == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(save, contentsk2);
-                        XmlDocument doc22 = new XmlDocument();
-                        doc22.XmlResolver = null;
+                        XmlDocument docDinhKem = new XmlDocument();
+                        docDinhKem.XmlResolver = null;
                         // Only an XML attachment is parsed; a PDF is kept as it came.
                         if (fileTypes == "3")
-                            doc22.Load(save);
+                            docDinhKem.Load(save);
 
                         // Notice documents with these root tags are saved again with whitespace
                         // preserved. Each check saves the same document, so a file matching
                         // several tags is rewritten more than once with the same result.
-                        XmlNodeList list = doc22.GetElementsByTagName("THONGBAO");
-                        if (list.Count > 0)
+                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                        if (listThongBao.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list55 = doc22.GetElementsByTagName("TBAO_TKHOAN_NH");
-                        if (list55.Count > 0)
+                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                        if (listTBaoTKhoanNH.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
-                        XmlNodeList list553 = doc22.GetElementsByTagName("TBAO_NGUNG_NT");
-                        if (list553.Count > 0)
+                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                        if (listTBaoNgungNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list5533 = doc22.GetElementsByTagName("TBAO_TKHOAN_NT");
-                        if (list5533.Count > 0)
+                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                        if (listTBaoTKhoanNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
                         // Status "10" is set first and is overwritten with "-3" when the reply
@@ -394,9 +384,7 @@ namespace ETASIgn
                             if ((msgInfo.MSG_ERRORCODE).Length > 0)
                             {
                                 co_Loi = true;
-                                // Error codes are "|"-separated. The split result is not used, and
-                                // every non-empty code leads to status "-3".
-                                string[] loi = (msgInfo.MSG_ERRORCODE).Split(new char[] { '|' });
+                                // Every non-empty error code leads to status "-3".
                                 bool doutin = false;
 
                                 if (!doutin)
@@ -492,35 +480,35 @@ namespace ETASIgn
                         // recorded below, and only an XML attachment is parsed.
                         save = DuongDanKetQua(msgInfo.MSGID + (fileTypes == "3" ? ".xml" : ".pdf"));
                         File.WriteAllBytes(save, content);
-                        XmlDocument doc22 = new XmlDocument();
-                        doc22.XmlResolver = null;
+                        XmlDocument docDinhKem = new XmlDocument();
+                        docDinhKem.XmlResolver = null;
                         if (fileTypes == "3")
-                            doc22.Load(save);
+                            docDinhKem.Load(save);
 
-                        XmlNodeList list = doc22.GetElementsByTagName("THONGBAO");
-                        if (list.Count > 0)
+                        XmlNodeList listThongBao = docDinhKem.GetElementsByTagName("THONGBAO");
+                        if (listThongBao.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list55 = doc22.GetElementsByTagName("TBAO_TKHOAN_NH");
-                        if (list55.Count > 0)
+                        XmlNodeList listTBaoTKhoanNH = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NH");
+                        if (listTBaoTKhoanNH.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
-                        XmlNodeList list553 = doc22.GetElementsByTagName("TBAO_NGUNG_NT");
-                        if (list553.Count > 0)
+                        XmlNodeList listTBaoNgungNT = docDinhKem.GetElementsByTagName("TBAO_NGUNG_NT");
+                        if (listTBaoNgungNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
-                        XmlNodeList list5533 = doc22.GetElementsByTagName("TBAO_TKHOAN_NT");
-                        if (list5533.Count > 0)
+                        XmlNodeList listTBaoTKhoanNT = docDinhKem.GetElementsByTagName("TBAO_TKHOAN_NT");
+                        if (listTBaoTKhoanNT.Count > 0)
                         {
-                            doc22.PreserveWhitespace = true;
-                            doc22.Save(save);
+                            docDinhKem.PreserveWhitespace = true;
+                            docDinhKem.Save(save);
                         }
 
                         thongbao = "Trả lời từ TCT: " + msgInfo.MSG_RESULTTEXT;
@@ -578,18 +566,18 @@ namespace ETASIgn
 
                     if (objFile.status == TrangThaiToKhai.HashTable["4"].ToString())
                     {
-                        check = service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
+                        service.ConfirmGotMsgByRefWithType(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau, 1);
                     }
                     else
                     {
-                        check = service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
+                        service.ConfirmGotMsgByRef(objFile.REF, frmMain.TaiKhoan, frmMain.MatKhau);
                     }
 
                 }
 
                 // Row i in the progress form matches declaration i. This runs after the restart
                 // check, so i is never -1 here.
-                frm.UpdateBanGhi(i, thongbao, save, co_Loi, docKQ.SelectSingleNode("DeclarationGets/type").InnerText.ToString(), fileTypes);
+                frm.UpdateBanGhi(i, thongbao, save, co_Loi, docKQ.SelectSingleNode("DeclarationGets/type").InnerText, fileTypes);
                 if (objFile != null)
                     TVANClientXmlDBUtility.WriteLog(xmlLogPath, "Lấy phản hồi tờ khai", objFile);
 

@@ -4381,7 +4381,7 @@ namespace ETASIgn
             //file is not locked
             return false;
         }
-        public static bool CheckConnetToTVAN(string host)
+        public static bool CheckConnectToTVAN(string host)
         {
 
             try

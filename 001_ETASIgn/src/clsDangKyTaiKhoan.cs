@@ -82,7 +82,7 @@ namespace ETASIgn
             }
         }
 
-        public void PearXMLHeader(string fileName)
+        public void ParseXMLHeader(string fileName)
         {
             try
             {
@@ -191,7 +191,7 @@ namespace ETASIgn
             }            
         }
 
-        public void PearXMLDaiLyThue(string xmlContent)
+        public void ParseXMLDaiLyThue(string xmlContent)
         {
             try
             {

@@ -34,7 +34,7 @@ namespace ETASIgn
                 return;
             }
             bool daDangKy = dangKy.isRegisted(headerPath);
-            dangKy.PearXMLHeader(headerPath);
+            dangKy.ParseXMLHeader(headerPath);
             lbThongTinDN.Text = "Mã số thuế: " + frmMain.MSTDoanhNghiep + "\nTên doanh nghiệp: " + dangKy.Key_TenDN
                 + "\nĐịa chỉ: " + dangKy.Key_DiaChi + "\nNgười liên hệ: " + dangKy.Key_NguoiLienHe
                 + "   Điện thoại: " + dangKy.Key_DienThoaiLienHe + "   Email: " + dangKy.Key_EmailLienHe;

@@ -578,7 +578,7 @@ namespace ETASIgn
         #region Nộp tờ khai trình ký
         private void btNopTrinhKy_Click(object sender, EventArgs e)
         {
-            isNopTringKy = true;
+            isNopTrinhKy = true;
             SortedList tks = new SortedList();
             SortedList tkDaKy = MangToKhaiGui(ref tks);
             int i = 0;
@@ -758,7 +758,7 @@ namespace ETASIgn
                 string headerpath = file.DirectoryName + @"\Header_01.xml";
                 clsDangKyTaiKhoan clsDangKyCKS = new clsDangKyTaiKhoan(headerpath);
                 # region Lấy ra session từ application xml file
-                clsDangKyCKS.PearXMLHeader(headerpath);
+                clsDangKyCKS.ParseXMLHeader(headerpath);
                 # endregion
                 #region Tạo link
                 string strLink = "";

@@ -34,7 +34,7 @@ namespace ETASIgn
         /// </summary>
         ArrayList arrSignedPDF = new ArrayList();
 
-        public bool isNopTringKy = false;
+        public bool isNopTrinhKy = false;
         private bool isSentToHCM = false;
         string strSignKey = @"SOFTWARE\TSD\ETAX\ETAXVAR";
         string strValue = "PathPrint";

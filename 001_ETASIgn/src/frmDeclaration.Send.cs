@@ -20,7 +20,7 @@ namespace ETASIgn
         private void btnSend_Click(object sender, EventArgs e)
         {
             bool checkBank = false;
-            isNopTringKy = false;
+            isNopTrinhKy = false;
             try
             {
                 this.Cursor = Cursors.WaitCursor;

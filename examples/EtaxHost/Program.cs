@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using EtaxSignInterop;
 
-// Does the part of the COM host that loads EtaxClient (002): creates the control, sets MST and calls its methods in
+// Does the part of the COM host that loads EtaxClient (EtaxSignInterop): creates the control, sets MST and calls its methods in
 // turn, against the TVAN service named in EtaxHost.exe.config. The dialogs the calls open are for a user to close.
 // Usage: EtaxHost.exe <user> <password>   (the TVAN account of MST 0100000001)
 class Program

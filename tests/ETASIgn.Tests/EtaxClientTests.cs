@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ETASIgn.Tests
 {
-    // EtaxClient (002) called the way its COM host calls it: the host's folder and config are the test host's.
+    // EtaxClient (EtaxSignInterop) called the way its COM host calls it: the host's folder and config are the test host's.
     public class EtaxClientTests
     {
         static string Example(string rel)

@@ -81,12 +81,7 @@ namespace ETASIgn
                 PDFBarCodeValue _value;
                 _value.Page = page;
                 _value.Value = new ArrayList();
-                string temp = "";
-                for (int j = 0; j < header_len; j++)
-                {
-                    temp += header[j].ToString();
-                }
-
+                string temp;
                 for (int i = 0; i < slTuong[page - 1]; i++)
                 {
                     temp = header;

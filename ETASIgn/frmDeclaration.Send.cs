@@ -50,8 +50,7 @@ namespace ETASIgn
                     msg.Message = (soTKDaChon - mangTKDaKy.Count) + " tờ khai chưa ký. Bạn có ký để tiếp tục tiến hành nộp các tờ khai này không?";
                     myApp.SetTitleFont(msg, true);
                     msg.ShowDialog();
-                    // ResultMessage 7 is No, as the comments here note. Any answer
-                    // other than Yes aborts the send.
+                    // Any answer other than Yes aborts the send.
                     if (msg.ResultMessage == frmMsgBox.MessageResult.res_Yes) // user select Yes 
                     {
                         XmlDocument xml = new XmlDocument();

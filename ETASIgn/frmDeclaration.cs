@@ -13,7 +13,7 @@ namespace ETASIgn
         public static string xmlLogPath;
         public static string title;
         public static string message;
-        private string maSoThue;
+        private string _mst;
 
         /// <summary>
         /// Routes messages through TVANClientXmlDBUtility.MsgBox so callers share one display path.

@@ -223,8 +223,8 @@ namespace ETASIgn
 
         public string MST
         {
-            get { return maSoThue; }
-            set { maSoThue = value; }
+            get { return _mst; }
+            set { _mst = value; }
         }
 
         #region Tờ khai gửi

@@ -81,10 +81,9 @@ namespace ETASIgn
                 PDFBarCodeValue _value;
                 _value.Page = page;
                 _value.Value = new ArrayList();
-                string temp;
                 for (int i = 0; i < slTuong[page - 1]; i++)
                 {
-                    temp = header;
+                    string temp = header;
 
                     for (int j = 0; j < (maxBarcodeLength - header_len); j++)
                         if ((truoc + i) * (maxBarcodeLength - header_len) + j < barcode_len)

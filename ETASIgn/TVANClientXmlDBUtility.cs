@@ -4272,7 +4272,7 @@ namespace ETASIgn
             string root_path_1 = databaseFile.Directory.Parent.FullName;
 
             result =
-            service.UploadFile(username,
+                service.UploadFile(username,
                                     password,
                                     System.IO.File.ReadAllBytes(path_header),
                                     path_header.Replace(root_path_1, ""));
